@@ -1,0 +1,225 @@
+using EmptyKeys.UserInterface.Media;
+using EmptyKeys.UserInterface.Media.Effects;
+using EmptyKeys.UserInterface.Media.Imaging;
+using EmptyKeys.UserInterface.Renderers;
+using System;
+
+namespace EmptyKeys.UserInterface.Controls
+{
+	/// <summary>
+	/// Shows a BitmapImage at its pixel size, scaled by Stretch (default Uniform).
+	/// </summary>
+	public class Image : UIElement
+	{
+		private static readonly Type typeOfThis = typeof(Image);
+		private static DependencyObjectType dependencyType;
+		private Size unclippedDeviceRenderSize;
+		private Rect clipRectangle;
+		internal Size imageSize;
+		public static readonly DependencyProperty SourceProperty;
+		public static readonly DependencyProperty StretchProperty;
+
+		public BitmapImage Source
+		{
+			get
+			{
+				return (BitmapImage)GetValue(SourceProperty);
+			}
+			set
+			{
+				SetValue(SourceProperty, value);
+			}
+		}
+
+		public Stretch Stretch
+		{
+			get
+			{
+				return (Stretch)GetValue(StretchProperty);
+			}
+			set
+			{
+				SetValue(StretchProperty, value);
+			}
+		}
+
+		static Image()
+		{
+			SourceProperty = DependencyProperty.Register("Source", typeof(BitmapImage), typeOfThis, new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.AffectsMeasure));
+			StretchProperty = DependencyProperty.Register("Stretch", typeof(Stretch), typeOfThis, new FrameworkPropertyMetadata(Stretch.Uniform, FrameworkPropertyMetadataOptions.AffectsMeasure));
+			dependencyType = DependencyObjectType.FromSystemTypeInternal(typeOfThis);
+		}
+
+		internal override UIElement HitTest(PointF point, bool isParentMouseOver)
+		{
+			if (!IsHitTestVisible || Visibility != Visibility.Visible)
+			{
+				IsMouseOver = false;
+				return null;
+			}
+			// When clipped, the picture covers unclippedDeviceRenderSize and the visible window is
+			// centered in it, so shift the point by half the overflow. E.g. 200 drawn wide, 150
+			// visible: local x 30 becomes 5, a hit. The size is the one computed in the last
+			// OnDraw.
+			if (needsClipBounds)
+			{
+				PointF val = new PointF(point.X - RenderPosition.X, point.Y - RenderPosition.Y);
+				val.X -= (unclippedDeviceRenderSize.Width - DeviceRenderSize.Width) / 2f;
+				val.Y -= (unclippedDeviceRenderSize.Height - DeviceRenderSize.Height) / 2f;
+				if (!(val.X >= 0f && val.X < DeviceRenderSize.Width && val.Y >= 0f && val.Y < DeviceRenderSize.Height))
+				{
+					IsMouseOver = false;
+					return null;
+				}
+			}
+			else if (!Contains(point, DeviceRenderSize))
+			{
+				IsMouseOver = false;
+				return null;
+			}
+			// Mouse-over holds only while the parent is under the mouse as well.
+			IsMouseOver = isParentMouseOver;
+			return this;
+		}
+
+		protected override Size MeasureOverride(Size availableSize)
+		{
+			Size result = default(Size);
+			BitmapImage source = Source;
+			if (source != null)
+			{
+				// Texture is created lazily. If it is still null, the desired size stays 0x0.
+				if (source.Texture == null)
+				{
+					source.InitializeTexture();
+				}
+				if (source.Texture != null)
+				{
+					imageSize.Width = source.PixelWidth;
+					imageSize.Height = source.PixelHeight;
+					result = CalculateSize(availableSize, Stretch);
+				}
+			}
+			return result;
+		}
+
+		protected Size CalculateSize(Size availableSize, Stretch stretch)
+		{
+			bool flag = float.IsPositiveInfinity(availableSize.Width);
+			bool flag2 = float.IsPositiveInfinity(availableSize.Height);
+			Size result = imageSize;
+			// None, or both axes unbounded, keeps the natural pixel size.
+			if ((stretch == Stretch.Uniform || stretch == Stretch.Fill || stretch == Stretch.UniformToFill) && !(flag && flag2))
+			{
+				float num;
+				float num2;
+				// A zero-size dimension scales by 0 instead of dividing by zero.
+				if (imageSize.Width == 0f)
+				{
+					num = 0f;
+				}
+				else
+				{
+					num = availableSize.Width / imageSize.Width;
+				}
+				if (imageSize.Height == 0f)
+				{
+					num2 = 0f;
+				}
+				else
+				{
+					num2 = availableSize.Height / imageSize.Height;
+				}
+				// With one unbounded axis, that axis borrows the other's scale, so even Fill keeps
+				// the aspect ratio.
+				if (flag)
+				{
+					num = num2;
+				}
+				else if (flag2)
+				{
+					num2 = num;
+				}
+				else
+				{
+					// E.g. 100x50 in 200x200 gives scales 2 and 4. Uniform gives 200x100,
+					// UniformToFill 400x200, and Fill keeps both scales, giving 200x200.
+					switch (stretch)
+					{
+					case Stretch.Uniform:
+						num = (num2 = Math.Min(num, num2));
+						break;
+					case Stretch.UniformToFill:
+						num = (num2 = Math.Max(num, num2));
+						break;
+					}
+				}
+				result.Width *= num;
+				result.Height *= num2;
+			}
+			return result;
+		}
+
+		protected override Size ArrangeOverride(Size finalSize)
+		{
+			if (Source != null)
+			{
+				finalSize = CalculateSize(finalSize, Stretch);
+			}
+			return finalSize;
+		}
+
+		protected override void OnDraw(Renderer spriterenderer, double elapsedGameTime, float opacity)
+		{
+			BitmapImage source = Source;
+			if (source != null)
+			{
+				EffectBase effectBase = null;
+				Effect effect = base.Effect;
+				if (effect != null)
+				{
+					effect.UpdateEffectParameters();
+					effectBase = effect.EffectInstance;
+				}
+				ColorW colorOverlay = ImageBrush.GetColorOverlay(this);
+				if (needsClipBounds)
+				{
+					unclippedDeviceRenderSize.Width = unclippedDesiredSize.Width * UIElement.DpiScaleX;
+					unclippedDeviceRenderSize.Height = unclippedDesiredSize.Height * UIElement.DpiScaleY;
+					if (SnapsToDevicePixels)
+					{
+						unclippedDeviceRenderSize.Width = RoundToDevicePixels(unclippedDeviceRenderSize.Width);
+						unclippedDeviceRenderSize.Height = RoundToDevicePixels(unclippedDeviceRenderSize.Height);
+					}
+					// The clip needs its own batch. End the current batch, draw at the full
+					// unclipped size inside the centered clip, then reopen a plain batch for later
+					// elements.
+					spriterenderer.End(false);
+					clipRectangle.X = RenderPosition.X + (unclippedDeviceRenderSize.Width - DeviceRenderSize.Width) / 2f;
+					clipRectangle.Y = RenderPosition.Y + (unclippedDeviceRenderSize.Height - DeviceRenderSize.Height) / 2f;
+					clipRectangle.Size = DeviceRenderSize;
+					spriterenderer.BeginClipped(clipRectangle, effectBase);
+					source.Draw(spriterenderer, RenderPosition, unclippedDeviceRenderSize, colorOverlay, opacity * Opacity);
+					spriterenderer.EndClipped(effectBase != null);
+					spriterenderer.Begin();
+				}
+				else
+				{
+					// An effect also gets its own batch, closed and reopened around this single
+					// draw.
+					if (effectBase != null)
+					{
+						spriterenderer.End(false);
+						spriterenderer.Begin(effectBase);
+					}
+					source.Draw(spriterenderer, RenderPosition, DeviceRenderSize, colorOverlay, opacity * Opacity);
+					if (effectBase != null)
+					{
+						spriterenderer.End(true);
+						spriterenderer.Begin();
+					}
+				}
+			}
+		}
+	}
+}
