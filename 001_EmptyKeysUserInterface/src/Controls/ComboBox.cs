@@ -367,7 +367,7 @@ namespace EmptyKeys.UserInterface.Controls
                 // Only a local Content value is copied. A resource reference gets a new expression
                 // with the same key, so the copy resolves the resource itself and does not share
                 // the expression object.
-                readLocalValue = item.ReadLocalValue(ContentProperty);                
+                readLocalValue = item.ReadLocalValue(ContentControl.ContentProperty);                
 
                 if (readLocalValue != DependencyProperty.UnsetValue)
                 {

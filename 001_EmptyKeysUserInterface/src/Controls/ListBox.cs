@@ -66,18 +66,18 @@ namespace EmptyKeys.UserInterface.Controls
             // one.
             SelectedItemsProperty = SelectedItemsImplProperty;
 
-            IsSelectedDataEnabledProperty = DependencyProperty.RegisterAttached(nameof(IsSelectedDataEnabled),
+            IsSelectedDataEnabledProperty = DependencyProperty.RegisterAttached("IsSelectedDataEnabled",
                 typeof(bool), typeOfThis,
                 new FrameworkPropertyMetadata(true));
 
             EventManager.RegisterClassHandler(typeof(ListBox), RequestBringIntoViewEvent,
                 new RequestBringIntoViewEventHandler(OnRequestBringIntoView));
 
-            EnableVirtualizationProperty = DependencyProperty.RegisterAttached(nameof(EnableVirtualization),
+            EnableVirtualizationProperty = DependencyProperty.RegisterAttached("EnableVirtualization",
                 typeof(bool), typeOfThis,
                 new FrameworkPropertyMetadata(false));
 
-            VirtualizedCacheMaxItemsProperty = DependencyProperty.RegisterAttached(nameof(VirtualizedCacheMaxItems),
+            VirtualizedCacheMaxItemsProperty = DependencyProperty.RegisterAttached("VirtualizedCacheMaxItems",
                 typeof(int),
                 typeOfThis,
                 new FrameworkPropertyMetadata(50));

@@ -1,3 +1,4 @@
+using EmptyKeys.UserInterface.Controls.Primitives;
 using EmptyKeys.UserInterface.Input;
 using System;
 

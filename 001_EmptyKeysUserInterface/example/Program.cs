@@ -1,0 +1,1 @@
+System.Console.WriteLine("UI library example: nothing to show yet.");

@@ -1,0 +1,40 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Reflection;
+using System.Text;
+using EmptyKeys.UserInterface.Controls;
+using EmptyKeys.UserInterface.Controls.Primitives;
+using EmptyKeys.UserInterface.Data;
+using EmptyKeys.UserInterface.Documents;
+using EmptyKeys.UserInterface.Input;
+using EmptyKeys.UserInterface.Media;
+using EmptyKeys.UserInterface.Media.Animation;
+using EmptyKeys.UserInterface.Media.Effects;
+using EmptyKeys.UserInterface.Media.Imaging;
+using EmptyKeys.UserInterface.Mvvm;
+using EmptyKeys.UserInterface.Renderers;
+using EmptyKeys.UserInterface.Themes;
+
+namespace EmptyKeys.UserInterface.Controls
+{
+    /// <summary>
+    /// Row container: ctor(DataGrid), Item, Cells (List&lt;DataGridCell&gt;, assigned), internal DataGridParent, IsSelected (Selector.IsSelectedProperty); presumably a DataGridCellsPresenter in its template and NotifyRowClicked on click.
+    /// </summary>
+    public class DataGridRow : Control
+    {
+        internal DataGridRow(DataGrid owner)
+        {
+        }
+
+        internal List<DataGridCell> Cells { get; set; }
+
+        internal DataGrid DataGridParent { get; set; }
+
+        public bool IsSelected { get; set; }
+
+        public object Item { get; set; }
+    }
+}

@@ -1,0 +1,41 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Reflection;
+using System.Text;
+using EmptyKeys.UserInterface.Controls;
+using EmptyKeys.UserInterface.Controls.Primitives;
+using EmptyKeys.UserInterface.Data;
+using EmptyKeys.UserInterface.Documents;
+using EmptyKeys.UserInterface.Input;
+using EmptyKeys.UserInterface.Media;
+using EmptyKeys.UserInterface.Media.Animation;
+using EmptyKeys.UserInterface.Media.Effects;
+using EmptyKeys.UserInterface.Media.Imaging;
+using EmptyKeys.UserInterface.Mvvm;
+using EmptyKeys.UserInterface.Renderers;
+using EmptyKeys.UserInterface.Themes;
+
+namespace EmptyKeys.UserInterface.Controls
+{
+    /// <summary>
+    /// Panel.Children: ctor(UIElement parent) (should set Parent on add), Count, UIElement this[int] (may hold null slots), IndexOf(UIElement).
+    /// </summary>
+    public class UIElementCollection
+    {
+        public UIElementCollection(UIElement parent)
+        {
+        }
+
+        public int Count { get; set; }
+
+        public int IndexOf(UIElement element)
+        {
+            throw new System.NotImplementedException();
+        }
+
+        public UIElement this[int index] { get { throw new System.NotImplementedException(); } }
+    }
+}

@@ -1,0 +1,33 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Reflection;
+using System.Text;
+using EmptyKeys.UserInterface.Controls;
+using EmptyKeys.UserInterface.Controls.Primitives;
+using EmptyKeys.UserInterface.Data;
+using EmptyKeys.UserInterface.Documents;
+using EmptyKeys.UserInterface.Input;
+using EmptyKeys.UserInterface.Media;
+using EmptyKeys.UserInterface.Media.Animation;
+using EmptyKeys.UserInterface.Media.Effects;
+using EmptyKeys.UserInterface.Media.Imaging;
+using EmptyKeys.UserInterface.Mvvm;
+using EmptyKeys.UserInterface.Renderers;
+using EmptyKeys.UserInterface.Themes;
+
+namespace EmptyKeys.UserInterface
+{
+    /// <summary>
+    /// Per-CLR-type key; every class calls FromSystemTypeInternal(typeof(X)) in its static ctor. EventManager.GetClassDelegates (src) looks class handlers up by it, so it must be cached/unique per Type and know its base type chain.
+    /// </summary>
+    public class DependencyObjectType
+    {
+        internal static DependencyObjectType FromSystemTypeInternal(Type systemType)
+        {
+            throw new System.NotImplementedException();
+        }
+    }
+}

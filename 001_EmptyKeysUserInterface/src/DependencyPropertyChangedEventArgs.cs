@@ -1,0 +1,38 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Reflection;
+using System.Text;
+using EmptyKeys.UserInterface.Controls;
+using EmptyKeys.UserInterface.Controls.Primitives;
+using EmptyKeys.UserInterface.Data;
+using EmptyKeys.UserInterface.Documents;
+using EmptyKeys.UserInterface.Input;
+using EmptyKeys.UserInterface.Media;
+using EmptyKeys.UserInterface.Media.Animation;
+using EmptyKeys.UserInterface.Media.Effects;
+using EmptyKeys.UserInterface.Media.Imaging;
+using EmptyKeys.UserInterface.Mvvm;
+using EmptyKeys.UserInterface.Renderers;
+using EmptyKeys.UserInterface.Themes;
+
+namespace EmptyKeys.UserInterface
+{
+    /// <summary>
+    /// Passed to every PropertyChangedCallback; OldValue/NewValue/Property. TextBoxBase constructs one directly: see Odd spots about the argument order.
+    /// </summary>
+    public class DependencyPropertyChangedEventArgs : EventArgs
+    {
+        public DependencyPropertyChangedEventArgs(object newValue, object oldValue, DependencyProperty property)
+        {
+        }
+
+        public object NewValue { get; set; }
+
+        public object OldValue { get; set; }
+
+        public DependencyProperty Property { get; set; }
+    }
+}

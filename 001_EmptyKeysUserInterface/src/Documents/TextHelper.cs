@@ -1,0 +1,33 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Reflection;
+using System.Text;
+using EmptyKeys.UserInterface.Controls;
+using EmptyKeys.UserInterface.Controls.Primitives;
+using EmptyKeys.UserInterface.Data;
+using EmptyKeys.UserInterface.Documents;
+using EmptyKeys.UserInterface.Input;
+using EmptyKeys.UserInterface.Media;
+using EmptyKeys.UserInterface.Media.Animation;
+using EmptyKeys.UserInterface.Media.Effects;
+using EmptyKeys.UserInterface.Media.Imaging;
+using EmptyKeys.UserInterface.Mvvm;
+using EmptyKeys.UserInterface.Renderers;
+using EmptyKeys.UserInterface.Themes;
+
+namespace EmptyKeys.UserInterface.Documents
+{
+    /// <summary>
+    /// Wrap(text, font, maxWidth, maxLines, dpiX, dpiY, bool) -&gt; wrapped string (TextBlock TextWrapping.Wrap).
+    /// </summary>
+    internal static class TextHelper
+    {
+        internal static string Wrap(string text, FontBase font, float maxWidth, int maxLines, float dpiScaleX, float dpiScaleY, bool ellipsis)
+        {
+            throw new System.NotImplementedException();
+        }
+    }
+}

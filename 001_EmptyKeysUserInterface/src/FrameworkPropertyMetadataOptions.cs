@@ -1,0 +1,38 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Reflection;
+using System.Text;
+using EmptyKeys.UserInterface.Controls;
+using EmptyKeys.UserInterface.Controls.Primitives;
+using EmptyKeys.UserInterface.Data;
+using EmptyKeys.UserInterface.Documents;
+using EmptyKeys.UserInterface.Input;
+using EmptyKeys.UserInterface.Media;
+using EmptyKeys.UserInterface.Media.Animation;
+using EmptyKeys.UserInterface.Media.Effects;
+using EmptyKeys.UserInterface.Media.Imaging;
+using EmptyKeys.UserInterface.Mvvm;
+using EmptyKeys.UserInterface.Renderers;
+using EmptyKeys.UserInterface.Themes;
+
+namespace EmptyKeys.UserInterface
+{
+    /// <summary>
+    /// [Flags] enum; combined with | in (AffectsMeasure | Inherits, AffectsArrange | BindsTwoWayByDefault ...).
+    /// </summary>
+    [System.Flags]
+    public enum FrameworkPropertyMetadataOptions
+    {
+        None = 0,
+        AffectsMeasure = 1,
+        AffectsArrange = 2,
+        AffectsParentMeasure = 4,
+        AffectsRender = 8,
+        Inherits = 16,
+        NotDataBindable = 32,
+        BindsTwoWayByDefault = 64,
+    }
+}

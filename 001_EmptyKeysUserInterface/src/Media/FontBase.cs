@@ -1,0 +1,42 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Reflection;
+using System.Text;
+using EmptyKeys.UserInterface.Controls;
+using EmptyKeys.UserInterface.Controls.Primitives;
+using EmptyKeys.UserInterface.Data;
+using EmptyKeys.UserInterface.Documents;
+using EmptyKeys.UserInterface.Input;
+using EmptyKeys.UserInterface.Media;
+using EmptyKeys.UserInterface.Media.Animation;
+using EmptyKeys.UserInterface.Media.Effects;
+using EmptyKeys.UserInterface.Media.Imaging;
+using EmptyKeys.UserInterface.Mvvm;
+using EmptyKeys.UserInterface.Renderers;
+using EmptyKeys.UserInterface.Themes;
+
+namespace EmptyKeys.UserInterface.Media
+{
+    /// <summary>
+    /// Back-end font: MeasureString(string|StringBuilder, dpiX, dpiY) -&gt; Size, LineSpacing, EffectType.
+    /// </summary>
+    public abstract class FontBase
+    {
+        public FontEffectType EffectType { get; set; }
+
+        public float LineSpacing { get; set; }
+
+        public Size MeasureString(string text, float dpiScaleX, float dpiScaleY)
+        {
+            throw new System.NotImplementedException();
+        }
+
+        public Size MeasureString(StringBuilder text, float dpiScaleX, float dpiScaleY)
+        {
+            throw new System.NotImplementedException();
+        }
+    }
+}

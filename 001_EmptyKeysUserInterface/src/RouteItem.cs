@@ -1,0 +1,36 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Reflection;
+using System.Text;
+using EmptyKeys.UserInterface.Controls;
+using EmptyKeys.UserInterface.Controls.Primitives;
+using EmptyKeys.UserInterface.Data;
+using EmptyKeys.UserInterface.Documents;
+using EmptyKeys.UserInterface.Input;
+using EmptyKeys.UserInterface.Media;
+using EmptyKeys.UserInterface.Media.Animation;
+using EmptyKeys.UserInterface.Media.Effects;
+using EmptyKeys.UserInterface.Media.Imaging;
+using EmptyKeys.UserInterface.Mvvm;
+using EmptyKeys.UserInterface.Renderers;
+using EmptyKeys.UserInterface.Themes;
+
+namespace EmptyKeys.UserInterface
+{
+    /// <summary>
+    /// internal (target, handler) pair held by EventRoute; InvokeHandler(RoutedEventArgs) must call args.InvokeEventHandler(handler, target) (protected -&gt; needs an internal entry point on RoutedEventArgs).
+    /// </summary>
+    internal class RouteItem
+    {
+        internal RouteItem(object target, Delegate handler)
+        {
+        }
+
+        internal void InvokeHandler(RoutedEventArgs routedEventArgs)
+        {
+        }
+    }
+}
