@@ -1,41 +1,53 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
 
 namespace EmptyKeys.UserInterface
 {
     /// <summary>
-    /// internal store used by EventManager: AddRoutedEventHandler(Type, RoutedEvent, Delegate) and TryGetValue(DependencyObjectType, RoutedEvent, out Delegate) (lookup should fall back along the DependencyObjectType base chain).
+    /// Class handlers of routed events, per type; a type also gets the handlers of its base types.
     /// </summary>
     internal class ClassHandlersStore
     {
-        public ClassHandlersStore()
-        {
-        }
+        private readonly Dictionary<Type, EventHandlersStore> stores = new Dictionary<Type, EventHandlersStore>();
 
         internal void AddRoutedEventHandler(Type classType, RoutedEvent routedEvent, Delegate handler)
         {
+            lock (this.stores)
+            {
+                EventHandlersStore store;
+                if (!this.stores.TryGetValue(classType, out store))
+                {
+                    store = new EventHandlersStore();
+                    this.stores.Add(classType, store);
+                }
+
+                store.AddRoutedEventHandler(routedEvent, handler);
+            }
         }
 
+        /// <summary>
+        /// Gets the handlers of the type and its base types for the event, base types first.
+        /// </summary>
         internal bool TryGetValue(DependencyObjectType type, RoutedEvent routedEvent, out Delegate handlers)
         {
-            throw new System.NotImplementedException();
+            handlers = null;
+            lock (this.stores)
+            {
+                for (DependencyObjectType current = type; current != null; current = current.BaseType)
+                {
+                    EventHandlersStore store;
+                    if (this.stores.TryGetValue(current.SystemType, out store))
+                    {
+                        Delegate found = store[routedEvent.GlobalIndex];
+                        if (found != null)
+                        {
+                            handlers = Delegate.Combine(found, handlers);
+                        }
+                    }
+                }
+            }
+
+            return handlers != null;
         }
     }
 }

@@ -1,33 +1,50 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
 using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
 
 namespace EmptyKeys.UserInterface
 {
     /// <summary>
-    /// Per-CLR-type key; every class calls FromSystemTypeInternal(typeof(X)) in its static ctor. EventManager.GetClassDelegates (src) looks class handlers up by it, so it must be cached/unique per Type and know its base type chain.
+    /// One object per CLR type, knowing the one of its base type; class handlers are found by it.
     /// </summary>
     public class DependencyObjectType
     {
+        private static readonly Dictionary<Type, DependencyObjectType> types = new Dictionary<Type, DependencyObjectType>();
+
+        private DependencyObjectType(Type systemType, DependencyObjectType baseType)
+        {
+            this.SystemType = systemType;
+            this.BaseType = baseType;
+        }
+
+        /// <summary>
+        /// Gets the CLR type.
+        /// </summary>
+        public Type SystemType { get; private set; }
+
+        /// <summary>
+        /// Gets the dependency object type of the base type, null for a root type.
+        /// </summary>
+        public DependencyObjectType BaseType { get; private set; }
+
+        /// <summary>
+        /// Returns the one dependency object type of a CLR type.
+        /// </summary>
+        /// <param name="systemType">The CLR type.</param>
         internal static DependencyObjectType FromSystemTypeInternal(Type systemType)
         {
-            throw new System.NotImplementedException();
+            lock (types)
+            {
+                DependencyObjectType result;
+                if (!types.TryGetValue(systemType, out result))
+                {
+                    Type baseType = systemType.GetTypeInfo().BaseType;
+                    result = new DependencyObjectType(systemType, baseType == null ? null : FromSystemTypeInternal(baseType));
+                    types[systemType] = result;
+                }
+
+                return result;
+            }
         }
     }
 }

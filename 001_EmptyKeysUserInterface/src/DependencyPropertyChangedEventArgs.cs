@@ -1,38 +1,38 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
 
 namespace EmptyKeys.UserInterface
 {
     /// <summary>
-    /// Passed to every PropertyChangedCallback; OldValue/NewValue/Property. TextBoxBase constructs one directly: see Odd spots about the argument order.
+    /// The property whose effective value changed, with its old and new values.
     /// </summary>
     public class DependencyPropertyChangedEventArgs : EventArgs
     {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="DependencyPropertyChangedEventArgs"/> class.
+        /// </summary>
+        /// <param name="newValue">The new value.</param>
+        /// <param name="oldValue">The old value.</param>
+        /// <param name="property">The property.</param>
         public DependencyPropertyChangedEventArgs(object newValue, object oldValue, DependencyProperty property)
         {
+            this.NewValue = newValue;
+            this.OldValue = oldValue;
+            this.Property = property;
         }
 
-        public object NewValue { get; set; }
+        /// <summary>
+        /// Gets the new value.
+        /// </summary>
+        public object NewValue { get; private set; }
 
-        public object OldValue { get; set; }
+        /// <summary>
+        /// Gets the old value.
+        /// </summary>
+        public object OldValue { get; private set; }
 
-        public DependencyProperty Property { get; set; }
+        /// <summary>
+        /// Gets the property.
+        /// </summary>
+        public DependencyProperty Property { get; private set; }
     }
 }

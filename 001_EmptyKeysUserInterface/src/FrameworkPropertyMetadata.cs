@@ -1,46 +1,59 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
-
 namespace EmptyKeys.UserInterface
 {
     /// <summary>
-    /// Default value + option flags + optional PropertyChangedCallback and CoerceValueCallback (4 ctor shapes used). DefaultValue is read. Options drive invalidation: AffectsMeasure/Arrange/ParentMeasure/Render, Inherits (Foreground, Font*, IsReadOnly), BindsTwoWayByDefault, NotDataBindable.
+    /// The default value, options and callbacks of a dependency property.
     /// </summary>
     public class FrameworkPropertyMetadata
     {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="FrameworkPropertyMetadata"/> class.
+        /// </summary>
+        public FrameworkPropertyMetadata(object defaultValue)
+            : this(defaultValue, FrameworkPropertyMetadataOptions.None, null, null)
+        {
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="FrameworkPropertyMetadata"/> class.
+        /// </summary>
+        public FrameworkPropertyMetadata(object defaultValue, FrameworkPropertyMetadataOptions flags)
+            : this(defaultValue, flags, null, null)
+        {
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="FrameworkPropertyMetadata"/> class.
+        /// </summary>
+        public FrameworkPropertyMetadata(object defaultValue, FrameworkPropertyMetadataOptions flags, PropertyChangedCallback propertyChangedCallback)
+            : this(defaultValue, flags, propertyChangedCallback, null)
+        {
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="FrameworkPropertyMetadata"/> class.
+        /// </summary>
         public FrameworkPropertyMetadata(object defaultValue, FrameworkPropertyMetadataOptions flags, PropertyChangedCallback propertyChangedCallback, CoerceValueCallback coerceValueCallback)
         {
+            this.DefaultValue = defaultValue;
+            this.Options = flags;
+            this.PropertyChangedCallback = propertyChangedCallback;
+            this.CoerceValueCallback = coerceValueCallback;
         }
 
-        public FrameworkPropertyMetadata(object defaultValue, FrameworkPropertyMetadataOptions flags, PropertyChangedCallback propertyChangedCallback)
+        /// <summary>
+        /// Gets the default value.
+        /// </summary>
+        public object DefaultValue { get; internal set; }
+
+        internal FrameworkPropertyMetadataOptions Options { get; private set; }
+
+        internal PropertyChangedCallback PropertyChangedCallback { get; private set; }
+
+        internal CoerceValueCallback CoerceValueCallback { get; private set; }
+
+        internal bool Inherits
         {
+            get { return (this.Options & FrameworkPropertyMetadataOptions.Inherits) != 0; }
         }
-
-        public FrameworkPropertyMetadata(object defaultValue, FrameworkPropertyMetadataOptions flags)
-        {
-        }
-
-        public FrameworkPropertyMetadata(object defaultValue)
-        {
-        }
-
-        public object DefaultValue { get; set; }
     }
 }

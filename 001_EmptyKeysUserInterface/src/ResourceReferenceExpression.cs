@@ -1,39 +1,32 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
-
 namespace EmptyKeys.UserInterface
 {
     /// <summary>
-    /// Deferred resource lookup stored as a property value; GetValue(DependencyObject) resolves ResourceKey against the element's resource scope (Control brushes/templates, ComboBox copies it by key, EffectiveValueEntry.ReadLocalValue resolves it).
+    /// A property value that stands for a resource, looked up by key when it is read.
     /// </summary>
     public class ResourceReferenceExpression
     {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="ResourceReferenceExpression"/> class.
+        /// </summary>
+        /// <param name="resourceKey">The resource key.</param>
         public ResourceReferenceExpression(object resourceKey)
         {
+            this.ResourceKey = resourceKey;
         }
 
+        /// <summary>
+        /// Gets the resource key.
+        /// </summary>
+        public object ResourceKey { get; private set; }
+
+        /// <summary>
+        /// Finds the resource for d, null when it is not an element or has no such resource.
+        /// </summary>
+        /// <param name="d">The object the value belongs to.</param>
         public object GetValue(DependencyObject d)
         {
-            throw new System.NotImplementedException();
+            UIElement element = d as UIElement;
+            return element == null ? null : element.FindResource(this.ResourceKey);
         }
-
-        public object ResourceKey { get; set; }
     }
 }

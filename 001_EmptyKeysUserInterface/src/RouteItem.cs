@@ -1,36 +1,30 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
 
 namespace EmptyKeys.UserInterface
 {
     /// <summary>
-    /// internal (target, handler) pair held by EventRoute; InvokeHandler(RoutedEventArgs) must call args.InvokeEventHandler(handler, target) (protected -&gt; needs an internal entry point on RoutedEventArgs).
+    /// One handler on an event route, with the element it is on.
     /// </summary>
     internal class RouteItem
     {
+        private readonly object target;
+        private readonly Delegate handler;
+
         internal RouteItem(object target, Delegate handler)
         {
+            this.target = target;
+            this.handler = handler;
         }
 
+        /// <summary>
+        /// Calls the handler unless an earlier one handled the event.
+        /// </summary>
         internal void InvokeHandler(RoutedEventArgs routedEventArgs)
         {
+            if (!routedEventArgs.Handled)
+            {
+                routedEventArgs.InvokeHandler(this.handler, this.target);
+            }
         }
     }
 }

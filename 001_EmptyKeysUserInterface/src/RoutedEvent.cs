@@ -1,41 +1,60 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
+using System.Threading;
 
 namespace EmptyKeys.UserInterface
 {
     /// <summary>
-    /// Routed event identity created by EventManager.RegisterRoutedEvent via an (internal) 4-arg ctor; exposes RoutingStrategy and an internal GlobalIndex, plus internal static GetNextAvailableGlobalIndex() shared with EventPrivateKey.
+    /// The identity of a routed event: its name, strategy, handler type and owner.
     /// </summary>
     public sealed class RoutedEvent
     {
+        private static int globalIndexCount;
+
         internal RoutedEvent(string name, RoutingStrategy routingStrategy, Type handlerType, Type ownerType)
         {
+            this.Name = name;
+            this.RoutingStrategy = routingStrategy;
+            this.HandlerType = handlerType;
+            this.OwnerType = ownerType;
+            this.GlobalIndex = GetNextAvailableGlobalIndex();
         }
 
+        /// <summary>
+        /// Gets the name.
+        /// </summary>
+        public string Name { get; private set; }
+
+        /// <summary>
+        /// Gets the routing strategy.
+        /// </summary>
+        public RoutingStrategy RoutingStrategy { get; private set; }
+
+        /// <summary>
+        /// Gets the type of the handler delegate.
+        /// </summary>
+        public Type HandlerType { get; private set; }
+
+        /// <summary>
+        /// Gets the owner type.
+        /// </summary>
+        public Type OwnerType { get; private set; }
+
+        internal int GlobalIndex { get; private set; }
+
+        /// <summary>
+        /// Returns a new index, shared by routed events and private event keys.
+        /// </summary>
         internal static int GetNextAvailableGlobalIndex()
         {
-            throw new System.NotImplementedException();
+            return Interlocked.Increment(ref globalIndexCount);
         }
 
-        internal int GlobalIndex { get; set; }
-
-        public RoutingStrategy RoutingStrategy { get; set; }
+        /// <summary>
+        /// Returns the name.
+        /// </summary>
+        public override string ToString()
+        {
+            return this.Name;
+        }
     }
 }

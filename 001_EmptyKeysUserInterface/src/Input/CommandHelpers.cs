@@ -1,36 +1,27 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
-
 namespace EmptyKeys.UserInterface.Input
 {
     /// <summary>
-    /// ExecuteCommandSource(ICommandSource) (CanExecute then Execute with CommandParameter) and TranslateInput(UIElement, InputEventArgs) (forward a gamepad button to the focused item's content).
+    /// Helpers that run commands.
     /// </summary>
-    public static class CommandHelpers
+    public static partial class CommandHelpers
     {
+        /// <summary>
+        /// Runs the source's command with its parameter, if there is a command and it can execute.
+        /// </summary>
+        /// <param name="commandSource">The command source.</param>
         internal static void ExecuteCommandSource(ICommandSource commandSource)
         {
-        }
+            ICommand command = commandSource.Command;
+            if (command == null)
+            {
+                return;
+            }
 
-        internal static void TranslateInput(UIElement target, InputEventArgs args)
-        {
+            object parameter = commandSource.CommandParameter;
+            if (command.CanExecute(parameter))
+            {
+                command.Execute(parameter);
+            }
         }
     }
 }
