@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace EmptyKeys.UserInterface
 {
     /// <summary>
-    /// Class handlers of routed events, per type; a type also gets the handlers of its base types.
+    /// Class handlers of routed events, per type; a type also gets the handlers of its base types, after its own.
     /// </summary>
     internal class ClassHandlersStore
     {
@@ -26,7 +26,7 @@ namespace EmptyKeys.UserInterface
         }
 
         /// <summary>
-        /// Gets the handlers of the type and its base types for the event, base types first.
+        /// Gets the handlers of the type and its base types for the event, the most derived type first.
         /// </summary>
         internal bool TryGetValue(DependencyObjectType type, RoutedEvent routedEvent, out Delegate handlers)
         {
@@ -41,7 +41,7 @@ namespace EmptyKeys.UserInterface
                         Delegate found = store[routedEvent.GlobalIndex];
                         if (found != null)
                         {
-                            handlers = Delegate.Combine(found, handlers);
+                            handlers = Delegate.Combine(handlers, found);
                         }
                     }
                 }

@@ -1,32 +1,59 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
 
 namespace EmptyKeys.UserInterface
 {
     /// <summary>
-    /// *implied: never named by src*; used in UIRoot.cs.
+    /// A queue of actions handed to the UI from any thread; the host runs them on the UI thread
+    /// with ProcessQueue (UIRoot.ProcessDispatcherQueue).
     /// </summary>
     public class Dispatcher
     {
+        private static readonly Dispatcher current = new Dispatcher();
+
+        private readonly Queue<Action> queue = new Queue<Action>();
+
+        /// <summary>
+        /// Gets the dispatcher shared by all elements.
+        /// </summary>
+        public static Dispatcher CurrentDispatcher
+        {
+            get { return current; }
+        }
+
+        /// <summary>
+        /// Queues an action to run at the next ProcessQueue.
+        /// </summary>
+        /// <param name="action">The action.</param>
+        public void BeginInvoke(Action action)
+        {
+            lock (this.queue)
+            {
+                this.queue.Enqueue(action);
+            }
+        }
+
+        /// <summary>
+        /// Runs the queued actions in the order they were queued, including those queued while
+        /// running.
+        /// </summary>
         public void ProcessQueue()
         {
+            while (true)
+            {
+                Action action;
+                lock (this.queue)
+                {
+                    if (this.queue.Count == 0)
+                    {
+                        return;
+                    }
+
+                    action = this.queue.Dequeue();
+                }
+
+                action();
+            }
         }
     }
 }

@@ -1,36 +1,38 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
-
 namespace EmptyKeys.UserInterface
 {
     /// <summary>
-    /// Row/column size for Grid definitions: ctor(float) (pixels) and ctor(float, GridUnitType).
+    /// The size of a grid row or column: a value with its unit.
     /// </summary>
     public struct GridLength
     {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="GridLength"/> struct.
+        /// </summary>
+        /// <param name="value">The value (pixels, or the star weight).</param>
+        /// <param name="type">The unit.</param>
         public GridLength(float value, GridUnitType type)
+        {
+            this.Value = value;
+            this.GridUnitType = type;
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="GridLength"/> struct with a size in pixels.
+        /// </summary>
+        /// <param name="value">The size in pixels.</param>
+        public GridLength(float value)
+            : this(value, GridUnitType.Pixel)
         {
         }
 
-        public GridLength(float value)
-        {
-        }
+        /// <summary>
+        /// Gets the value: pixels, or the weight of a star size.
+        /// </summary>
+        public float Value { get; private set; }
+
+        /// <summary>
+        /// Gets the unit.
+        /// </summary>
+        public GridUnitType GridUnitType { get; private set; }
     }
 }

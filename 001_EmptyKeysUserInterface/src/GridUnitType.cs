@@ -1,30 +1,17 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
-
 namespace EmptyKeys.UserInterface
 {
     /// <summary>
-    /// Star used (Auto/Pixel implied by Grid semantics).
+    /// The unit of a <see cref="GridLength"/>.
     /// </summary>
     public enum GridUnitType
     {
+        /// <summary>The size is taken from the content.</summary>
+        Auto,
+
+        /// <summary>The size is a fixed number of layout units.</summary>
+        Pixel,
+
+        /// <summary>The size is a weighted share of the space left over.</summary>
         Star,
     }
 }

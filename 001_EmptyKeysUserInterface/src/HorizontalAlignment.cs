@@ -1,32 +1,20 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
-
 namespace EmptyKeys.UserInterface
 {
     /// <summary>
-    /// Left, Right, Stretch used (Center presumably too).
+    /// Where an element sits horizontally in the slot its parent gives it.
     /// </summary>
     public enum HorizontalAlignment
     {
+        /// <summary>At the left edge.</summary>
         Left,
+
+        /// <summary>In the middle.</summary>
+        Center,
+
+        /// <summary>At the right edge.</summary>
         Right,
+
+        /// <summary>Across the whole slot.</summary>
         Stretch,
     }
 }

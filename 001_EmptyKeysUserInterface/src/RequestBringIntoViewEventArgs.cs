@@ -1,30 +1,37 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
 
 namespace EmptyKeys.UserInterface
 {
     /// <summary>
-    /// Args of UIElement.RequestBringIntoViewEvent (raised by UIElement.BringIntoView()); TargetObject is the element to scroll to.
+    /// Data of the RequestBringIntoView routed event: the element that asks to be scrolled into view.
     /// </summary>
     public class RequestBringIntoViewEventArgs : RoutedEventArgs
     {
-        public object TargetObject { get; set; }
+        /// <summary>
+        /// Initializes a new instance of the <see cref="RequestBringIntoViewEventArgs"/> class.
+        /// </summary>
+        public RequestBringIntoViewEventArgs()
+        {
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="RequestBringIntoViewEventArgs"/> class.
+        /// </summary>
+        public RequestBringIntoViewEventArgs(RoutedEvent routedEvent, object targetObject)
+            : base(routedEvent, targetObject)
+        {
+            this.TargetObject = targetObject;
+        }
+
+        /// <summary>
+        /// Gets the element to scroll to.
+        /// </summary>
+        public object TargetObject { get; internal set; }
+
+        /// <inheritdoc />
+        protected override void InvokeEventHandler(Delegate genericHandler, object genericTarget)
+        {
+            ((RequestBringIntoViewEventHandler)genericHandler)(genericTarget, this);
+        }
     }
 }

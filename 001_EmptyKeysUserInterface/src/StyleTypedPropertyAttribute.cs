@@ -1,37 +1,21 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
 
 namespace EmptyKeys.UserInterface
 {
     /// <summary>
-    /// Class attribute with Property and StyleTargetType named args (metadata only).
+    /// Tells which style property of a control styles which type of element (metadata only).
     /// </summary>
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class StyleTypedPropertyAttribute : Attribute
     {
-        public StyleTypedPropertyAttribute()
-        {
-        }
-
+        /// <summary>
+        /// Gets or sets the name of the style property.
+        /// </summary>
         public string Property { get; set; }
 
+        /// <summary>
+        /// Gets or sets the type the style is meant for.
+        /// </summary>
         public Type StyleTargetType { get; set; }
     }
 }

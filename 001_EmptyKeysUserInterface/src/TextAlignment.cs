@@ -1,33 +1,20 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
-
 namespace EmptyKeys.UserInterface
 {
     /// <summary>
-    /// Left, Right, Center, Justify used (TextBlock, TextBoxBase, TextEditor).
+    /// The horizontal alignment of text within its box.
     /// </summary>
     public enum TextAlignment
     {
+        /// <summary>Text starts at the left edge.</summary>
         Left,
+
+        /// <summary>Text ends at the right edge.</summary>
         Right,
+
+        /// <summary>Text is centred.</summary>
         Center,
+
+        /// <summary>Text is justified.</summary>
         Justify,
     }
 }

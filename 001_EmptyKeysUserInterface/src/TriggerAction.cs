@@ -1,41 +1,31 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
-
 namespace EmptyKeys.UserInterface
 {
     /// <summary>
-    /// Action run by EventTrigger: Invoke(UIElement host), Stop(UIElement host), Clone() (per-host copy). Storyboard-style actions would derive from it.
+    /// An action an event trigger runs on its host.
     /// </summary>
     public abstract class TriggerAction
     {
-        public TriggerAction Clone()
+        /// <summary>
+        /// Runs the action on the host.
+        /// </summary>
+        /// <param name="uiElement">The host element.</param>
+        public abstract void Invoke(UIElement uiElement);
+
+        /// <summary>
+        /// Stops the action on the host, when its trigger is disconnected.
+        /// </summary>
+        /// <param name="uiElement">The host element.</param>
+        public virtual void Stop(UIElement uiElement)
         {
-            throw new System.NotImplementedException();
         }
 
-        public void Invoke(UIElement uiElement)
+        /// <summary>
+        /// Makes the copy a cloned trigger uses for one host.
+        /// </summary>
+        /// <returns>The copy.</returns>
+        public virtual TriggerAction Clone()
         {
-        }
-
-        public void Stop(UIElement uiElement)
-        {
+            return (TriggerAction)this.MemberwiseClone();
         }
     }
 }

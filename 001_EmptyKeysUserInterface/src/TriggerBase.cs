@@ -1,30 +1,13 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
-
 namespace EmptyKeys.UserInterface
 {
     /// <summary>
-    /// Base of EventTrigger; must derive from DependencyObject (EventTrigger.SetCommand(trigger, ..) / trigger.SetBinding) and needs a parameterless ctor.
+    /// Base of the triggers held by styles, templates and elements.
     /// </summary>
     public abstract class TriggerBase : DependencyObject
     {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="TriggerBase"/> class.
+        /// </summary>
         protected TriggerBase()
         {
         }

@@ -1,32 +1,17 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
-
 namespace EmptyKeys.UserInterface
 {
     /// <summary>
-    /// Visible, Hidden, Collapsed (Track toggles Hidden/Visible; Expander/UIRoot use Collapsed).
+    /// Whether an element is drawn and whether it takes space.
     /// </summary>
     public enum Visibility
     {
+        /// <summary>Drawn and laid out.</summary>
         Visible,
+
+        /// <summary>Not drawn, but keeps its space.</summary>
         Hidden,
+
+        /// <summary>Not drawn and takes no space.</summary>
         Collapsed,
     }
 }

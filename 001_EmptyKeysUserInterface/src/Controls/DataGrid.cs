@@ -878,7 +878,7 @@ namespace EmptyKeys.UserInterface.Controls
                     if (e.MoveInput == GamepadInput.RightThumbStick)
                     {
                         scrollInfo.SetHorizontalOffset(
-                            scrollInfo.HorizontalOffset - (e.MoveVector.X * ScrollViewer.scrollLineDelta));
+                            scrollInfo.HorizontalOffset + (e.MoveVector.X * ScrollViewer.scrollLineDelta));
                     }
                 }
             }
@@ -935,9 +935,9 @@ namespace EmptyKeys.UserInterface.Controls
         /// <param name="item">The item.</param>
         public void ScrollIntoView(object item)
         {
-            // This checks the ListBox attached virtualization flag, not EnableRowVirtualization,
-            // to decide whether the window logic applies.
-            if (ListBox.GetEnableVirtualization(this) == false)
+            // Without row virtualization every row is realized, so the item is just scrolled to;
+            // otherwise the window logic applies.
+            if (EnableRowVirtualization == false)
             {
                 BringItemIntoView(item);
                 return;

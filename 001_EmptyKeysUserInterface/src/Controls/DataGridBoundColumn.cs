@@ -1,30 +1,15 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
 using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
 
 namespace EmptyKeys.UserInterface.Controls
 {
     /// <summary>
-    /// Column bound to an item property: Binding (its PropertyName is re-used to bind each cell's Content); cells also bind to its ElementStyle.
+    /// A column whose cells show a property of the row's item.
     /// </summary>
     public class DataGridBoundColumn : DataGridColumn
     {
+        /// <summary>
+        /// Gets or sets the binding whose property name the cells' content binds to.
+        /// </summary>
         public Binding Binding { get; set; }
     }
 }

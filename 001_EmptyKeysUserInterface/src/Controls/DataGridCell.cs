@@ -1,40 +1,38 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
 using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
 
 namespace EmptyKeys.UserInterface.Controls
 {
     /// <summary>
-    /// ContentControl cell: ctors () and (DataGridCellsPresenter), Column (set by DataGrid), internal CellPresenter.
+    /// One cell of a <see cref="DataGridRow"/>: the value or tree it shows for its column.
     /// </summary>
     public class DataGridCell : ContentControl
     {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="DataGridCell"/> class.
+        /// </summary>
         public DataGridCell()
         {
+            this.IsTabStop = false;
         }
 
+        /// <summary>
+        /// Initializes a new instance of the <see cref="DataGridCell"/> class in a presenter.
+        /// </summary>
+        /// <param name="presenter">The presenter that shows the cell.</param>
         internal DataGridCell(DataGridCellsPresenter presenter)
+            : this()
         {
+            this.CellPresenter = presenter;
         }
 
-        internal DataGridCellsPresenter CellPresenter { get; set; }
-
+        /// <summary>
+        /// Gets or sets the column of the cell.
+        /// </summary>
         public DataGridColumn Column { get; set; }
+
+        /// <summary>
+        /// Gets or sets the presenter that shows the cell.
+        /// </summary>
+        internal DataGridCellsPresenter CellPresenter { get; set; }
     }
 }

@@ -1,32 +1,35 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
 
 namespace EmptyKeys.UserInterface.Controls
 {
     /// <summary>
-    /// ObservableCollection&lt;DataGridColumn&gt; (DataGrid.Columns returns it as such; CollectionChanged used) with ctor(DataGrid owner) that sets DataGridOwner.
+    /// The columns of a <see cref="DataGrid"/>; each added column gets the grid as its owner.
     /// </summary>
     public class DataGridColumnCollection : ObservableCollection<DataGridColumn>
     {
+        private readonly DataGrid owner;
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="DataGridColumnCollection"/> class.
+        /// </summary>
+        /// <param name="owner">The grid that owns the columns.</param>
         internal DataGridColumnCollection(DataGrid owner)
         {
+            this.owner = owner;
+        }
+
+        /// <inheritdoc />
+        protected override void InsertItem(int index, DataGridColumn item)
+        {
+            item.DataGridOwner = this.owner;
+            base.InsertItem(index, item);
+        }
+
+        /// <inheritdoc />
+        protected override void SetItem(int index, DataGridColumn item)
+        {
+            item.DataGridOwner = this.owner;
+            base.SetItem(index, item);
         }
     }
 }

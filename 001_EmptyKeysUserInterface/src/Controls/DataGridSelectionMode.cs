@@ -1,31 +1,18 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
-
 namespace EmptyKeys.UserInterface.Controls
 {
     /// <summary>
-    /// Single, Extended.
+    /// How many rows of a <see cref="DataGrid"/> can be selected.
     /// </summary>
     public enum DataGridSelectionMode
     {
+        /// <summary>
+        /// One row at a time.
+        /// </summary>
         Single,
+
+        /// <summary>
+        /// Several rows, with Ctrl and Shift.
+        /// </summary>
         Extended,
     }
 }

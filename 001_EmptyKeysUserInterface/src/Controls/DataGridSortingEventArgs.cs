@@ -1,32 +1,24 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
 
 namespace EmptyKeys.UserInterface.Controls
 {
     /// <summary>
-    /// ctor(DataGridColumn); passed to Sorting event and to the SortingCommand (CanExecute/Execute). Base type free.
+    /// Data of the <see cref="DataGrid.Sorting"/> event and the grid's sorting command.
     /// </summary>
     public class DataGridSortingEventArgs : EventArgs
     {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="DataGridSortingEventArgs"/> class.
+        /// </summary>
+        /// <param name="column">The column being sorted.</param>
         public DataGridSortingEventArgs(DataGridColumn column)
         {
+            this.Column = column;
         }
+
+        /// <summary>
+        /// Gets the column being sorted.
+        /// </summary>
+        public DataGridColumn Column { get; private set; }
     }
 }

@@ -1,32 +1,25 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
-
 namespace EmptyKeys.UserInterface.Controls
 {
     /// <summary>
-    /// Column whose cells are built by GenerateElement(DataGridCell).
+    /// A column whose cells show a tree built from a template; the tree's data context is the
+    /// row's item.
     /// </summary>
     public class DataGridTemplateColumn : DataGridColumn
     {
+        /// <summary>
+        /// Gets or sets the template of the cells.
+        /// </summary>
+        public DataTemplate CellTemplate { get; set; }
+
+        /// <summary>
+        /// Puts a new tree of the cell template into the cell.
+        /// </summary>
         internal void GenerateElement(DataGridCell cell)
         {
+            if (this.CellTemplate != null)
+            {
+                cell.Content = this.CellTemplate.CreateVisualTree(cell);
+            }
         }
     }
 }

@@ -1,33 +1,20 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
-
 namespace EmptyKeys.UserInterface.Controls
 {
     /// <summary>
-    /// Left, Top, Right, Bottom (DockPanel, TabPanel).
+    /// The edge of a panel a child is docked to.
     /// </summary>
     public enum Dock
     {
+        /// <summary>The left edge.</summary>
         Left,
+
+        /// <summary>The top edge.</summary>
         Top,
+
+        /// <summary>The right edge.</summary>
         Right,
+
+        /// <summary>The bottom edge.</summary>
         Bottom,
     }
 }

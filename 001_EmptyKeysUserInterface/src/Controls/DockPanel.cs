@@ -66,13 +66,13 @@ namespace EmptyKeys.UserInterface.Controls
             UIElement element = d as UIElement;
             if (element != null)
             {
-                // Only a Canvas parent is invalidated here; the Dock metadata has no layout flags,
-                // so other parents do not re-arrange on this change.
-                Canvas canvasParent = element.Parent as Canvas;
+                // A DockPanel parent is re-measured here, since Dock changes its desired size too;
+                // the Dock metadata has no layout flags.
+                DockPanel dockParent = element.Parent as DockPanel;
 
-                if (canvasParent != null)
+                if (dockParent != null)
                 {
-                    canvasParent.InvalidateArrange();
+                    dockParent.InvalidateMeasure();
                 }
             }
         }

@@ -1,37 +1,60 @@
-using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
 
 namespace EmptyKeys.UserInterface.Controls
 {
     /// <summary>
-    /// *implied: never named by src*; used in ComboBox.cs, DataGrid.cs, DataGridCellsPresenter.cs, ListBox.cs.
+    /// The items of an <see cref="ItemsControl"/>, in the order of its items source.
     /// </summary>
-    public class ItemCollection
+    public class ItemCollection : IEnumerable
     {
-        public int Count { get; set; }
+        private readonly List<object> items = new List<object>();
 
-        public int IndexOf(object item)
+        /// <summary>
+        /// Gets the number of items.
+        /// </summary>
+        public int Count
         {
-            throw new System.NotImplementedException();
+            get { return this.items.Count; }
         }
 
-        public object this[int index] { get { throw new System.NotImplementedException(); } }
+        /// <summary>
+        /// Gets the item at the given index.
+        /// </summary>
+        public object this[int index]
+        {
+            get { return this.items[index]; }
+        }
+
+        /// <summary>
+        /// Gets the index of the item, or -1.
+        /// </summary>
+        public int IndexOf(object item)
+        {
+            return this.items.IndexOf(item);
+        }
+
+        /// <summary>
+        /// Returns an enumerator over the items.
+        /// </summary>
+        public IEnumerator GetEnumerator()
+        {
+            return this.items.GetEnumerator();
+        }
+
+        internal void Insert(int index, object item)
+        {
+            this.items.Insert(index, item);
+        }
+
+        internal void RemoveAt(int index)
+        {
+            this.items.RemoveAt(index);
+        }
+
+        internal void Clear()
+        {
+            this.items.Clear();
+        }
     }
 }

@@ -1,30 +1,16 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
-
 namespace EmptyKeys.UserInterface.Controls
 {
     /// <summary>
-    /// TextBox variant; TextEditor rejects non-digit input (except leading '-') when its scope `is NumericTextBox`.
+    /// A text box that takes only digits, and a minus sign as the first character.
     /// </summary>
     public class NumericTextBox : TextBox
     {
-
+        /// <summary>
+        /// Initializes a new instance of the <see cref="NumericTextBox"/> class.
+        /// </summary>
+        public NumericTextBox()
+            : base()
+        {
+        }
     }
 }

@@ -101,8 +101,8 @@ namespace EmptyKeys.UserInterface.Controls
                 UIElement child = this.Children[i];
                 if (child != null)
                 {
-                    Size si = new Size(Math.Max(finalSize.Width, child.DesiredSize.Width),
-                        Math.Max(finalSize.Height, child.DesiredSize.Height));
+                    // The slot is the child's desired size, centred on its point of the circle.
+                    Size si = child.DesiredSize;
                     // Children start at angle 0, on the right, and go counter-clockwise, because
                     // screen Y grows downwards and the sine is negated.
                     ptZeroOffset = new PointF((float)(Math.Cos(offsetAngle) * radius), (float)(-Math.Sin(offsetAngle) * radius));

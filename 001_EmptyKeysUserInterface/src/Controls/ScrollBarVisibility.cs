@@ -1,31 +1,20 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
-
 namespace EmptyKeys.UserInterface.Controls
 {
     /// <summary>
-    /// Disabled, Hidden used (Auto/Visible implied).
+    /// When a scroll viewer shows a scroll bar.
     /// </summary>
     public enum ScrollBarVisibility
     {
+        /// <summary>No scroll bar, and the content cannot scroll that way.</summary>
         Disabled,
+
+        /// <summary>Shown when the content is larger than the viewport.</summary>
+        Auto,
+
+        /// <summary>Never shown, but the content can scroll.</summary>
         Hidden,
+
+        /// <summary>Always shown.</summary>
+        Visible,
     }
 }

@@ -1,32 +1,40 @@
-using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
 
 namespace EmptyKeys.UserInterface.Controls
 {
     /// <summary>
-    /// ctor(removed, added, source) where passes two List&lt;ItemsControl.ItemInfo&gt; and the ListBox; passed to Selector.OnSelectionChanged.
+    /// Tells which items a selection change removed and added.
     /// </summary>
     public class SelectionChangedEventArgs : RoutedEventArgs
     {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="SelectionChangedEventArgs"/> class.
+        /// </summary>
         public SelectionChangedEventArgs(IList<ItemsControl.ItemInfo> removedInfos, IList<ItemsControl.ItemInfo> addedInfos, object source)
         {
+            this.Source = source;
+            this.RemovedItems = new List<object>();
+            foreach (var info in removedInfos)
+            {
+                this.RemovedItems.Add(info.Item);
+            }
+
+            this.AddedItems = new List<object>();
+            foreach (var info in addedInfos)
+            {
+                this.AddedItems.Add(info.Item);
+            }
         }
+
+        /// <summary>
+        /// Gets the items that were unselected.
+        /// </summary>
+        public IList RemovedItems { get; private set; }
+
+        /// <summary>
+        /// Gets the items that were selected.
+        /// </summary>
+        public IList AddedItems { get; private set; }
     }
 }

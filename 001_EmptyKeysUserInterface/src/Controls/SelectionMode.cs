@@ -1,32 +1,17 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
-
 namespace EmptyKeys.UserInterface.Controls
 {
     /// <summary>
-    /// Single, Multiple, Extended (ListBox).
+    /// How a list box selects items on clicks.
     /// </summary>
     public enum SelectionMode
     {
+        /// <summary>One item at a time.</summary>
         Single,
+
+        /// <summary>Each click toggles an item.</summary>
         Multiple,
+
+        /// <summary>A click selects one item; Ctrl toggles, Shift selects a range.</summary>
         Extended,
     }
 }

@@ -1,30 +1,34 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
 using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
 
 namespace EmptyKeys.UserInterface.Controls
 {
     /// <summary>
-    /// Selector that hosts TabPanel; TabStripPlacement (Dock) read by TabPanel via TemplatedParent.
+    /// A selector whose items show as tabs in a <see cref="TabPanel"/> docked at
+    /// <see cref="TabStripPlacement"/>.
     /// </summary>
     public class TabControl : Selector
     {
-        public Dock TabStripPlacement { get; set; }
+        private static readonly Type typeOfThis = typeof(TabControl);
+
+        /// <summary>
+        /// Identifies the TabStripPlacement dependency property.
+        /// </summary>
+        public static readonly DependencyProperty TabStripPlacementProperty;
+
+        static TabControl()
+        {
+            TabStripPlacementProperty = DependencyProperty.Register("TabStripPlacement", typeof(Dock), typeOfThis,
+                new FrameworkPropertyMetadata(Dock.Top, FrameworkPropertyMetadataOptions.AffectsMeasure));
+        }
+
+        /// <summary>
+        /// Gets or sets the side the tabs are docked at.
+        /// </summary>
+        public Dock TabStripPlacement
+        {
+            get { return (Dock)this.GetValue(TabStripPlacementProperty); }
+            set { this.SetValue(TabStripPlacementProperty, value); }
+        }
     }
 }

@@ -317,11 +317,11 @@ namespace EmptyKeys.UserInterface.Controls
 				result = this.VirtualKeyboard.HitTest(point, isMouseOver);
 			}
 
-			// Tested after the virtual keyboard, so a visible popup overrides a keyboard hit at
-			// the same point.
+			// Tested after the virtual keyboard, so a popup hit overrides a keyboard hit at the
+			// same point; a popup miss keeps the keyboard's result.
 			if (PopupWindow != null && PopupWindow.Visibility == Visibility.Visible)
 			{
-				result = PopupWindow.HitTest(point, isMouseOver);
+				result = PopupWindow.HitTest(point, isMouseOver) ?? result;
 			}
 
 			if (result == null)
@@ -458,8 +458,9 @@ namespace EmptyKeys.UserInterface.Controls
 
 				// measure and arrange
 				this.Measure(this.size);
-				// The root is arranged at the origin: only Size is set here, and X and Y are reset
-				// to 0 by the two lines above when no overlay was arranged earlier in this pass.
+				// The root is arranged at the origin, whatever position an overlay left above.
+				visualOffset.X = 0;
+				visualOffset.Y = 0;
 				visualOffset.Size = this.size;
 				this.Arrange(visualOffset);
 
@@ -684,25 +685,18 @@ namespace EmptyKeys.UserInterface.Controls
 
 					break;
 				case NotifyCollectionChangedAction.Replace:
-					// Every replaced item is written to the same starting index, so only
-					// single-item replaces land each item in its own window.
+					// Each replaced item goes to its own window, from the starting index on.
 					for (int i = 0; i < e.OldItems.Count; i++)
 					{
-						this.ReplaceWindow(newIndex, e.NewItems[i]);
+						this.ReplaceWindow(newIndex == -1 ? newIndex : newIndex + i, e.NewItems[i]);
 					}
 
 					break;
 				case NotifyCollectionChangedAction.Remove:
 					foreach (var oldItem in e.OldItems)
 					{
+						// Each removal shifts the list, so the next item is at the same index.
 						this.RemoveWindow(oldIndex, oldItem);
-						if (oldIndex != -1)
-						{
-							// Each removal shifts the list, yet the index is advanced, so
-							// multi-item removals with a known index take every other window from
-							// the start.
-							oldIndex++;
-						}
 					}
 
 					break;

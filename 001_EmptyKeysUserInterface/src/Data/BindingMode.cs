@@ -1,31 +1,23 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
-
 namespace EmptyKeys.UserInterface.Data
 {
     /// <summary>
-    /// OneWay, TwoWay used.
+    /// Direction of the data flow of a binding.
     /// </summary>
     public enum BindingMode
     {
+        /// <summary>
+        /// Two-way when the target property's metadata has BindsTwoWayByDefault, else one-way.
+        /// </summary>
+        Default,
+
+        /// <summary>
+        /// Source changes update the target.
+        /// </summary>
         OneWay,
+
+        /// <summary>
+        /// Source changes update the target and target changes are written back to the source.
+        /// </summary>
         TwoWay,
     }
 }

@@ -1,32 +1,17 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
-
 namespace EmptyKeys.UserInterface.Data
 {
     /// <summary>
-    /// ClearAllBindings(DependencyObject) (ControlTemplate.ClearTemplateCache).
+    /// Static helpers for bindings.
     /// </summary>
     public static class BindingOperations
     {
+        /// <summary>
+        /// Removes every binding of the target; its properties fall back to their other values.
+        /// </summary>
+        /// <param name="target">The target object.</param>
         public static void ClearAllBindings(DependencyObject target)
         {
+            target.ClearAllBindings();
         }
     }
 }

@@ -1,30 +1,16 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
-
 namespace EmptyKeys.UserInterface.Documents
 {
     /// <summary>
-    /// Implemented by Add/RemoveTextMemento with exactly `IUndoMemento&lt;T&gt; Restore(T target)`; no other members allowed.
+    /// One stored change that can be undone on its target.
     /// </summary>
+    /// <typeparam name="T">The type of the changed object.</typeparam>
     public interface IUndoMemento<T>
     {
+        /// <summary>
+        /// Undoes the change on the target.
+        /// </summary>
+        /// <param name="target">The target.</param>
+        /// <returns>The memento that undoes this restore (redoes the change).</returns>
         IUndoMemento<T> Restore(T target);
     }
 }

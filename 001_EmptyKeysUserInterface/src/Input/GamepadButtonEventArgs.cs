@@ -1,32 +1,47 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
 
 namespace EmptyKeys.UserInterface.Input
 {
     /// <summary>
-    /// ChangeButton (GamepadInput), InputListener.
+    /// Arguments of gamepad button events.
     /// </summary>
     public class GamepadButtonEventArgs : InputEventArgs
     {
-        public GamepadInput ChangeButton { get; set; }
+        /// <summary>
+        /// Initializes a new instance of the <see cref="GamepadButtonEventArgs"/> class.
+        /// </summary>
+        /// <param name="changeButton">The button.</param>
+        /// <param name="timestamp">The timestamp.</param>
+        /// <param name="routedEvent">The routed event.</param>
+        /// <param name="source">The source.</param>
+        public GamepadButtonEventArgs(GamepadInput changeButton, double timestamp, RoutedEvent routedEvent, object source)
+            : base(timestamp, routedEvent, source)
+        {
+            this.ChangeButton = changeButton;
+        }
 
+        /// <summary>
+        /// Gets the button that was pressed.
+        /// </summary>
+        public GamepadInput ChangeButton { get; private set; }
+
+        /// <summary>
+        /// Gets or sets the listener of the button, which can repeat the press.
+        /// </summary>
         public RepeatInputListener InputListener { get; set; }
+
+        /// <inheritdoc />
+        protected override void InvokeEventHandler(Delegate genericHandler, object genericTarget)
+        {
+            GamepadButtonEventHandler handler = genericHandler as GamepadButtonEventHandler;
+            if (handler != null)
+            {
+                handler(genericTarget, this);
+            }
+            else
+            {
+                base.InvokeEventHandler(genericHandler, genericTarget);
+            }
+        }
     }
 }

@@ -1,34 +1,29 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
-
 namespace EmptyKeys.UserInterface.Input
 {
     /// <summary>
-    /// AButton, BButton, DPad, LeftThumbStick, RightThumbStick.
+    /// Gamepad buttons, D-pad and thumb sticks.
     /// </summary>
     public enum GamepadInput
     {
+        /// <summary>The A button.</summary>
         AButton,
+
+        /// <summary>The B button.</summary>
         BButton,
+
+        /// <summary>The X button.</summary>
+        XButton,
+
+        /// <summary>The Y button.</summary>
+        YButton,
+
+        /// <summary>The D-pad.</summary>
         DPad,
+
+        /// <summary>The left thumb stick.</summary>
         LeftThumbStick,
+
+        /// <summary>The right thumb stick.</summary>
         RightThumbStick,
     }
 }

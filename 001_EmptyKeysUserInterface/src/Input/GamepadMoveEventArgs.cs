@@ -1,36 +1,61 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
 
 namespace EmptyKeys.UserInterface.Input
 {
     /// <summary>
-    /// MoveInput (GamepadInput), MoveVector (float X/Y; Y&gt;0 = up), State (shoulder buttons), InputListener, Timestamp.
+    /// Arguments of gamepad move events (D-pad and thumb sticks).
     /// </summary>
     public class GamepadMoveEventArgs : InputEventArgs
     {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="GamepadMoveEventArgs"/> class.
+        /// </summary>
+        /// <param name="moveInput">The D-pad or stick that moved.</param>
+        /// <param name="moveVector">The direction; Y greater than 0 is up.</param>
+        /// <param name="state">The gamepad state.</param>
+        /// <param name="timestamp">The timestamp.</param>
+        /// <param name="routedEvent">The routed event.</param>
+        /// <param name="source">The source.</param>
+        public GamepadMoveEventArgs(GamepadInput moveInput, PointF moveVector, GamepadStateBase state, double timestamp, RoutedEvent routedEvent, object source)
+            : base(timestamp, routedEvent, source)
+        {
+            this.MoveInput = moveInput;
+            this.MoveVector = moveVector;
+            this.State = state;
+        }
+
+        /// <summary>
+        /// Gets the D-pad or stick that moved.
+        /// </summary>
+        public GamepadInput MoveInput { get; private set; }
+
+        /// <summary>
+        /// Gets the direction, each axis -1..1; Y greater than 0 is up.
+        /// </summary>
+        public PointF MoveVector { get; private set; }
+
+        /// <summary>
+        /// Gets the gamepad state (for the shoulder buttons).
+        /// </summary>
+        public GamepadStateBase State { get; private set; }
+
+        /// <summary>
+        /// Gets or sets the D-pad listener, which can repeat the move; null for the sticks.
+        /// </summary>
         public RepeatInputListener InputListener { get; set; }
 
-        public GamepadInput MoveInput { get; set; }
-
-        public PointF MoveVector { get; set; }
-
-        public GamepadStateBase State { get; set; }
+        /// <inheritdoc />
+        protected override void InvokeEventHandler(Delegate genericHandler, object genericTarget)
+        {
+            GamepadMoveEventHandler handler = genericHandler as GamepadMoveEventHandler;
+            if (handler != null)
+            {
+                handler(genericTarget, this);
+            }
+            else
+            {
+                base.InvokeEventHandler(genericHandler, genericTarget);
+            }
+        }
     }
 }

@@ -1,32 +1,21 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
-
 namespace EmptyKeys.UserInterface.Input
 {
     /// <summary>
-    /// CanExecute(object), Execute(object) (DataGrid sorting command; CommandHelpers).
+    /// An action that can be run with a parameter.
     /// </summary>
     public interface ICommand
     {
+        /// <summary>
+        /// Tells whether the command can run now.
+        /// </summary>
+        /// <param name="parameter">The command parameter.</param>
+        /// <returns>True when the command can run.</returns>
         bool CanExecute(object parameter);
 
+        /// <summary>
+        /// Runs the command.
+        /// </summary>
+        /// <param name="parameter">The command parameter.</param>
         void Execute(object parameter);
     }
 }

@@ -1,32 +1,18 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
-
 namespace EmptyKeys.UserInterface.Input
 {
     /// <summary>
-    /// Implemented by EventTriggerSourceListener with exactly `ICommand Command {get;set;}` and `object CommandParameter {get;}` - the interface may declare no other members.
+    /// An object that runs a command with a parameter.
     /// </summary>
     public interface ICommandSource
     {
+        /// <summary>
+        /// Gets the command.
+        /// </summary>
         ICommand Command { get; }
 
+        /// <summary>
+        /// Gets the parameter passed to the command.
+        /// </summary>
         object CommandParameter { get; }
     }
 }

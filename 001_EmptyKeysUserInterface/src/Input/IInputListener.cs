@@ -1,30 +1,14 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
-
 namespace EmptyKeys.UserInterface.Input
 {
     /// <summary>
-    /// Update(double elapsedGameTime) (Touch polls its listeners through it).
+    /// An input listener polled once a frame.
     /// </summary>
     public interface IInputListener
     {
+        /// <summary>
+        /// Polls the input.
+        /// </summary>
+        /// <param name="elapsedGameTime">The time since the last frame, in milliseconds.</param>
         void Update(double elapsedGameTime);
     }
 }

@@ -1,36 +1,41 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
 
 namespace EmptyKeys.UserInterface.Input
 {
     /// <summary>
-    /// *implied: never named by src*; used in Control.cs, TextBox.cs, Touch.cs, TouchGestureInputListener.cs, TouchInputListener.cs.
+    /// The engine's input device: the states of mouse, keyboard, gamepad and touch, and the
+    /// platform's own text-entry keyboard.
     /// </summary>
     public abstract class InputDeviceBase
     {
-        public MouseStateBase MouseState { get; set; }
+        /// <summary>
+        /// Gets the mouse state.
+        /// </summary>
+        public abstract MouseStateBase MouseState { get; }
 
-        public void ShowVirtualKeyboard(Action<string> onDataReceived, string title, string defaultText, string description, int maxLength)
-        {
-        }
+        /// <summary>
+        /// Gets the keyboard state.
+        /// </summary>
+        public abstract KeyboardStateBase KeyboardState { get; }
 
-        public TouchStateBase TouchState { get; set; }
+        /// <summary>
+        /// Gets the gamepad state.
+        /// </summary>
+        public abstract GamepadStateBase GamepadState { get; }
+
+        /// <summary>
+        /// Gets the touch state.
+        /// </summary>
+        public abstract TouchStateBase TouchState { get; }
+
+        /// <summary>
+        /// Shows the platform's text-entry keyboard; <paramref name="onDataReceived"/> gets the entered text.
+        /// </summary>
+        /// <param name="onDataReceived">Receives the entered text.</param>
+        /// <param name="title">The title.</param>
+        /// <param name="defaultText">The text to start with.</param>
+        /// <param name="description">The description.</param>
+        /// <param name="maxLength">The maximum length of the text.</param>
+        public abstract void ShowVirtualKeyboard(Action<string> onDataReceived, string title, string defaultText, string description, int maxLength);
     }
 }

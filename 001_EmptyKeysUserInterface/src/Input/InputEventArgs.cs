@@ -1,42 +1,36 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
-
 namespace EmptyKeys.UserInterface.Input
 {
     /// <summary>
-    /// Base of all input args (TouchEventArgs/TouchGestureEventArgs derive): ctors (double timestamp, RoutedEvent) and (double, RoutedEvent, object source), Timestamp.
+    /// Base of the arguments of every input event; carries the time of the frame that produced it.
     /// </summary>
     public class InputEventArgs : RoutedEventArgs
     {
-        public InputEventArgs()
-        {
-        }
-
-        public InputEventArgs(double timestamp, RoutedEvent routedEvent, object source)
-        {
-        }
-
+        /// <summary>
+        /// Initializes a new instance of the <see cref="InputEventArgs"/> class.
+        /// </summary>
+        /// <param name="timestamp">The time of the input, in seconds since the first input frame.</param>
+        /// <param name="routedEvent">The routed event.</param>
         public InputEventArgs(double timestamp, RoutedEvent routedEvent)
+            : base(routedEvent)
         {
+            this.Timestamp = timestamp;
         }
 
-        public double Timestamp { get; set; }
+        /// <summary>
+        /// Initializes a new instance of the <see cref="InputEventArgs"/> class.
+        /// </summary>
+        /// <param name="timestamp">The time of the input, in seconds since the first input frame.</param>
+        /// <param name="routedEvent">The routed event.</param>
+        /// <param name="source">The source of the event.</param>
+        public InputEventArgs(double timestamp, RoutedEvent routedEvent, object source)
+            : base(routedEvent, source)
+        {
+            this.Timestamp = timestamp;
+        }
+
+        /// <summary>
+        /// Gets the time of the input, in seconds since the first input frame.
+        /// </summary>
+        public double Timestamp { get; private set; }
     }
 }

@@ -1,34 +1,22 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
-
 namespace EmptyKeys.UserInterface.Input
 {
     /// <summary>
-    /// Abstract base of TouchGesture: public abstract bool Matches(InputEventArgs).
+    /// A gesture that input events can be compared with.
     /// </summary>
     public abstract class InputGesture
     {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="InputGesture"/> class.
+        /// </summary>
         protected InputGesture()
         {
         }
 
+        /// <summary>
+        /// Tells whether the input event matches this gesture.
+        /// </summary>
+        /// <param name="args">The input event data.</param>
+        /// <returns>True when it matches.</returns>
         public abstract bool Matches(InputEventArgs args);
     }
 }

@@ -1,35 +1,24 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
-
 namespace EmptyKeys.UserInterface.Input
 {
     /// <summary>
-    /// Current.GetCurrentKeyboardLayout() -&gt; layout that maps KeyCode+shift to a char.
+    /// Gives the keyboard layout that turns keys into characters.
     /// </summary>
     public class InputLanguageManager
     {
-        public static InputLanguageManager Current { get; set; }
+        private readonly KeyboardLayout layout = new KeyboardLayout();
 
+        /// <summary>
+        /// Gets the input language manager.
+        /// </summary>
+        public static InputLanguageManager Current { get; } = new InputLanguageManager();
+
+        /// <summary>
+        /// Gets the current keyboard layout.
+        /// </summary>
+        /// <returns>The layout.</returns>
         public KeyboardLayout GetCurrentKeyboardLayout()
         {
-            throw new System.NotImplementedException();
+            return this.layout;
         }
     }
 }

@@ -1,49 +1,61 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
-
 namespace EmptyKeys.UserInterface.Input
 {
     /// <summary>
-    /// Polling listener base: protected ctor(getCurrentValue delegate), protected fields currentValue/lastValue (T) and getCurrentValue, Update(double) from IInputListener that shifts lastValue&lt;-currentValue, re-polls and calls protected virtual OnUpdate().
+    /// Polls one input value each frame and keeps the value of the frame before.
     /// </summary>
+    /// <typeparam name="T">The type of the value.</typeparam>
     public abstract class InputListener<T> : IInputListener
     {
         /// <summary>
-        /// Reads the current value of the listened input.
+        /// The value of this frame.
         /// </summary>
-        public delegate T InputListenerGetCurrentValueDelegate();
-
-        protected InputListener(InputListener<T>.InputListenerGetCurrentValueDelegate getCurrentValue)
-        {
-        }
-
         protected T currentValue;
 
-        protected InputListener<T>.InputListenerGetCurrentValueDelegate getCurrentValue;
-
+        /// <summary>
+        /// The value of the frame before.
+        /// </summary>
         protected T lastValue;
 
-        public void Update(double elapsedGameTime)
+        /// <summary>
+        /// Reads the current value.
+        /// </summary>
+        protected InputListenerGetCurrentValueDelegate getCurrentValue;
+
+        /// <summary>
+        /// The time since the last frame, in milliseconds, as given to <see cref="Update"/>.
+        /// </summary>
+        protected double elapsedGameTime;
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="InputListener{T}"/> class.
+        /// </summary>
+        /// <param name="getCurrentValue">Reads the current value.</param>
+        protected InputListener(InputListenerGetCurrentValueDelegate getCurrentValue)
         {
+            this.getCurrentValue = getCurrentValue;
         }
 
+        /// <summary>
+        /// Reads the current value of the input.
+        /// </summary>
+        /// <returns>The value.</returns>
+        public delegate T InputListenerGetCurrentValueDelegate();
+
+        /// <summary>
+        /// Moves the current value to the last value, reads the new one and runs <see cref="OnUpdate"/>.
+        /// </summary>
+        /// <param name="elapsedGameTime">The time since the last frame, in milliseconds.</param>
+        public void Update(double elapsedGameTime)
+        {
+            this.elapsedGameTime = elapsedGameTime;
+            this.lastValue = this.currentValue;
+            this.currentValue = this.getCurrentValue();
+            this.OnUpdate();
+        }
+
+        /// <summary>
+        /// Called after the value was read.
+        /// </summary>
         protected virtual void OnUpdate()
         {
         }

@@ -1,30 +1,43 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
 
 namespace EmptyKeys.UserInterface.Input
 {
     /// <summary>
-    /// Key (KeyCode); Source is the KeyInputListener when key repeat can be enabled.
+    /// Arguments of key events. The source is the key's <see cref="KeyInputListener"/>, so a
+    /// handler can switch on key repeat.
     /// </summary>
     public class KeyEventArgs : InputEventArgs
     {
-        public KeyCode Key { get; set; }
+        /// <summary>
+        /// Initializes a new instance of the <see cref="KeyEventArgs"/> class.
+        /// </summary>
+        /// <param name="key">The key.</param>
+        /// <param name="timestamp">The timestamp.</param>
+        /// <param name="routedEvent">The routed event.</param>
+        /// <param name="source">The source.</param>
+        public KeyEventArgs(KeyCode key, double timestamp, RoutedEvent routedEvent, object source)
+            : base(timestamp, routedEvent, source)
+        {
+            this.Key = key;
+        }
+
+        /// <summary>
+        /// Gets the key.
+        /// </summary>
+        public KeyCode Key { get; private set; }
+
+        /// <inheritdoc />
+        protected override void InvokeEventHandler(Delegate genericHandler, object genericTarget)
+        {
+            KeyEventHandler handler = genericHandler as KeyEventHandler;
+            if (handler != null)
+            {
+                handler(genericTarget, this);
+            }
+            else
+            {
+                base.InvokeEventHandler(genericHandler, genericTarget);
+            }
+        }
     }
 }

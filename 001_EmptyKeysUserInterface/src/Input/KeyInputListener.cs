@@ -1,35 +1,24 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
-
 namespace EmptyKeys.UserInterface.Input
 {
     /// <summary>
-    /// Keyboard listener type; only type-tests KeyEventArgs.Source against it and calls EnableRepeat(400, 25).
+    /// Listens to one keyboard key; it is the source of that key's events.
     /// </summary>
     public class KeyInputListener : RepeatInputListener
     {
-        public KeyInputListener(InputListener<bool>.InputListenerGetCurrentValueDelegate getCurrentValue)
-            : base(getCurrentValue)
+        /// <summary>
+        /// Initializes a new instance of the <see cref="KeyInputListener"/> class.
+        /// </summary>
+        /// <param name="key">The key.</param>
+        public KeyInputListener(KeyCode key)
+            : base(null)
         {
+            this.Key = key;
+            this.getCurrentValue = () => Engine.Instance.InputDevice.KeyboardState.IsKeyPressed(key);
         }
 
-
+        /// <summary>
+        /// Gets the key.
+        /// </summary>
+        public KeyCode Key { get; private set; }
     }
 }

@@ -1,30 +1,17 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
-
 namespace EmptyKeys.UserInterface.Input
 {
     /// <summary>
-    /// Key used by VirtualKeyboardMapItem default.
+    /// Kinds of virtual keyboard map items.
     /// </summary>
     public enum MapItemType
     {
+        /// <summary>A key that types its KeyCode.</summary>
         Key,
+
+        /// <summary>The Shift key, which switches shifted characters on and off.</summary>
+        Shift,
+
+        /// <summary>The key that switches between letters and numbers.</summary>
+        ModeSwitch,
     }
 }

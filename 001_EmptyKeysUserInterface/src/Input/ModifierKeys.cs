@@ -1,33 +1,21 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
-
 namespace EmptyKeys.UserInterface.Input
 {
     /// <summary>
-    /// [Flags]: None, Control, Shift used (& ModifierKeys.Control).
+    /// Modifier keys held down.
     /// </summary>
     [System.Flags]
     public enum ModifierKeys
     {
+        /// <summary>No modifier.</summary>
         None = 0,
-        Control = 1,
-        Shift = 2,
+
+        /// <summary>An Alt key.</summary>
+        Alt = 1,
+
+        /// <summary>A Control key.</summary>
+        Control = 2,
+
+        /// <summary>A Shift key.</summary>
+        Shift = 4,
     }
 }

@@ -1,37 +1,58 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
 
 namespace EmptyKeys.UserInterface.Input
 {
     /// <summary>
-    /// State (MouseStateBase), MouseDevice, GetPosition() (absolute pixels).
+    /// Arguments of mouse events: the mouse state and the mouse device.
     /// </summary>
     public class MouseEventArgs : InputEventArgs
     {
-        public PointF GetPosition()
+        /// <summary>
+        /// Initializes a new instance of the <see cref="MouseEventArgs"/> class.
+        /// </summary>
+        /// <param name="state">The mouse state.</param>
+        /// <param name="timestamp">The timestamp.</param>
+        /// <param name="routedEvent">The routed event.</param>
+        /// <param name="source">The source.</param>
+        public MouseEventArgs(MouseStateBase state, double timestamp, RoutedEvent routedEvent, object source)
+            : base(timestamp, routedEvent, source)
         {
-            throw new System.NotImplementedException();
+            this.State = state;
+            this.MouseDevice = InputManager.Current.MouseDevice;
         }
 
-        public Mouse MouseDevice { get; set; }
+        /// <summary>
+        /// Gets the mouse device.
+        /// </summary>
+        public Mouse MouseDevice { get; private set; }
 
-        public MouseStateBase State { get; set; }
+        /// <summary>
+        /// Gets the mouse state.
+        /// </summary>
+        public MouseStateBase State { get; private set; }
+
+        /// <summary>
+        /// Gets the pointer position in viewport pixels.
+        /// </summary>
+        /// <returns>The position.</returns>
+        public PointF GetPosition()
+        {
+            Rect viewport = Engine.Instance.Renderer.GetViewport();
+            return new PointF(this.State.NormalizedX * viewport.Width, this.State.NormalizedY * viewport.Height);
+        }
+
+        /// <inheritdoc />
+        protected override void InvokeEventHandler(Delegate genericHandler, object genericTarget)
+        {
+            MouseEventHandler handler = genericHandler as MouseEventHandler;
+            if (handler != null)
+            {
+                handler(genericTarget, this);
+            }
+            else
+            {
+                base.InvokeEventHandler(genericHandler, genericTarget);
+            }
+        }
     }
 }

@@ -1,30 +1,43 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
-
 namespace EmptyKeys.UserInterface.Input
 {
     /// <summary>
-    /// *implied: never named by src*; used in TextBoxBase.cs.
+    /// The mouse state of the current frame; the engine refreshes it in <see cref="Update"/>.
     /// </summary>
     public abstract class MouseStateBase
     {
+        /// <summary>
+        /// Gets or sets a value indicating whether the left button is pressed.
+        /// </summary>
         public bool IsLeftButtonPressed { get; set; }
+
+        /// <summary>
+        /// Gets or sets a value indicating whether the middle button is pressed.
+        /// </summary>
+        public bool IsMiddleButtonPressed { get; set; }
+
+        /// <summary>
+        /// Gets or sets a value indicating whether the right button is pressed.
+        /// </summary>
+        public bool IsRightButtonPressed { get; set; }
+
+        /// <summary>
+        /// Gets or sets the pointer X position, 0..1 across the viewport.
+        /// </summary>
+        public float NormalizedX { get; set; }
+
+        /// <summary>
+        /// Gets or sets the pointer Y position, 0..1 down the viewport.
+        /// </summary>
+        public float NormalizedY { get; set; }
+
+        /// <summary>
+        /// Gets or sets the accumulated wheel value.
+        /// </summary>
+        public int ScrollWheelValue { get; set; }
+
+        /// <summary>
+        /// Reads the state of this frame.
+        /// </summary>
+        public abstract void Update();
     }
 }

@@ -1,39 +1,84 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
-
 namespace EmptyKeys.UserInterface.Input
 {
     /// <summary>
-    /// InputListener&lt;bool&gt; with auto-repeat: protected ctor(delegate), protected bool repeatEnabled, EnableRepeat(int delayMs, int intervalMs) (called with 400/25 and RepeatButton.Delay/Interval).
+    /// Listens to a pressed/released input and can repeat a held press.
     /// </summary>
     public abstract class RepeatInputListener : InputListener<bool>
     {
-        protected RepeatInputListener(InputListener<bool>.InputListenerGetCurrentValueDelegate getCurrentValue)
+        /// <summary>
+        /// Whether the held press repeats; cleared on release.
+        /// </summary>
+        protected bool repeatEnabled;
+
+        private double heldTime;
+        private double nextRepeatTime;
+        private int repeatInterval;
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="RepeatInputListener"/> class.
+        /// </summary>
+        /// <param name="getCurrentValue">Reads whether the input is pressed.</param>
+        protected RepeatInputListener(InputListenerGetCurrentValueDelegate getCurrentValue)
             : base(getCurrentValue)
         {
         }
 
+        /// <summary>
+        /// Occurs when the input is pressed, and again on each repeat.
+        /// </summary>
+        internal event InputListenerDelegate Pressed;
+
+        /// <summary>
+        /// Occurs when the input is released.
+        /// </summary>
+        internal event InputListenerDelegate Released;
+
+        /// <summary>
+        /// Repeats the press while it is held: first after <paramref name="delay"/>, then every
+        /// <paramref name="interval"/> (milliseconds). Ends with the release. Handlers call this on
+        /// every press, repeats included, so a call while repeating changes nothing.
+        /// </summary>
+        /// <param name="delay">The time before the first repeat.</param>
+        /// <param name="interval">The time between repeats.</param>
         public void EnableRepeat(int delay, int interval)
         {
+            if (this.repeatEnabled)
+            {
+                return;
+            }
+
+            this.repeatEnabled = true;
+            this.heldTime = 0;
+            this.nextRepeatTime = delay;
+            this.repeatInterval = interval;
         }
 
-        protected bool repeatEnabled;
+        /// <inheritdoc />
+        protected override void OnUpdate()
+        {
+            if (!this.currentValue)
+            {
+                this.repeatEnabled = false;
+            }
+            else if (this.repeatEnabled && this.lastValue)
+            {
+                this.heldTime += this.elapsedGameTime;
+                if (this.heldTime >= this.nextRepeatTime)
+                {
+                    // A repeat looks like a fresh press to this class and to subclasses.
+                    this.nextRepeatTime += this.repeatInterval;
+                    this.lastValue = false;
+                }
+            }
+
+            if (this.currentValue && !this.lastValue)
+            {
+                this.Pressed?.Invoke();
+            }
+            else if (!this.currentValue && this.lastValue)
+            {
+                this.Released?.Invoke();
+            }
+        }
     }
 }

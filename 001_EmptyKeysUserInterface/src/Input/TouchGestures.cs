@@ -1,31 +1,29 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
-
 namespace EmptyKeys.UserInterface.Input
 {
     /// <summary>
-    /// Tap, SingleTap used (others implied).
+    /// Touch gestures the engine recognizes.
     /// </summary>
     public enum TouchGestures
     {
+        /// <summary>A tap.</summary>
         Tap,
+
+        /// <summary>A tap that is not part of a double tap.</summary>
         SingleTap,
+
+        /// <summary>Two taps.</summary>
+        DoubleTap,
+
+        /// <summary>A finger held in place.</summary>
+        Hold,
+
+        /// <summary>A drag in any direction.</summary>
+        FreeDrag,
+
+        /// <summary>A quick swipe.</summary>
+        Flick,
+
+        /// <summary>Two fingers moving apart or together.</summary>
+        Pinch,
     }
 }

@@ -1,48 +1,54 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
-
 namespace EmptyKeys.UserInterface.Input
 {
     /// <summary>
-    /// Touch snapshot polled by Touch/Touch*Listener: NormalizedX/Y (0..1), MoveX/Y, IsTouched, Action (TouchAction), HasGesture, Gesture, Update().
+    /// The touch state of the current frame; the engine refreshes it in <see cref="Update"/>.
+    /// A touch reports IsTouched with Action DOWN, then MOVE, then UP in its last frame.
     /// </summary>
     public abstract class TouchStateBase
     {
+        /// <summary>
+        /// Gets or sets what the touch did this frame.
+        /// </summary>
         public TouchAction Action { get; set; }
 
-        public TouchGestures Gesture { get; set; }
-
-        public bool HasGesture { get; set; }
-
+        /// <summary>
+        /// Gets or sets a value indicating whether a finger is on the screen.
+        /// </summary>
         public bool IsTouched { get; set; }
 
-        public float MoveX { get; set; }
-
-        public float MoveY { get; set; }
-
+        /// <summary>
+        /// Gets or sets the touch X position, 0..1 across the viewport.
+        /// </summary>
         public float NormalizedX { get; set; }
 
+        /// <summary>
+        /// Gets or sets the touch Y position, 0..1 down the viewport.
+        /// </summary>
         public float NormalizedY { get; set; }
 
-        public void Update()
-        {
-        }
+        /// <summary>
+        /// Gets or sets a value indicating whether a gesture was recognized this frame.
+        /// </summary>
+        public bool HasGesture { get; set; }
+
+        /// <summary>
+        /// Gets or sets the recognized gesture.
+        /// </summary>
+        public TouchGestures Gesture { get; set; }
+
+        /// <summary>
+        /// Gets or sets the horizontal movement of the gesture.
+        /// </summary>
+        public float MoveX { get; set; }
+
+        /// <summary>
+        /// Gets or sets the vertical movement of the gesture.
+        /// </summary>
+        public float MoveY { get; set; }
+
+        /// <summary>
+        /// Reads the state of this frame.
+        /// </summary>
+        public abstract void Update();
     }
 }

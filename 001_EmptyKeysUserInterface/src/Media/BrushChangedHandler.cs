@@ -1,27 +1,9 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
-
 namespace EmptyKeys.UserInterface.Media
 {
     /// <summary>
-    /// delegate void (object sender, DependencyProperty property) - type of Brush.Changed.
+    /// Handles a change of a brush's property.
     /// </summary>
+    /// <param name="sender">The brush.</param>
+    /// <param name="property">The property that changed.</param>
     public delegate void BrushChangedHandler(object sender, DependencyProperty property);
 }

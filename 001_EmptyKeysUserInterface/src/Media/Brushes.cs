@@ -1,32 +1,24 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
-
 namespace EmptyKeys.UserInterface.Media
 {
     /// <summary>
-    /// Static Transparent (shared, never parented) and White.
+    /// Shared, frozen brushes.
     /// </summary>
     public static class Brushes
     {
-        public static SolidColorBrush Transparent { get; set; }
+        static Brushes()
+        {
+            Transparent = new SolidColorBrush(new ColorW(0f, 0f, 0f, 0f)) { IsFrozen = true };
+            White = new SolidColorBrush(new ColorW(1f, 1f, 1f, 1f)) { IsFrozen = true };
+        }
 
-        public static SolidColorBrush White { get; set; }
+        /// <summary>
+        /// Gets the transparent brush (Control's default Background).
+        /// </summary>
+        public static SolidColorBrush Transparent { get; private set; }
+
+        /// <summary>
+        /// Gets the white brush (Control's default Foreground).
+        /// </summary>
+        public static SolidColorBrush White { get; private set; }
     }
 }

@@ -1,42 +1,41 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
 using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
 
 namespace EmptyKeys.UserInterface.Media
 {
     /// <summary>
-    /// Back-end font: MeasureString(string|StringBuilder, dpiX, dpiY) -&gt; Size, LineSpacing, EffectType.
+    /// A font of the engine back end.
     /// </summary>
     public abstract class FontBase
     {
-        public FontEffectType EffectType { get; set; }
+        /// <summary>
+        /// Gets how the font is drawn.
+        /// </summary>
+        public abstract FontEffectType EffectType { get; }
 
-        public float LineSpacing { get; set; }
+        /// <summary>
+        /// Gets the height of a line in pixels.
+        /// </summary>
+        public abstract float LineSpacing { get; }
 
-        public Size MeasureString(string text, float dpiScaleX, float dpiScaleY)
-        {
-            throw new System.NotImplementedException();
-        }
+        /// <summary>
+        /// Measures text in layout units: its size in pixels divided by the DPI scales.
+        /// </summary>
+        /// <param name="text">The text, lines separated by '\n'.</param>
+        /// <param name="dpiScaleX">The horizontal DPI scale.</param>
+        /// <param name="dpiScaleY">The vertical DPI scale.</param>
+        /// <returns>The size of the text.</returns>
+        public abstract Size MeasureString(string text, float dpiScaleX, float dpiScaleY);
 
+        /// <summary>
+        /// Measures text in layout units: its size in pixels divided by the DPI scales.
+        /// </summary>
+        /// <param name="text">The text, lines separated by '\n'.</param>
+        /// <param name="dpiScaleX">The horizontal DPI scale.</param>
+        /// <param name="dpiScaleY">The vertical DPI scale.</param>
+        /// <returns>The size of the text.</returns>
         public Size MeasureString(StringBuilder text, float dpiScaleX, float dpiScaleY)
         {
-            throw new System.NotImplementedException();
+            return this.MeasureString(text.ToString(), dpiScaleX, dpiScaleY);
         }
     }
 }

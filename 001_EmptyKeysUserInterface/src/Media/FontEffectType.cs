@@ -1,30 +1,18 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
-
 namespace EmptyKeys.UserInterface.Media
 {
     /// <summary>
-    /// SDF used (TextBlock switches to Renderer.GetSDFFontEffect()).
+    /// How a font is drawn.
     /// </summary>
     public enum FontEffectType
     {
+        /// <summary>
+        /// A plain bitmap font.
+        /// </summary>
+        None,
+
+        /// <summary>
+        /// A signed distance field font, drawn with the renderer's SDF effect.
+        /// </summary>
         SDF,
     }
 }

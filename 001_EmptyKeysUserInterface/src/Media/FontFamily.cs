@@ -1,30 +1,22 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
-
 namespace EmptyKeys.UserInterface.Media
 {
     /// <summary>
-    /// Source (family name passed to FontManager.GetFont).
+    /// A font family, known by the name the engine loads it by.
     /// </summary>
     public class FontFamily
     {
-        public string Source { get; set; }
+        /// <summary>
+        /// Initializes a new instance of the <see cref="FontFamily"/> class.
+        /// </summary>
+        /// <param name="source">The family name.</param>
+        public FontFamily(string source)
+        {
+            this.Source = source;
+        }
+
+        /// <summary>
+        /// Gets the family name.
+        /// </summary>
+        public string Source { get; private set; }
     }
 }

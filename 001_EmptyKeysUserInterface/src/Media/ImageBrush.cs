@@ -1,33 +1,42 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
 
 namespace EmptyKeys.UserInterface.Media
 {
     /// <summary>
-    /// Static GetColorOverlay(DependencyObject) -&gt; ColorW (attached tint used by Image).
+    /// Image painting; holds the attached ColorOverlay tint that an Image draws its bitmap with.
     /// </summary>
     public class ImageBrush : Brush
     {
+        private static readonly Type typeOfThis = typeof(ImageBrush);
+
+        /// <summary>
+        /// The attached ColorOverlay property (default white: the image unchanged).
+        /// </summary>
+        public static readonly DependencyProperty ColorOverlayProperty;
+
+        static ImageBrush()
+        {
+            ColorOverlayProperty = DependencyProperty.RegisterAttached("ColorOverlay", typeof(ColorW), typeOfThis, new FrameworkPropertyMetadata(new ColorW(1f, 1f, 1f, 1f)));
+        }
+
+        /// <summary>
+        /// Gets the colour an element tints its image with.
+        /// </summary>
+        /// <param name="element">The element.</param>
+        /// <returns>The colour.</returns>
         public static ColorW GetColorOverlay(DependencyObject element)
         {
-            throw new System.NotImplementedException();
+            return (ColorW)element.GetValue(ColorOverlayProperty);
+        }
+
+        /// <summary>
+        /// Sets the colour an element tints its image with.
+        /// </summary>
+        /// <param name="element">The element.</param>
+        /// <param name="value">The colour.</param>
+        public static void SetColorOverlay(DependencyObject element, ColorW value)
+        {
+            element.SetValue(ColorOverlayProperty, value);
         }
     }
 }

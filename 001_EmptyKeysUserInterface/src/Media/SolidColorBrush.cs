@@ -1,34 +1,49 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
 
 namespace EmptyKeys.UserInterface.Media
 {
     /// <summary>
-    /// ctor(ColorW), Color.
+    /// Paints an area in one colour.
     /// </summary>
     public class SolidColorBrush : Brush
     {
-        public SolidColorBrush(ColorW color)
+        private static readonly Type typeOfThis = typeof(SolidColorBrush);
+
+        /// <summary>
+        /// The Color dependency property.
+        /// </summary>
+        public static readonly DependencyProperty ColorProperty;
+
+        static SolidColorBrush()
         {
+            ColorProperty = DependencyProperty.Register("Color", typeof(ColorW), typeOfThis, new FrameworkPropertyMetadata(new ColorW()));
         }
 
-        public ColorW Color { get; set; }
+        /// <summary>
+        /// Initializes a new instance of the <see cref="SolidColorBrush"/> class.
+        /// </summary>
+        /// <param name="color">The colour.</param>
+        public SolidColorBrush(ColorW color)
+        {
+            this.Color = color;
+        }
+
+        /// <summary>
+        /// Gets or sets the colour.
+        /// </summary>
+        public ColorW Color
+        {
+            get { return (ColorW)this.GetValue(ColorProperty); }
+            set { this.SetValue(ColorProperty, value); }
+        }
+
+        /// <summary>
+        /// Gets the colour.
+        /// </summary>
+        /// <returns>The colour.</returns>
+        protected override ColorW GetColor()
+        {
+            return this.Color;
+        }
     }
 }

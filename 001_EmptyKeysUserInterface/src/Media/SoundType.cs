@@ -1,35 +1,38 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
-
 namespace EmptyKeys.UserInterface.Media
 {
     /// <summary>
-    /// CheckBoxHover, RadioButtonHover, ListBoxMove, ListBoxSelect, TextBoxKeyPress, FocusChanged.
+    /// The user interface sounds the audio device plays.
     /// </summary>
     public enum SoundType
     {
+        /// <summary>
+        /// The mouse enters a check box.
+        /// </summary>
         CheckBoxHover,
+
+        /// <summary>
+        /// The mouse enters a radio button.
+        /// </summary>
         RadioButtonHover,
+
+        /// <summary>
+        /// The selection moves in a list.
+        /// </summary>
         ListBoxMove,
+
+        /// <summary>
+        /// An item of a list is selected.
+        /// </summary>
         ListBoxSelect,
+
+        /// <summary>
+        /// A key is typed into a text box.
+        /// </summary>
         TextBoxKeyPress,
+
+        /// <summary>
+        /// The keyboard focus moves.
+        /// </summary>
         FocusChanged,
     }
 }

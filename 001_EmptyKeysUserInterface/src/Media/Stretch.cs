@@ -1,32 +1,28 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
-
 namespace EmptyKeys.UserInterface.Media
 {
     /// <summary>
-    /// Fill, Uniform, UniformToFill used (None implied).
+    /// How content is scaled to fill its space.
     /// </summary>
     public enum Stretch
     {
+        /// <summary>
+        /// Keeps the content's own size.
+        /// </summary>
+        None,
+
+        /// <summary>
+        /// Fills the space, aspect ratio not kept.
+        /// </summary>
         Fill,
+
+        /// <summary>
+        /// Fits inside the space, aspect ratio kept.
+        /// </summary>
         Uniform,
+
+        /// <summary>
+        /// Covers the space, aspect ratio kept, the overflow clipped.
+        /// </summary>
         UniformToFill,
     }
 }

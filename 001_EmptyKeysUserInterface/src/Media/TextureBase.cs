@@ -1,32 +1,25 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
 
 namespace EmptyKeys.UserInterface.Media
 {
     /// <summary>
-    /// Back-end texture handle, IDisposable (Dispose called on replaced background textures).
+    /// A texture of the engine back end.
     /// </summary>
     public abstract class TextureBase : IDisposable
     {
-        public void Dispose()
-        {
-        }
+        /// <summary>
+        /// Gets the width in pixels.
+        /// </summary>
+        public abstract int Width { get; }
+
+        /// <summary>
+        /// Gets the height in pixels.
+        /// </summary>
+        public abstract int Height { get; }
+
+        /// <summary>
+        /// Releases the texture.
+        /// </summary>
+        public abstract void Dispose();
     }
 }

@@ -1,32 +1,20 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
-
 namespace EmptyKeys.UserInterface.Mvvm
 {
     /// <summary>
-    /// GetText()/SetText(string) for TextEditor copy/paste.
+    /// Clipboard access that the host provides for copy and paste.
     /// </summary>
     public interface IClipboardService
     {
+        /// <summary>
+        /// Gets the clipboard text.
+        /// </summary>
+        /// <returns>The text.</returns>
         string GetText();
 
+        /// <summary>
+        /// Puts text on the clipboard.
+        /// </summary>
+        /// <param name="text">The text.</param>
         void SetText(string text);
     }
 }

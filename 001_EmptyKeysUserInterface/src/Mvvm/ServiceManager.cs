@@ -1,35 +1,45 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
 
 namespace EmptyKeys.UserInterface.Mvvm
 {
     /// <summary>
-    /// Service locator: Instance.GetService&lt;T&gt;().
+    /// Service locator: the host registers services (such as the clipboard) that controls look up by type.
     /// </summary>
     public class ServiceManager
     {
-        public static ServiceManager Instance { get; set; }
+        private static readonly ServiceManager instance = new ServiceManager();
 
+        private readonly Dictionary<Type, object> services = new Dictionary<Type, object>();
+
+        /// <summary>
+        /// Gets the shared instance.
+        /// </summary>
+        public static ServiceManager Instance
+        {
+            get { return instance; }
+        }
+
+        /// <summary>
+        /// Registers a service under its type, replacing an earlier one.
+        /// </summary>
+        /// <typeparam name="T">The service type.</typeparam>
+        /// <param name="service">The service.</param>
+        public void AddService<T>(T service)
+        {
+            this.services[typeof(T)] = service;
+        }
+
+        /// <summary>
+        /// Gets the service registered under the type, or null.
+        /// </summary>
+        /// <typeparam name="T">The service type.</typeparam>
+        /// <returns>The service, or null when none is registered.</returns>
         public T GetService<T>()
         {
-            throw new System.NotImplementedException();
+            object service;
+            this.services.TryGetValue(typeof(T), out service);
+            return (T)service;
         }
     }
 }

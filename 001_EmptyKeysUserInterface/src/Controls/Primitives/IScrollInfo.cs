@@ -1,38 +1,33 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
-
 namespace EmptyKeys.UserInterface.Controls.Primitives
 {
     /// <summary>
-    /// *implied: never named by src*; used in DataGrid.cs, ListBox.cs.
+    /// The scrolling part of a scroll viewer: its viewport and offsets.
     /// </summary>
     public interface IScrollInfo
     {
+        /// <summary>
+        /// Gets the width of the visible area.
+        /// </summary>
+        float ViewportWidth { get; }
+
+        /// <summary>
+        /// Gets the horizontal scroll offset.
+        /// </summary>
         float HorizontalOffset { get; }
 
-        void SetHorizontalOffset(float offset);
-
-        void SetVerticalOffset(float offset);
-
+        /// <summary>
+        /// Gets the vertical scroll offset.
+        /// </summary>
         float VerticalOffset { get; }
 
-        float ViewportWidth { get; }
+        /// <summary>
+        /// Scrolls horizontally to the offset, clamped to the extent.
+        /// </summary>
+        void SetHorizontalOffset(float offset);
+
+        /// <summary>
+        /// Scrolls vertically to the offset, clamped to the extent.
+        /// </summary>
+        void SetVerticalOffset(float offset);
     }
 }

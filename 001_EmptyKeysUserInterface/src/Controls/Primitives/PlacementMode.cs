@@ -1,36 +1,29 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
-
 namespace EmptyKeys.UserInterface.Controls.Primitives
 {
     /// <summary>
-    /// Relative, Bottom, Right, Mouse, MousePoint, Left, Top used by Popup/ComboBox/DragDrop/ToolTip.
+    /// Where a popup opens, relative to its target or the mouse.
     /// </summary>
     public enum PlacementMode
     {
+        /// <summary>Relative to the target's top left corner.</summary>
         Relative,
+
+        /// <summary>Below the target.</summary>
         Bottom,
+
+        /// <summary>Right of the target.</summary>
         Right,
+
+        /// <summary>At the mouse, ignoring the offsets.</summary>
         Mouse,
+
+        /// <summary>At the mouse, with the offsets.</summary>
         MousePoint,
+
+        /// <summary>Left of the target.</summary>
         Left,
+
+        /// <summary>Above the target.</summary>
         Top,
     }
 }

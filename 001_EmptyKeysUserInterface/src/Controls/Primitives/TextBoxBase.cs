@@ -666,9 +666,9 @@ namespace EmptyKeys.UserInterface.Controls.Primitives
 		protected override void OnDraw(Renderer spriterenderer, double elapsedGameTime, float opacity)
 		{
 			float ghostOpacity = Opacity;
-			// The control's own Opacity multiplies the inherited opacity for the base draw, the
-			// selection and the caret.
-			base.OnDraw(spriterenderer, elapsedGameTime, opacity * ghostOpacity);
+			// The base draw applies the control's own Opacity itself; the selection and the caret
+			// multiply the inherited opacity by it here.
+			base.OnDraw(spriterenderer, elapsedGameTime, opacity);
 
 			Brush selectionBrush = this.SelectionBrush;
 			if (selectionBrush == null)

@@ -192,10 +192,10 @@ namespace EmptyKeys.UserInterface.Controls.Primitives
 			currentInputDevicePosition = position;
 			currentInputDevicePosition.X = RenderPosition.X - currentInputDevicePosition.X;
 			currentInputDevicePosition.Y = RenderPosition.Y - currentInputDevicePosition.Y;
-			// The total change is the end offset minus the start offset, so its sign is opposite
-			// to the pointer motion. For a start at (-30,-10) and an end at (-40,-10), the
-			// horizontal change is -10 after the pointer moved 10 to the right.
-			RaiseEvent(new DragCompletedEventArgs(currentInputDevicePosition.X - originalPosition.X, currentInputDevicePosition.Y - originalPosition.Y, false));
+			// The total change is the start offset minus the end offset, so its sign follows the
+			// pointer motion like DragDelta's. For a start at (-30,-10) and an end at (-40,-10), the
+			// horizontal change is +10 after the pointer moved 10 to the right.
+			RaiseEvent(new DragCompletedEventArgs(originalPosition.X - currentInputDevicePosition.X, originalPosition.Y - currentInputDevicePosition.Y, false));
 		}
 
 		/// <summary>

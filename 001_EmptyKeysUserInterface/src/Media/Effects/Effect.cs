@@ -1,33 +1,20 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Reflection;
-using System.Text;
-using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
-using EmptyKeys.UserInterface.Data;
-using EmptyKeys.UserInterface.Documents;
-using EmptyKeys.UserInterface.Input;
-using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
-using EmptyKeys.UserInterface.Media.Effects;
-using EmptyKeys.UserInterface.Media.Imaging;
-using EmptyKeys.UserInterface.Mvvm;
-using EmptyKeys.UserInterface.Renderers;
-using EmptyKeys.UserInterface.Themes;
-
 namespace EmptyKeys.UserInterface.Media.Effects
 {
     /// <summary>
-    /// Element effect (UIElement.Effect): UpdateEffectParameters() then EffectInstance (EffectBase) each frame.
+    /// An effect an element draws with (UIElement.Effect): each frame the element calls
+    /// UpdateEffectParameters, then draws with EffectInstance.
     /// </summary>
     public abstract class Effect : DependencyObject
     {
-        public EffectBase EffectInstance { get; set; }
+        /// <summary>
+        /// Gets or sets the back-end shader this effect draws with.
+        /// </summary>
+        public EffectBase EffectInstance { get; protected set; }
 
-        public void UpdateEffectParameters()
+        /// <summary>
+        /// Copies this effect's property values into the shader before it draws.
+        /// </summary>
+        public virtual void UpdateEffectParameters()
         {
         }
     }

@@ -1,0 +1,120 @@
+using System;
+using System.Collections.Generic;
+using EmptyKeys.UserInterface.Controls;
+using EmptyKeys.UserInterface.Controls.Primitives;
+using EmptyKeys.UserInterface.Data;
+using EmptyKeys.UserInterface.Media;
+
+namespace EmptyKeys.UserInterface.Themes
+{
+    /// <summary>
+    /// Default templates of the data grid, its headers, rows and cells.
+    /// </summary>
+    internal static partial class DefaultTheme
+    {
+        private static readonly Brush DataGridBackgroundBrush = new SolidColorBrush(new ColorW(0.1f, 0.1f, 0.1f, 1f)) { IsFrozen = true };
+        private static readonly Brush DataGridHeaderBrush = new SolidColorBrush(new ColorW(0.3f, 0.3f, 0.3f, 1f)) { IsFrozen = true };
+        private static readonly Brush DataGridSelectedRowBrush = new SolidColorBrush(new ColorW(0.2f, 0.4f, 0.7f, 1f)) { IsFrozen = true };
+
+        /// <summary>
+        /// Shows any cell value as text; a new tree is made whenever the value changes.
+        /// </summary>
+        private static readonly DataTemplate DataGridValueTemplate = new DataTemplate(parent =>
+            new TextBlock { Text = Convert.ToString(((ContentPresenter)parent).Content), Padding = new Thickness(4, 2, 4, 2) });
+
+        static partial void AddDataGridStyles(Dictionary<object, object> resources)
+        {
+            resources[typeof(DataGrid)] = DataGridStyle(typeof(DataGrid), DataGridBackgroundBrush, DataGridTree);
+            resources[typeof(DataGridColumnHeadersPresenter)] = DataGridStyle(typeof(DataGridColumnHeadersPresenter), null, DataGridHorizontalHost);
+            resources[typeof(DataGridCellsPresenter)] = DataGridStyle(typeof(DataGridCellsPresenter), null, DataGridHorizontalHost);
+            resources[typeof(DataGridColumnHeader)] = DataGridStyle(typeof(DataGridColumnHeader), DataGridHeaderBrush, DataGridContentTree);
+            resources[typeof(DataGridCell)] = DataGridStyle(typeof(DataGridCell), null, DataGridContentTree);
+
+            Style row = DataGridStyle(typeof(DataGridRow), null, DataGridRowTree);
+            var selected = new Trigger { Property = Selector.IsSelectedProperty, Value = true };
+            selected.Setters.Add(new Setter(Control.BackgroundProperty, DataGridSelectedRowBrush));
+            row.Triggers.Add(selected);
+            resources[typeof(DataGridRow)] = row;
+        }
+
+        private static Style DataGridStyle(Type type, Brush background, Func<UIElement, UIElement> createTree)
+        {
+            var style = new Style(type);
+            if (background != null)
+            {
+                style.Setters.Add(new Setter(Control.BackgroundProperty, background));
+            }
+
+            style.Setters.Add(new Setter(Control.TemplateProperty, new ControlTemplate(type, createTree)));
+            return style;
+        }
+
+        private static void DataGridBind(UIElement element, DependencyProperty property, UIElement parent, DependencyProperty source)
+        {
+            element.SetBinding(property, new Binding(source) { Source = parent });
+        }
+
+        private static Border DataGridBackground(UIElement parent)
+        {
+            var border = new Border();
+            DataGridBind(border, Border.BackgroundProperty, parent, Control.BackgroundProperty);
+            return border;
+        }
+
+        /// <summary>
+        /// The headers (in a scroll viewer that follows the data horizontally) above the scroll
+        /// viewer of the rows host.
+        /// </summary>
+        private static UIElement DataGridTree(UIElement parent)
+        {
+            var dock = new DockPanel();
+            var headers = new ScrollViewer
+            {
+                Name = "PART_HeadersScrollViewer",
+                HorizontalScrollBarVisibility = ScrollBarVisibility.Hidden,
+                VerticalScrollBarVisibility = ScrollBarVisibility.Disabled,
+                Content = new DataGridColumnHeadersPresenter { Name = "PART_ColumnHeaderPresenter" },
+            };
+            DockPanel.SetDock(headers, Dock.Top);
+            dock.Children.Add(headers);
+
+            var rows = new StackPanel { IsItemsHost = true };
+            var data = new ScrollViewer { Name = "PART_DataScrollViewer", Content = rows };
+            DataGridBind(data, ScrollViewer.HorizontalScrollBarVisibilityProperty, parent, ScrollViewer.HorizontalScrollBarVisibilityProperty);
+            DataGridBind(data, ScrollViewer.VerticalScrollBarVisibilityProperty, parent, ScrollViewer.VerticalScrollBarVisibilityProperty);
+            dock.Children.Add(data);
+
+            Border border = DataGridBackground(parent);
+            border.Child = dock;
+            return border;
+        }
+
+        private static UIElement DataGridHorizontalHost(UIElement parent)
+        {
+            return new StackPanel { Orientation = Orientation.Horizontal, IsItemsHost = true };
+        }
+
+        /// <summary>
+        /// The row's background behind a presenter of its cells.
+        /// </summary>
+        private static UIElement DataGridRowTree(UIElement parent)
+        {
+            var row = (DataGridRow)parent;
+            Border border = DataGridBackground(parent);
+            border.Child = new DataGridCellsPresenter { DataGridParent = row.DataGridParent, ItemsSource = row.Cells };
+            return border;
+        }
+
+        /// <summary>
+        /// The background behind the content; plain values show as text.
+        /// </summary>
+        private static UIElement DataGridContentTree(UIElement parent)
+        {
+            Border border = DataGridBackground(parent);
+            var presenter = new ContentPresenter { ContentTemplate = DataGridValueTemplate };
+            DataGridBind(presenter, ContentPresenter.ContentProperty, parent, ContentControl.ContentProperty);
+            border.Child = presenter;
+            return border;
+        }
+    }
+}

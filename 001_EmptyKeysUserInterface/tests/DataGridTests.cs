@@ -1,0 +1,239 @@
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using EmptyKeys.UserInterface.Controls;
+using EmptyKeys.UserInterface.Data;
+using EmptyKeys.UserInterface.Input;
+using EngineStandIn;
+using Xunit;
+
+namespace EmptyKeys.UserInterface.Tests
+{
+    /// <summary>
+    /// The data grid: columns and cells, widths, selection, sorting, navigation and scrolling.
+    /// </summary>
+    public class DataGridTests
+    {
+        public class Pair
+        {
+            public string A { get; set; }
+
+            public int B { get; set; }
+        }
+
+        private class Command : ICommand
+        {
+            public bool Allowed;
+            public List<object> Executed = new List<object>();
+
+            public bool CanExecute(object parameter)
+            {
+                return this.Allowed;
+            }
+
+            public void Execute(object parameter)
+            {
+                this.Executed.Add(parameter);
+            }
+        }
+
+        private StandInInputDevice device;
+        private UIRoot root;
+
+        private static List<Pair> Pairs(int count)
+        {
+            return Enumerable.Range(0, count).Select(i => new Pair { A = "a" + i, B = i }).ToList();
+        }
+
+        private static DataGridBoundColumn Column(string name, DataGridLength width)
+        {
+            return new DataGridBoundColumn { Header = name, Binding = new Binding(name), Width = width };
+        }
+
+        private static DataGridRow Row(DataGrid grid, int index)
+        {
+            return (DataGridRow)grid.ItemsHost.Children[index];
+        }
+
+        private static ScrollViewer Part(DataGrid grid, string name)
+        {
+            return (ScrollViewer)StyleHelper.FindNameInTemplateContent(grid, name, grid.Template);
+        }
+
+        private DataGrid Show(int count, params DataGridColumn[] columns)
+        {
+            return this.Show(float.NaN, count, columns);
+        }
+
+        private DataGrid Show(float width, int count, params DataGridColumn[] columns)
+        {
+            this.device = (StandInInputDevice)TestSetup.Engine().InputDevice;
+            var grid = new DataGrid { ItemsSource = Pairs(count), Width = width };
+            if (columns.Length > 0)
+            {
+                grid.AutoGenerateColumns = false;
+                foreach (var column in columns)
+                {
+                    grid.Columns.Add(column);
+                }
+            }
+
+            this.root = new UIRoot { Content = grid };
+            this.Layout();
+            return grid;
+        }
+
+        private void Layout()
+        {
+            for (int i = 0; i < 4; i++)
+            {
+                this.root.UpdateLayout(10);
+            }
+        }
+
+        private void Click(UIElement element, params KeyCode[] modifiers)
+        {
+            HashSet<KeyCode> keys = ((StandInKeyboardState)this.device.KeyboardState).PressedKeys;
+            keys.UnionWith(modifiers);
+            this.device.MouseState.NormalizedX = (element.VisualPosition.X + (element.RenderSize.Width / 2)) / 800;
+            this.device.MouseState.NormalizedY = (element.VisualPosition.Y + (element.RenderSize.Height / 2)) / 600;
+            this.root.UpdateInput(600);
+            this.device.MouseState.IsLeftButtonPressed = true;
+            this.root.UpdateInput(10);
+            this.device.MouseState.IsLeftButtonPressed = false;
+            this.root.UpdateInput(10);
+            keys.Clear();
+            this.Layout();
+        }
+
+        private void Key(KeyCode key)
+        {
+            HashSet<KeyCode> keys = ((StandInKeyboardState)this.device.KeyboardState).PressedKeys;
+            keys.Add(key);
+            this.root.UpdateInput(10);
+            keys.Remove(key);
+            this.root.UpdateInput(10);
+            this.Layout();
+        }
+
+        [Fact]
+        public void ItemsGenerateOneColumnAndOneValueCellPerProperty()
+        {
+            DataGrid grid = this.Show(2);
+
+            Assert.Equal(new object[] { "A", "B" }, grid.Columns.Select(c => c.Header).ToArray());
+            Assert.Equal("A", grid.Columns[0].ColumnHeader.Content);
+            DataGridRow row = Row(grid, 1);
+            Assert.Equal(new object[] { "a1", 1 }, row.Cells.Select(c => c.Content).ToArray());
+            Assert.Same(grid.Columns[1], row.Cells[1].Column);
+            Assert.True(row.Cells[0].RenderSize.Width > 0);
+        }
+
+        [Fact]
+        public void StarColumnsShareTheViewport()
+        {
+            var one = Column("A", new DataGridLength(1, DataGridLengthUnitType.Star));
+            var two = Column("B", new DataGridLength(2, DataGridLengthUnitType.Star));
+            var collapsed = Column("B", new DataGridLength(5, DataGridLengthUnitType.Star));
+            collapsed.Visibility = Visibility.Collapsed;
+            DataGrid grid = this.Show(600, 2, one, collapsed, two);
+
+            Assert.Equal(200, one.ActualWidth);
+            Assert.Equal(400, two.ActualWidth);
+            Assert.Equal(400, two.ColumnHeader.RenderSize.Width);
+            Assert.Equal(400, Row(grid, 0).Cells[2].RenderSize.Width);
+        }
+
+        [Fact]
+        public void HeaderClickClearsOtherSortsRaisesSortingThenRunsTheCommand()
+        {
+            var a = Column("A", new DataGridLength(100));
+            var b = Column("B", new DataGridLength(100));
+            b.SortDirection = ListSortDirection.Ascending;
+            DataGrid grid = this.Show(2, a, b);
+            var order = new List<string>();
+            DataGridSortingEventArgs raised = null;
+            grid.Sorting += (sender, e) => { raised = e; order.Add("event"); };
+            var command = new Command();
+            DataGrid.SetSortingCommand(grid, command);
+
+            this.Click(a.ColumnHeader);
+            Assert.Null(b.SortDirection);
+            Assert.Same(a, raised.Column);
+            Assert.Empty(command.Executed);
+
+            command.Allowed = true;
+            this.Click(a.ColumnHeader);
+            Assert.Same(raised, Assert.Single(command.Executed));
+        }
+
+        [Fact]
+        public void RowClickSelectsByTheSelectionMode()
+        {
+            DataGrid grid = this.Show(3);
+            grid.SelectionMode = DataGridSelectionMode.Single;
+            this.Click(Row(grid, 0));
+            this.Click(Row(grid, 1), KeyCode.LeftControl);
+            Assert.Equal(new object[] { false, true }, new object[] { Row(grid, 0).IsSelected, Row(grid, 1).IsSelected });
+            Assert.Equal(1, grid.SelectedIndex);
+
+            grid.SelectionMode = DataGridSelectionMode.Extended;
+            this.Click(Row(grid, 0), KeyCode.LeftControl);
+            Assert.Equal(2, grid.SelectedItemsImpl.Count);
+
+            this.Click(Row(grid, 2));
+            Assert.Same(grid.Items[2], grid.SelectedItemsImpl.Cast<object>().Single());
+        }
+
+        [Fact]
+        public void UpAndDownMoveTheSelectionWithinTheRows()
+        {
+            DataGrid grid = this.Show(2);
+            this.Click(Row(grid, 0));
+
+            this.Key(KeyCode.Up);
+            Assert.Equal(0, grid.SelectedIndex);
+            this.Key(KeyCode.Down);
+            Assert.Equal(1, grid.SelectedIndex);
+            Assert.True(Row(grid, 1).IsSelected);
+            this.Key(KeyCode.Down);
+            Assert.Equal(1, grid.SelectedIndex);
+        }
+
+        [Fact]
+        public void HorizontalScrollOfTheDataMovesTheHeaders()
+        {
+            DataGrid grid = this.Show(2, Column("A", new DataGridLength(500)), Column("B", new DataGridLength(500)));
+            grid.HorizontalScrollBarVisibility = ScrollBarVisibility.Auto;
+            this.Layout();
+            ScrollViewer data = Part(grid, "PART_DataScrollViewer");
+            ScrollViewer headers = Part(grid, "PART_HeadersScrollViewer");
+
+            data.ScrollToHorizontalOffset(100);
+            this.Layout();
+            Assert.Equal(100, headers.HorizontalOffset);
+
+            // Pushing the right stick right scrolls right, by one line per unit.
+            grid.RaiseEvent(new GamepadMoveEventArgs(GamepadInput.RightThumbStick, new PointF(1, 0), null, 0, UIElement.PreviewGamepadMoveEvent, grid));
+            this.Layout();
+            Assert.Equal(116, data.HorizontalOffset);
+            Assert.Equal(116, headers.HorizontalOffset);
+        }
+
+        [Fact]
+        public void SelectingARowOutsideTheVirtualizedWindowRealizesIt()
+        {
+            this.device = (StandInInputDevice)TestSetup.Engine().InputDevice;
+            var grid = new DataGrid { EnableRowVirtualization = true };
+            DataGrid.SetVirtualizedCacheMaxRows(grid, 10);
+            grid.ItemsSource = Pairs(100);
+            this.root = new UIRoot { Content = grid };
+            this.Layout();
+            Assert.Null(grid.ItemsHost.Children[80]);
+
+            grid.SelectedIndex = 80;
+            Assert.Same(grid.Items[80], Row(grid, 80).Item);
+            Assert.Null(grid.ItemsHost.Children[0]);
+        }
+    }
+}

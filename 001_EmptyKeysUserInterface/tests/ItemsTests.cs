@@ -1,0 +1,382 @@
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using EmptyKeys.UserInterface.Controls;
+using EmptyKeys.UserInterface.Controls.Primitives;
+using EmptyKeys.UserInterface.Input;
+using EngineStandIn;
+using Xunit;
+
+namespace EmptyKeys.UserInterface.Tests
+{
+    /// <summary>
+    /// Items controls, selection, scrolling, popups and tooltips.
+    /// </summary>
+    public class ItemsTests
+    {
+        private static void Layout(UIElement element, float width, float height)
+        {
+            element.Measure(new Size(width, height));
+            element.Arrange(new Rect(0, 0, width, height));
+        }
+
+        private static ObservableCollection<string> Letters(int count)
+        {
+            return new ObservableCollection<string>(Enumerable.Range(0, count).Select(i => ((char)('a' + (i % 26))).ToString() + i));
+        }
+
+        private static ListBoxItem Container(ListBox listBox, int index)
+        {
+            return (ListBoxItem)listBox.ItemsHost.Children[index];
+        }
+
+        private StandInInputDevice device;
+        private UIRoot root;
+
+        private void Start()
+        {
+            this.device = (StandInInputDevice)TestSetup.Engine().InputDevice;
+        }
+
+        private void Show(UIElement content)
+        {
+            this.root = new UIRoot { Content = content };
+            this.root.UpdateLayout(0);
+        }
+
+        private void MoveTo(UIElement element)
+        {
+            this.device.MouseState.NormalizedX = (element.VisualPosition.X + (element.RenderSize.Width / 2)) / 800;
+            this.device.MouseState.NormalizedY = (element.VisualPosition.Y + (element.RenderSize.Height / 2)) / 600;
+            this.root.UpdateInput(600);
+        }
+
+        private void Click(UIElement element, params KeyCode[] modifiers)
+        {
+            HashSet<KeyCode> keys = ((StandInKeyboardState)this.device.KeyboardState).PressedKeys;
+            keys.UnionWith(modifiers);
+            this.MoveTo(element);
+            this.device.MouseState.IsLeftButtonPressed = true;
+            this.root.UpdateInput(10);
+            this.device.MouseState.IsLeftButtonPressed = false;
+            this.root.UpdateInput(10);
+            keys.Clear();
+            this.root.UpdateLayout(10);
+        }
+
+        private void Key(KeyCode key)
+        {
+            HashSet<KeyCode> keys = ((StandInKeyboardState)this.device.KeyboardState).PressedKeys;
+            keys.Add(key);
+            this.root.UpdateInput(10);
+            keys.Remove(key);
+            this.root.UpdateInput(10);
+            this.root.UpdateLayout(10);
+        }
+
+        private static object[] Selected(ListBox listBox)
+        {
+            return listBox.SelectedItems.Cast<object>().ToArray();
+        }
+
+        [Fact]
+        public void ListBoxSelectsByClicksInEachMode()
+        {
+            this.Start();
+            var listBox = new ListBox { ItemsSource = Letters(4) };
+            this.Show(listBox);
+
+            this.Click(Container(listBox, 0));
+            this.Click(Container(listBox, 2));
+            Assert.Equal(2, listBox.SelectedIndex);
+            Assert.Equal("c2", listBox.SelectedItem);
+            Assert.False(Container(listBox, 0).IsSelected);
+            Assert.Equal(new object[] { "c2" }, Selected(listBox));
+            this.Click(Container(listBox, 2), KeyCode.LeftControl);
+            Assert.Empty(Selected(listBox));
+            Assert.Equal(-1, listBox.SelectedIndex);
+
+            listBox.SelectionMode = SelectionMode.Multiple;
+            this.Click(Container(listBox, 2));
+            this.Click(Container(listBox, 0));
+            Assert.Equal(new object[] { "c2", "a0" }, Selected(listBox));
+            this.Click(Container(listBox, 2));
+            Assert.Equal(new object[] { "a0" }, Selected(listBox));
+            Assert.Equal(0, listBox.SelectedIndex);
+
+            // Extended: a plain click replaces the selection, Shift adds the range from the first
+            // selected item, Ctrl toggles one.
+            listBox.SelectionMode = SelectionMode.Extended;
+            this.Click(Container(listBox, 1));
+            Assert.Equal(new object[] { "b1" }, Selected(listBox));
+            this.Click(Container(listBox, 3), KeyCode.LeftShift);
+            Assert.Equal(new object[] { "b1", "c2", "d3" }, Selected(listBox));
+            this.Click(Container(listBox, 2), KeyCode.LeftControl);
+            Assert.Equal(new object[] { "b1", "d3" }, Selected(listBox));
+            Assert.False(Container(listBox, 0).IsSelected);
+        }
+
+        [Fact]
+        public void ListBoxKeysStopAtTheEndAndJumpRowsInUniformGrid()
+        {
+            this.Start();
+            var listBox = new ListBox { ItemsSource = Letters(3) };
+            this.Show(listBox);
+            this.Click(Container(listBox, 1));
+            this.Key(KeyCode.Down);
+            Assert.Equal(2, listBox.SelectedIndex);
+            Assert.True(Container(listBox, 2).IsSelected);
+            Assert.False(Container(listBox, 1).IsSelected);
+            this.Key(KeyCode.Down);
+            Assert.Equal(2, listBox.SelectedIndex);
+
+            var grid = new ListBox
+            {
+                Template = new ControlTemplate(typeof(ListBox), p => new UniformGrid { Columns = 4, IsItemsHost = true }),
+                ItemsSource = Letters(10),
+            };
+            this.Show(grid);
+            Assert.IsType<UniformGrid>(grid.ItemsHost);
+            this.Click(Container(grid, 6));
+            this.Key(KeyCode.Up);
+            Assert.Equal(2, grid.SelectedIndex);
+
+            // From 6 no full row is left below with 10 items.
+            this.Click(Container(grid, 6));
+            this.Key(KeyCode.Down);
+            Assert.Equal(6, grid.SelectedIndex);
+        }
+
+        [Fact]
+        public void UniformGridPutsChildrenInEqualCells()
+        {
+            TestSetup.Engine();
+            var grid = new UniformGrid { Columns = 4 };
+            for (int i = 0; i < 6; i++)
+            {
+                grid.Children.Add(new Canvas { MinWidth = 10 + i, MinHeight = 5 });
+            }
+
+            grid.Measure(new Size(400, 200));
+            Assert.Equal(new Size(15 * 4, 5 * 2), grid.DesiredSize);
+            grid.Arrange(new Rect(0, 0, 400, 200));
+            Assert.Equal(new Size(100, 100), grid.Children[5].RenderSize);
+        }
+
+        [Fact]
+        public void ListBoxVirtualizationKeepsNoContainerPastThe51stAndSlidesAtTheEnd()
+        {
+            this.Start();
+            var listBox = new ListBox { Height = 200 };
+            ListBox.SetEnableVirtualization(listBox, true);
+            listBox.ItemsSource = Letters(100);
+            this.Show(listBox);
+
+            var children = listBox.ItemsHost.Children;
+            Assert.Equal(100, children.Count);
+            Assert.NotNull(children[50]);
+            Assert.Null(children[51]);
+            Assert.Null(children[99]);
+
+            // A wheel turn at the end of the extent slides the window by one.
+            var viewer = (ScrollViewer)StyleHelper.FindNameInTemplateContent(listBox, "PART_DataScrollViewer", listBox.Template);
+            viewer.ScrollToVerticalOffset(viewer.ExtentHeight);
+            this.MoveTo(listBox);
+            this.device.MouseState.ScrollWheelValue -= 120;
+            this.root.UpdateInput(10);
+            Assert.Null(children[0]);
+            Assert.NotNull(children[51]);
+            Assert.Null(children[52]);
+        }
+
+        [Fact]
+        public void ItemsFollowTheSourceAndSelectionFollowsItsItem()
+        {
+            TestSetup.Engine();
+            var source = Letters(3);
+            var listBox = new ListBox { ItemsSource = source };
+            Layout(listBox, 200, 200);
+            listBox.SelectedIndex = 1;
+
+            source.Insert(0, "new");
+            Assert.Equal(4, listBox.ItemsHost.Children.Count);
+            Assert.Equal("new", listBox.ItemsHost.Children[0].DataContext);
+            Assert.Equal(2, listBox.SelectedIndex);
+            Assert.Equal("b1", listBox.SelectedItem);
+
+            source.RemoveAt(2);
+            Assert.Equal(3, listBox.Items.Count);
+            Assert.Equal(-1, listBox.SelectedIndex);
+            Assert.Null(listBox.SelectedItem);
+        }
+
+        [Fact]
+        public void ScrollViewerScrollsByWheelClampedToTheExtent()
+        {
+            this.Start();
+            var panel = new StackPanel();
+            for (int i = 0; i < 10; i++)
+            {
+                panel.Children.Add(new Canvas { Height = 30 });
+            }
+
+            var viewer = new ScrollViewer { Content = panel, Height = 100 };
+            int changes = 0;
+            int commands = 0;
+            viewer.ScrollChanged += (s, e) => changes++;
+            viewer.ScrollCommandInvoked += (s, e) => commands++;
+            this.Show(viewer);
+            Assert.Equal(300f, viewer.ExtentHeight);
+            Assert.Equal(100f, viewer.ViewportHeight);
+
+            // One notch down scrolls three lines.
+            this.MoveTo(viewer);
+            this.device.MouseState.ScrollWheelValue -= 120;
+            this.root.UpdateInput(10);
+            Assert.Equal(3 * ScrollViewer.scrollLineDelta, viewer.VerticalOffset);
+            Assert.Equal(1, commands);
+
+            viewer.ScrollToVerticalOffset(500);
+            Assert.Equal(200f, viewer.VerticalOffset);
+            viewer.ScrollToVerticalOffset(-5);
+            Assert.Equal(0f, viewer.VerticalOffset);
+            Assert.True(changes >= 4);
+        }
+
+        [Fact]
+        public void PressingAWindowActivatesItAndDraggingItsTitleMovesIt()
+        {
+            this.Start();
+            this.Show(new Canvas());
+            var first = new Window { Title = "1", Width = 100, Height = 80, Left = 10, Top = 10 };
+            var second = new Window { Title = "2", Width = 100, Height = 80, Left = 300, Top = 10, CanResize = true };
+            foreach (var window in new[] { first, second })
+            {
+                window.Parent = this.root;
+                this.root.Windows.Add(window);
+            }
+
+            this.root.UpdateLayout(0);
+            this.Click(first);
+            Assert.True(first.IsActive);
+            this.Click(second);
+            Assert.True(second.IsActive);
+            Assert.False(first.IsActive);
+
+            UIElement title = StyleHelper.FindNameInTemplateContent(second, "PART_WindowTitle", second.Template);
+            this.MoveTo(title);
+            this.device.MouseState.IsLeftButtonPressed = true;
+            this.root.UpdateInput(10);
+            this.device.MouseState.NormalizedX += 30f / 800;
+            this.root.UpdateInput(10);
+            this.device.MouseState.IsLeftButtonPressed = false;
+            this.root.UpdateInput(10);
+            Assert.Equal(330f, second.Left);
+            Assert.Equal(10f, second.Top);
+        }
+
+        [Fact]
+        public void PopupBottomPlacementUsesItsArrangedHeight()
+        {
+            TestSetup.Engine();
+            var popup = new Popup { VerticalOffset = 5, Child = new Canvas { Width = 10, Height = 10 } };
+            var target = new Grid { Width = 100, Height = 20 };
+            target.Children.Add(popup);
+            popup.PlacementTarget = target;
+            Layout(target, 100, 20);
+
+            popup.IsOpen = true;
+            Assert.Same(UIRoot.PopupWindow, popup.PopupWindow);
+            Assert.Equal(Visibility.Visible, popup.PopupWindow.Visibility);
+            Assert.Equal(25f + target.VisualPosition.Y, popup.PopupWindow.Top);
+
+            popup.IsOpen = false;
+            Assert.Equal(Visibility.Collapsed, popup.PopupWindow.Visibility);
+        }
+
+        [Fact]
+        public void ToolTipOpensInANonHittablePopupSizedToItsContent()
+        {
+            TestSetup.Engine();
+            var target = new Grid { Width = 50, Height = 20 };
+            var toolTip = new ToolTip { Content = new Canvas { Width = 40, Height = 30 }, PlacementTarget = target };
+            Layout(target, 50, 20);
+
+            toolTip.IsOpen = true;
+            Window window = UIRoot.PopupWindow;
+            Assert.Same(toolTip, window.Content);
+            Assert.False(window.IsHitTestVisible);
+            Layout(window, 800, 600);
+            Assert.True(window.DesiredSize.Width >= 40 && window.DesiredSize.Height >= 30);
+        }
+
+        [Fact]
+        public void ComboBoxOpensUpwardNearTheBottomAndAReleasedItemIsSelected()
+        {
+            this.Start();
+            var combo = new ComboBox { ItemsSource = Letters(3), Width = 100, Height = 30 };
+            var canvas = new Canvas();
+            Canvas.SetTop(combo, 500);
+            canvas.Children.Add(combo);
+            this.Show(canvas);
+
+            this.Click(combo);
+            Assert.True(combo.IsDropDownOpen);
+            Assert.Equal(Visibility.Visible, UIRoot.PopupWindow.Visibility);
+            var popup = (Popup)StyleHelper.FindNameInTemplateContent(combo, ComboBox.PopupTemplateName, combo.Template);
+            Assert.Equal(PlacementMode.Top, popup.Placement);
+            Assert.True(UIRoot.PopupWindow.Top < 500);
+
+            var item = (ComboBoxItem)combo.ItemsHost.Children[2];
+            this.Click(item);
+            Assert.Equal("c2", combo.SelectedItem);
+            Assert.Equal("c2", combo.SelectionBoxItem);
+            Assert.True(item.IsHighlighted);
+            Assert.False(combo.IsDropDownOpen);
+            Assert.Equal(Visibility.Collapsed, UIRoot.PopupWindow.Visibility);
+        }
+
+        [Fact]
+        public void DragDropMovesAnItemBeforeTheItemItIsDroppedOn()
+        {
+            this.Start();
+            var source = new ObservableCollection<string> { "x" };
+            var target = new ObservableCollection<string> { "a", "b", "c" };
+            var from = new ListBox { ItemsSource = source, Width = 200 };
+            var to = new ListBox { ItemsSource = target, Width = 200 };
+            DragDrop.SetIsDragSource(from, true);
+            DragDrop.SetIsDropTarget(to, true);
+            var panel = new StackPanel { Orientation = Orientation.Horizontal };
+            panel.Children.Add(from);
+            panel.Children.Add(to);
+            this.Show(panel);
+
+            this.MoveTo(Container(from, 0));
+            this.device.MouseState.IsLeftButtonPressed = true;
+            this.root.UpdateInput(10);
+            Assert.True(DragDrop.Instance.IsDragDropInProgress);
+            this.MoveTo(Container(to, 1));
+            this.device.MouseState.IsLeftButtonPressed = false;
+            this.root.UpdateInput(10);
+
+            Assert.False(DragDrop.Instance.IsDragDropInProgress);
+            Assert.Equal(new[] { "a", "x", "b", "c" }, target);
+            Assert.Empty(source);
+            Assert.Equal("x", to.ItemsHost.Children[1].DataContext);
+        }
+
+        [Fact]
+        public void TabPanelWrapsTabsIntoRowsOfTheTallestHeight()
+        {
+            TestSetup.Engine();
+            var tabs = new TabControl
+            {
+                ItemsSource = new object[] { new Canvas { Width = 60, Height = 20 }, new Canvas { Width = 50, Height = 15 } },
+            };
+            Layout(tabs, 100, 200);
+            Assert.IsType<TabPanel>(tabs.ItemsHost);
+            Assert.Equal(40f, tabs.ItemsHost.DesiredSize.Height);
+            Assert.Equal(new Size(50, 15), tabs.ItemsHost.Children[1].RenderSize);
+        }
+    }
+}
