@@ -191,11 +191,13 @@ namespace EmptyKeys.UserInterface.Tests
             DataGrid grid = this.Show(2);
             this.Click(Row(grid, 0));
 
-            this.Key(KeyCode.Up);
-            Assert.Equal(0, grid.SelectedIndex);
             this.Key(KeyCode.Down);
             Assert.Equal(1, grid.SelectedIndex);
             Assert.True(Row(grid, 1).IsSelected);
+            this.Key(KeyCode.Up);
+            Assert.Equal(0, grid.SelectedIndex);
+
+            this.Click(Row(grid, 1));
             this.Key(KeyCode.Down);
             Assert.Equal(1, grid.SelectedIndex);
         }

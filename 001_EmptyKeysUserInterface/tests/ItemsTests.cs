@@ -234,6 +234,13 @@ namespace EmptyKeys.UserInterface.Tests
             this.device.MouseState.ScrollWheelValue -= 120;
             this.root.UpdateInput(10);
             Assert.Equal(3 * ScrollViewer.scrollLineDelta, viewer.VerticalOffset);
+
+            // Moving the scroll bar scrolls too and counts as a scroll command.
+            var bar = (ScrollBar)StyleHelper.FindNameInTemplateContent(viewer, "PART_VerticalScrollBar", viewer.Template);
+            Assert.Equal(Visibility.Visible, bar.Visibility);
+            Assert.Equal(200f, bar.Maximum);
+            bar.Value = 100;
+            Assert.Equal(100f, viewer.VerticalOffset);
             Assert.Equal(1, commands);
 
             viewer.ScrollToVerticalOffset(500);
@@ -247,7 +254,7 @@ namespace EmptyKeys.UserInterface.Tests
         public void PressingAWindowActivatesItAndDraggingItsTitleMovesIt()
         {
             this.Start();
-            this.Show(new Canvas());
+            this.Show(new Canvas { Background = null });
             var first = new Window { Title = "1", Width = 100, Height = 80, Left = 10, Top = 10 };
             var second = new Window { Title = "2", Width = 100, Height = 80, Left = 300, Top = 10, CanResize = true };
             foreach (var window in new[] { first, second })
@@ -273,6 +280,18 @@ namespace EmptyKeys.UserInterface.Tests
             this.root.UpdateInput(10);
             Assert.Equal(330f, second.Left);
             Assert.Equal(10f, second.Top);
+
+            // Its right edge resizes it.
+            this.root.UpdateLayout(10);
+            this.device.MouseState.NormalizedX = (second.VisualPosition.X + second.RenderSize.Width - 2) / 800;
+            this.device.MouseState.IsLeftButtonPressed = true;
+            this.root.UpdateInput(10);
+            this.device.MouseState.NormalizedX += 20f / 800;
+            this.root.UpdateInput(10);
+            this.device.MouseState.IsLeftButtonPressed = false;
+            this.root.UpdateInput(10);
+            Assert.Equal(120f, second.Width);
+            Assert.Equal(330f, second.Left);
         }
 
         [Fact]

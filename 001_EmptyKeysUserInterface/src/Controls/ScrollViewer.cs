@@ -61,7 +61,7 @@ namespace EmptyKeys.UserInterface.Controls
         }
 
         /// <summary>
-        /// Occurs when the user scrolled with a scroll bar or the mouse wheel.
+        /// Occurs when the user scrolled with a scroll bar.
         /// </summary>
         public event EventHandler ScrollCommandInvoked;
 
@@ -212,7 +212,6 @@ namespace EmptyKeys.UserInterface.Controls
                 // One notch (120) scrolls three lines.
                 this.ScrollToVerticalOffset(this.VerticalOffset - (e.Delta / 120f * 3 * scrollLineDelta));
                 e.Handled = true;
-                this.OnScrollCommandInvoked();
             }
         }
 

@@ -21,32 +21,36 @@ namespace EmptyKeys.UserInterface.Controls
         /// <summary>
         /// Identifies the ToolTip attached property: the content (or ToolTip) an element shows.
         /// </summary>
-        public static readonly DependencyProperty ToolTipProperty = DependencyProperty.RegisterAttached("ToolTip",
-            typeof(object), typeOfThis, new FrameworkPropertyMetadata(null));
+        public static readonly DependencyProperty ToolTipProperty;
 
         /// <summary>
         /// Identifies the Placement attached property.
         /// </summary>
-        public static readonly DependencyProperty PlacementProperty = DependencyProperty.RegisterAttached("Placement",
-            typeof(PlacementMode), typeOfThis, new FrameworkPropertyMetadata(PlacementMode.Mouse));
+        public static readonly DependencyProperty PlacementProperty;
 
         /// <summary>
         /// Identifies the HorizontalOffset attached property.
         /// </summary>
-        public static readonly DependencyProperty HorizontalOffsetProperty = DependencyProperty.RegisterAttached("HorizontalOffset",
-            typeof(float), typeOfThis, new FrameworkPropertyMetadata(0f));
+        public static readonly DependencyProperty HorizontalOffsetProperty;
 
         /// <summary>
         /// Identifies the VerticalOffset attached property.
         /// </summary>
-        public static readonly DependencyProperty VerticalOffsetProperty = DependencyProperty.RegisterAttached("VerticalOffset",
-            typeof(float), typeOfThis, new FrameworkPropertyMetadata(0f));
+        public static readonly DependencyProperty VerticalOffsetProperty;
 
         /// <summary>
         /// Identifies the PlacementTarget attached property.
         /// </summary>
-        public static readonly DependencyProperty PlacementTargetProperty = DependencyProperty.RegisterAttached("PlacementTarget",
-            typeof(UIElement), typeOfThis, new FrameworkPropertyMetadata(null));
+        public static readonly DependencyProperty PlacementTargetProperty;
+
+        static ToolTipService()
+        {
+            ToolTipProperty = DependencyProperty.RegisterAttached("ToolTip", typeof(object), typeOfThis, new FrameworkPropertyMetadata(null));
+            PlacementProperty = DependencyProperty.RegisterAttached("Placement", typeof(PlacementMode), typeOfThis, new FrameworkPropertyMetadata(PlacementMode.Mouse));
+            HorizontalOffsetProperty = DependencyProperty.RegisterAttached("HorizontalOffset", typeof(float), typeOfThis, new FrameworkPropertyMetadata(0f));
+            VerticalOffsetProperty = DependencyProperty.RegisterAttached("VerticalOffset", typeof(float), typeOfThis, new FrameworkPropertyMetadata(0f));
+            PlacementTargetProperty = DependencyProperty.RegisterAttached("PlacementTarget", typeof(UIElement), typeOfThis, new FrameworkPropertyMetadata(null));
+        }
 
         private UIElement owner;
         private ToolTip currentToolTip;
