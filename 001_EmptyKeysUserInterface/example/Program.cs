@@ -19,8 +19,10 @@ var title = new TextBlock { Text = "Settings" };
 var button = new Button { Content = "Apply" };
 var checkBox = new CheckBox { Content = "Sound" };
 var textBox = new TextBox();
-var listBox = new ListBox { ItemsSource = new[] { "Easy", "Normal", "Hard" } };
-var comboBox = new ComboBox { ItemsSource = new[] { "Red", "Green", "Blue" } };
+var levels = new[] { new ListBoxItem { Content = "Easy" }, new ListBoxItem { Content = "Normal" }, new ListBoxItem { Content = "Hard" } };
+var listBox = new ListBox { ItemsSource = levels };
+var colors = new[] { new ComboBoxItem { Content = "Red" }, new ComboBoxItem { Content = "Green" }, new ComboBoxItem { Content = "Blue" } };
+var comboBox = new ComboBox { ItemsSource = colors };
 var slider = new Slider { Minimum = 0, Maximum = 100, Width = 200 };
 var grid = new DataGrid { ItemsSource = new ObservableCollection<Score> { new Score("Bo", 3), new Score("Al", 9) } };
 var form = new StackPanel();
@@ -32,7 +34,7 @@ foreach (UIElement element in new UIElement[] { title, button, checkBox, textBox
 var root = new UIRoot(800, 600) { Content = form };
 button.Click += (s, e) => Console.WriteLine("button clicked");
 Frame("first frame");
-foreach (UIElement element in form.Children.Cast<UIElement>())
+foreach (UIElement element in new UIElement[] { title, button, checkBox, textBox, listBox, comboBox, slider, grid })
 {
     Console.WriteLine($"{element.GetType().Name} at {element.VisualPosition} size {element.RenderSize}");
 }
@@ -53,15 +55,14 @@ Key(KeyCode.Z);
 keys.Remove(KeyCode.LeftControl);
 Console.WriteLine("after Ctrl+Z: " + textBox.Text);
 
-Click((UIElement)listBox.ItemsHost.Children[1], "click list item 2");
-Console.WriteLine("list selection: " + listBox.SelectedItem);
+Click(levels[1], "click list item 2");
+Console.WriteLine("list selection: " + levels[1].Content + ", selected " + levels[1].IsSelected);
 
 Click(comboBox, "open the combo box");
-Click((UIElement)comboBox.ItemsHost.Children[2], "click combo item 3");
-Console.WriteLine("combo selection: " + comboBox.SelectedItem);
+Click(colors[2], "click combo item 3");
+Console.WriteLine("combo selection: " + ((ComboBoxItem)comboBox.SelectedItem).Content);
 
-var thumb = (Thumb)FindAll(slider).First(e => e is Thumb);
-MoveTo(thumb);
+MoveTo(slider.Track.Thumb);
 device.MouseState.IsLeftButtonPressed = true;
 Frame("press the slider thumb");
 device.MouseState.NormalizedX += 100f / 800;
@@ -70,8 +71,12 @@ device.MouseState.IsLeftButtonPressed = false;
 Frame("release it");
 Console.WriteLine("slider value: " + slider.Value);
 
-var header = FindAll(grid).OfType<DataGridColumnHeader>().First(h => "Points".Equals(h.Content));
-Click(header, "click the Points header");
+device.MouseState.NormalizedX = (grid.VisualPosition.X + grid.Columns[0].ActualWidth + (grid.Columns[1].ActualWidth / 2)) / 800;
+device.MouseState.NormalizedY = (grid.VisualPosition.Y + 5) / 600;
+device.MouseState.IsLeftButtonPressed = true;
+root.UpdateInput(16);
+device.MouseState.IsLeftButtonPressed = false;
+Frame("click the Points header");
 Console.WriteLine("grid order: " + string.Join(", ", grid.Items.Cast<Score>().Select(s => s.Name)));
 
 void Frame(string step)
@@ -104,18 +109,6 @@ void Key(KeyCode key)
     root.UpdateInput(16);
     keys.Remove(key);
     root.UpdateInput(16);
-}
-
-static System.Collections.Generic.IEnumerable<UIElement> FindAll(UIElement element)
-{
-    yield return element;
-    foreach (UIElement child in element.TreeChildren.ToArray())
-    {
-        foreach (UIElement found in FindAll(child))
-        {
-            yield return found;
-        }
-    }
 }
 
 /// <summary>A row of the example's grid.</summary>

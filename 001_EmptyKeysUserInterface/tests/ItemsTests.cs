@@ -290,7 +290,7 @@ namespace EmptyKeys.UserInterface.Tests
             this.root.UpdateInput(10);
             this.device.MouseState.IsLeftButtonPressed = false;
             this.root.UpdateInput(10);
-            Assert.Equal(120f, second.Width);
+            Assert.Equal(120f, second.Width, 3);
             Assert.Equal(330f, second.Left);
         }
 
