@@ -3,8 +3,8 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using EmptyKeys.UserInterface;
 using EmptyKeys.UserInterface.Controls;
-using EmptyKeys.UserInterface.Controls.Primitives;
 using EmptyKeys.UserInterface.Input;
+using EmptyKeys.UserInterface.Media.Imaging;
 using EmptyKeys.UserInterface.Mvvm;
 using EngineStandIn;
 
@@ -14,32 +14,47 @@ var engine = new StandInEngine(800, 600);
 var device = (StandInInputDevice)engine.InputDevice;
 var keys = ((StandInKeyboardState)device.KeyboardState).PressedKeys;
 ServiceManager.Instance.AddService<IClipboardService>(new StandInClipboard());
+engine.StandInRenderer.AddTexture("logo", 100, 50);
 
 var title = new TextBlock { Text = "Settings" };
+var logo = new Image { Source = new BitmapImage("logo"), Width = 50 };
 var button = new Button { Content = "Apply" };
 var checkBox = new CheckBox { Content = "Sound" };
 var textBox = new TextBox();
 var levels = new[] { new ListBoxItem { Content = "Easy" }, new ListBoxItem { Content = "Normal" }, new ListBoxItem { Content = "Hard" } };
 var listBox = new ListBox { ItemsSource = levels };
 var colors = new[] { new ComboBoxItem { Content = "Red" }, new ComboBoxItem { Content = "Green" }, new ComboBoxItem { Content = "Blue" } };
-var comboBox = new ComboBox { ItemsSource = colors };
+var comboBox = new ComboBox { ItemsSource = colors, SelectedIndex = 0 };
 var slider = new Slider { Minimum = 0, Maximum = 100, Width = 200 };
-var grid = new DataGrid { ItemsSource = new ObservableCollection<Score> { new Score("Bo", 3), new Score("Al", 9) } };
+var grid = new DataGrid { ItemsSource = new ObservableCollection<Score> { new Score("Bo", 9), new Score("Al", 3) } };
+var elements = new UIElement[] { title, logo, button, checkBox, textBox, listBox, comboBox, slider, grid };
 var form = new StackPanel();
-foreach (UIElement element in new UIElement[] { title, button, checkBox, textBox, listBox, comboBox, slider, grid })
+foreach (UIElement element in elements)
 {
     form.Children.Add(element);
 }
 
 var root = new UIRoot(800, 600) { Content = form };
 button.Click += (s, e) => Console.WriteLine("button clicked");
+grid.Sorting += (s, e) => { Console.WriteLine("sorting by " + e.Column.Header); grid.ItemsSource = new ObservableCollection<Score>(grid.Items.Cast<Score>().OrderBy(score => score.Points)); };
 Frame("first frame");
-foreach (UIElement element in new UIElement[] { title, button, checkBox, textBox, listBox, comboBox, slider, grid })
+Console.WriteLine("drew text: " + string.Join(", ", engine.StandInRenderer.Calls.Where(c => !string.IsNullOrEmpty(c.Text)).Select(c => c.Text)));
+foreach (UIElement element in elements)
 {
     Console.WriteLine($"{element.GetType().Name} at {element.VisualPosition} size {element.RenderSize}");
 }
 
 Click(button, "click the button");
+MoveTo(button);
+device.TouchState.NormalizedX = device.MouseState.NormalizedX;
+device.TouchState.NormalizedY = device.MouseState.NormalizedY;
+device.TouchState.IsTouched = true;
+device.TouchState.Action = TouchAction.DOWN;
+root.UpdateInput(16);
+device.TouchState.Action = TouchAction.UP;
+root.UpdateInput(16);
+device.TouchState.IsTouched = false;
+Frame("touch the button");
 Click(checkBox, "click the check box");
 Console.WriteLine("check box IsChecked: " + checkBox.IsChecked);
 
@@ -71,13 +86,14 @@ device.MouseState.IsLeftButtonPressed = false;
 Frame("release it");
 Console.WriteLine("slider value: " + slider.Value);
 
-device.MouseState.NormalizedX = (grid.VisualPosition.X + grid.Columns[0].ActualWidth + (grid.Columns[1].ActualWidth / 2)) / 800;
-device.MouseState.NormalizedY = (grid.VisualPosition.Y + 5) / 600;
+var pointsText = engine.StandInRenderer.Calls.Last(c => c.Text == "Points");
+device.MouseState.NormalizedX = (pointsText.Position.X + 5) / 800;
+device.MouseState.NormalizedY = (pointsText.Position.Y + 5) / 600;
 device.MouseState.IsLeftButtonPressed = true;
 root.UpdateInput(16);
 device.MouseState.IsLeftButtonPressed = false;
 Frame("click the Points header");
-Console.WriteLine("grid order: " + string.Join(", ", grid.Items.Cast<Score>().Select(s => s.Name)));
+Console.WriteLine("grid order after sorting: " + string.Join(", ", grid.Items.Cast<Score>().Select(s => s.Name)));
 
 void Frame(string step)
 {
