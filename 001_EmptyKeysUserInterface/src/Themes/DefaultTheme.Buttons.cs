@@ -30,31 +30,6 @@ namespace EmptyKeys.UserInterface.Themes
         }
 
         /// <summary>
-        /// A style that sets the background (when given) and the template.
-        /// </summary>
-        private static Style CreateStyle(Type type, Brush background, Func<UIElement, UIElement> factory)
-        {
-            Style style = new Style(type);
-            if (background != null)
-            {
-                style.Setters.Add(new Setter(Control.BackgroundProperty, background));
-            }
-
-            style.Setters.Add(new Setter(Control.TemplateProperty, new ControlTemplate(type, factory)));
-            return style;
-        }
-
-        /// <summary>
-        /// Binds a property of the element to the same-named property of the templated control.
-        /// </summary>
-        private static void Bind(UIElement element, DependencyProperty property, UIElement parent, DependencyProperty source)
-        {
-            Binding binding = new Binding(source.Name);
-            binding.Source = parent;
-            element.SetBinding(property, binding);
-        }
-
-        /// <summary>
         /// A border drawing the control's background and border, with the control's content.
         /// </summary>
         private static UIElement CreateButtonTree(UIElement parent)

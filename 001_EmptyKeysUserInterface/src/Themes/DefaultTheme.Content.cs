@@ -13,10 +13,10 @@ namespace EmptyKeys.UserInterface.Themes
     {
         static partial void AddContentStyles(Dictionary<object, object> resources)
         {
-            resources[typeof(ContentControl)] = ContentStyle(typeof(ContentControl),
+            resources[typeof(ContentControl)] = CreateStyle(typeof(ContentControl), null,
                 parent => ContentPresenterFor(parent, ContentControl.ContentProperty));
-            resources[typeof(HeaderedContentControl)] = ContentStyle(typeof(HeaderedContentControl), HeaderedContentTree);
-            Style groupBox = ContentStyle(typeof(GroupBox), HeaderedContentTree);
+            resources[typeof(HeaderedContentControl)] = CreateStyle(typeof(HeaderedContentControl), null, HeaderedContentTree);
+            Style groupBox = CreateStyle(typeof(GroupBox), null, HeaderedContentTree);
             groupBox.Setters.Add(new Setter(Control.BorderBrushProperty, Brushes.White));
             groupBox.Setters.Add(new Setter(Control.BorderThicknessProperty, new Thickness(1)));
             resources[typeof(GroupBox)] = groupBox;
@@ -29,13 +29,6 @@ namespace EmptyKeys.UserInterface.Themes
                 text.SetBinding(TextBlock.TextProperty, new Binding(ContentPresenter.ContentProperty) { Source = parent });
                 return text;
             });
-        }
-
-        private static Style ContentStyle(Type type, Func<UIElement, UIElement> createTree)
-        {
-            var style = new Style(type);
-            style.Setters.Add(new Setter(Control.TemplateProperty, new ControlTemplate(type, createTree)));
-            return style;
         }
 
         /// <summary>

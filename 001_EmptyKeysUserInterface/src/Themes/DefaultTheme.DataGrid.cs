@@ -12,9 +12,6 @@ namespace EmptyKeys.UserInterface.Themes
     /// </summary>
     internal static partial class DefaultTheme
     {
-        private static readonly Brush DataGridBackgroundBrush = new SolidColorBrush(new ColorW(0.1f, 0.1f, 0.1f, 1f)) { IsFrozen = true };
-        private static readonly Brush DataGridHeaderBrush = new SolidColorBrush(new ColorW(0.3f, 0.3f, 0.3f, 1f)) { IsFrozen = true };
-        private static readonly Brush DataGridSelectedRowBrush = new SolidColorBrush(new ColorW(0.2f, 0.4f, 0.7f, 1f)) { IsFrozen = true };
 
         /// <summary>
         /// Shows any cell value as text; a new tree is made whenever the value changes.
@@ -24,40 +21,23 @@ namespace EmptyKeys.UserInterface.Themes
 
         static partial void AddDataGridStyles(Dictionary<object, object> resources)
         {
-            resources[typeof(DataGrid)] = DataGridStyle(typeof(DataGrid), DataGridBackgroundBrush, DataGridTree);
-            resources[typeof(DataGridColumnHeadersPresenter)] = DataGridStyle(typeof(DataGridColumnHeadersPresenter), null, DataGridHorizontalHost);
-            resources[typeof(DataGridCellsPresenter)] = DataGridStyle(typeof(DataGridCellsPresenter), null, DataGridHorizontalHost);
-            resources[typeof(DataGridColumnHeader)] = DataGridStyle(typeof(DataGridColumnHeader), DataGridHeaderBrush, DataGridContentTree);
-            resources[typeof(DataGridCell)] = DataGridStyle(typeof(DataGridCell), null, DataGridContentTree);
+            resources[typeof(DataGrid)] = CreateStyle(typeof(DataGrid), ItemsBackgroundBrush, DataGridTree);
+            resources[typeof(DataGridColumnHeadersPresenter)] = CreateStyle(typeof(DataGridColumnHeadersPresenter), null, DataGridHorizontalHost);
+            resources[typeof(DataGridCellsPresenter)] = CreateStyle(typeof(DataGridCellsPresenter), null, DataGridHorizontalHost);
+            resources[typeof(DataGridColumnHeader)] = CreateStyle(typeof(DataGridColumnHeader), ButtonBrush, DataGridContentTree);
+            resources[typeof(DataGridCell)] = CreateStyle(typeof(DataGridCell), null, DataGridContentTree);
 
-            Style row = DataGridStyle(typeof(DataGridRow), null, DataGridRowTree);
+            Style row = CreateStyle(typeof(DataGridRow), null, DataGridRowTree);
             var selected = new Trigger { Property = Selector.IsSelectedProperty, Value = true };
-            selected.Setters.Add(new Setter(Control.BackgroundProperty, DataGridSelectedRowBrush));
+            selected.Setters.Add(new Setter(Control.BackgroundProperty, SelectedItemBrush));
             row.Triggers.Add(selected);
             resources[typeof(DataGridRow)] = row;
-        }
-
-        private static Style DataGridStyle(Type type, Brush background, Func<UIElement, UIElement> createTree)
-        {
-            var style = new Style(type);
-            if (background != null)
-            {
-                style.Setters.Add(new Setter(Control.BackgroundProperty, background));
-            }
-
-            style.Setters.Add(new Setter(Control.TemplateProperty, new ControlTemplate(type, createTree)));
-            return style;
-        }
-
-        private static void DataGridBind(UIElement element, DependencyProperty property, UIElement parent, DependencyProperty source)
-        {
-            element.SetBinding(property, new Binding(source) { Source = parent });
         }
 
         private static Border DataGridBackground(UIElement parent)
         {
             var border = new Border();
-            DataGridBind(border, Border.BackgroundProperty, parent, Control.BackgroundProperty);
+            Bind(border, Border.BackgroundProperty, parent, Control.BackgroundProperty);
             return border;
         }
 
@@ -80,8 +60,8 @@ namespace EmptyKeys.UserInterface.Themes
 
             var rows = new StackPanel { IsItemsHost = true };
             var data = new ScrollViewer { Name = "PART_DataScrollViewer", Content = rows };
-            DataGridBind(data, ScrollViewer.HorizontalScrollBarVisibilityProperty, parent, ScrollViewer.HorizontalScrollBarVisibilityProperty);
-            DataGridBind(data, ScrollViewer.VerticalScrollBarVisibilityProperty, parent, ScrollViewer.VerticalScrollBarVisibilityProperty);
+            Bind(data, ScrollViewer.HorizontalScrollBarVisibilityProperty, parent, ScrollViewer.HorizontalScrollBarVisibilityProperty);
+            Bind(data, ScrollViewer.VerticalScrollBarVisibilityProperty, parent, ScrollViewer.VerticalScrollBarVisibilityProperty);
             dock.Children.Add(data);
 
             Border border = DataGridBackground(parent);
@@ -112,7 +92,7 @@ namespace EmptyKeys.UserInterface.Themes
         {
             Border border = DataGridBackground(parent);
             var presenter = new ContentPresenter { ContentTemplate = DataGridValueTemplate };
-            DataGridBind(presenter, ContentPresenter.ContentProperty, parent, ContentControl.ContentProperty);
+            Bind(presenter, ContentPresenter.ContentProperty, parent, ContentControl.ContentProperty);
             border.Child = presenter;
             return border;
         }

@@ -19,28 +19,16 @@ namespace EmptyKeys.UserInterface.Themes
 
         static partial void AddItemsStyles(Dictionary<object, object> resources)
         {
-            resources[typeof(ItemsControl)] = ItemsStyle(typeof(ItemsControl), null, parent => ItemsHost(new StackPanel()));
-            resources[typeof(HeaderedItemsControl)] = ItemsStyle(typeof(HeaderedItemsControl), null, HeaderedItemsTree);
-            resources[typeof(ListBox)] = ItemsStyle(typeof(ListBox), ItemsBackgroundBrush, ListBoxTree);
+            resources[typeof(ItemsControl)] = CreateStyle(typeof(ItemsControl), null, parent => ItemsHost(new StackPanel()));
+            resources[typeof(HeaderedItemsControl)] = CreateStyle(typeof(HeaderedItemsControl), null, HeaderedItemsTree);
+            resources[typeof(ListBox)] = CreateStyle(typeof(ListBox), ItemsBackgroundBrush, ListBoxTree);
             resources[typeof(ListBoxItem)] = ItemStyle(typeof(ListBoxItem), Selector.IsSelectedProperty);
-            resources[typeof(ComboBox)] = ItemsStyle(typeof(ComboBox), null, ComboBoxTree);
+            resources[typeof(ComboBox)] = CreateStyle(typeof(ComboBox), null, ComboBoxTree);
             resources[typeof(ComboBoxItem)] = ItemStyle(typeof(ComboBoxItem), ComboBoxItem.IsHighlightedProperty);
-            resources[typeof(ScrollViewer)] = ItemsStyle(typeof(ScrollViewer), null, ScrollViewerTree);
-            resources[typeof(TabControl)] = ItemsStyle(typeof(TabControl), null, TabControlTree);
-            resources[typeof(Window)] = ItemsStyle(typeof(Window), ItemsBackgroundBrush, WindowTree);
-            resources[typeof(ToolTip)] = ItemsStyle(typeof(ToolTip), ItemsBackgroundBrush, BackgroundWithContent);
-        }
-
-        private static Style ItemsStyle(Type type, Brush background, Func<UIElement, UIElement> createTree)
-        {
-            var style = new Style(type);
-            if (background != null)
-            {
-                style.Setters.Add(new Setter(Control.BackgroundProperty, background));
-            }
-
-            style.Setters.Add(new Setter(Control.TemplateProperty, new ControlTemplate(type, createTree)));
-            return style;
+            resources[typeof(ScrollViewer)] = CreateStyle(typeof(ScrollViewer), null, ScrollViewerTree);
+            resources[typeof(TabControl)] = CreateStyle(typeof(TabControl), null, TabControlTree);
+            resources[typeof(Window)] = CreateStyle(typeof(Window), ItemsBackgroundBrush, WindowTree);
+            resources[typeof(ToolTip)] = CreateStyle(typeof(ToolTip), ItemsBackgroundBrush, BackgroundWithContent);
         }
 
         /// <summary>
@@ -48,7 +36,7 @@ namespace EmptyKeys.UserInterface.Themes
         /// </summary>
         private static Style ItemStyle(Type type, DependencyProperty highlight)
         {
-            Style style = ItemsStyle(type, null, BackgroundWithContent);
+            Style style = CreateStyle(type, null, BackgroundWithContent);
             var trigger = new Trigger { Property = highlight, Value = true };
             trigger.Setters.Add(new Setter(Control.BackgroundProperty, SelectedItemBrush));
             style.Triggers.Add(trigger);
@@ -61,15 +49,10 @@ namespace EmptyKeys.UserInterface.Themes
             return panel;
         }
 
-        private static void BindTo(UIElement element, DependencyProperty property, UIElement parent, DependencyProperty source, BindingMode mode = BindingMode.OneWay)
-        {
-            element.SetBinding(property, new Binding(source) { Source = parent, Mode = mode });
-        }
-
         private static Grid BackgroundGrid(UIElement parent)
         {
             var grid = new Grid();
-            BindTo(grid, Control.BackgroundProperty, parent, Control.BackgroundProperty);
+            Bind(grid, Control.BackgroundProperty, parent, Control.BackgroundProperty);
             return grid;
         }
 
@@ -77,7 +60,7 @@ namespace EmptyKeys.UserInterface.Themes
         {
             Grid grid = BackgroundGrid(parent);
             var presenter = new ContentPresenter();
-            BindTo(presenter, ContentPresenter.ContentProperty, parent, ContentControl.ContentProperty);
+            Bind(presenter, ContentPresenter.ContentProperty, parent, ContentControl.ContentProperty);
             grid.Children.Add(presenter);
             return grid;
         }
@@ -101,7 +84,7 @@ namespace EmptyKeys.UserInterface.Themes
         {
             var dock = new DockPanel();
             var header = new ContentPresenter();
-            BindTo(header, ContentPresenter.ContentProperty, parent, HeaderedItemsControl.HeaderProperty);
+            Bind(header, ContentPresenter.ContentProperty, parent, HeaderedItemsControl.HeaderProperty);
             DockPanel.SetDock(header, Dock.Top);
             dock.Children.Add(header);
             dock.Children.Add(ItemsHost(new StackPanel()));
@@ -128,17 +111,17 @@ namespace EmptyKeys.UserInterface.Themes
 
             // The popup comes first, so the toggle above it takes the clicks on the box.
             var popup = new Popup { Name = ComboBox.PopupTemplateName, PlacementTarget = parent, Child = list };
-            BindTo(popup, UIElement.MaxHeightProperty, parent, ComboBox.MaxDropDownHeightProperty);
-            BindTo(popup, Popup.IsOpenProperty, parent, ComboBox.IsDropDownOpenProperty, BindingMode.TwoWay);
+            Bind(popup, UIElement.MaxHeightProperty, parent, ComboBox.MaxDropDownHeightProperty);
+            Bind(popup, Popup.IsOpenProperty, parent, ComboBox.IsDropDownOpenProperty, BindingMode.TwoWay);
             grid.Children.Add(popup);
 
             var toggle = new ToggleButton();
-            BindTo(toggle, ToggleButton.IsCheckedProperty, parent, ComboBox.IsDropDownOpenProperty, BindingMode.TwoWay);
+            Bind(toggle, ToggleButton.IsCheckedProperty, parent, ComboBox.IsDropDownOpenProperty, BindingMode.TwoWay);
             grid.Children.Add(toggle);
 
             var selectionBox = new ContentPresenter { IsHitTestVisible = false };
-            BindTo(selectionBox, ContentPresenter.ContentProperty, parent, ComboBox.SelectionBoxItemProperty);
-            BindTo(selectionBox, ContentPresenter.ContentTemplateProperty, parent, ComboBox.SelectionBoxItemTemplateProperty);
+            Bind(selectionBox, ContentPresenter.ContentProperty, parent, ComboBox.SelectionBoxItemProperty);
+            Bind(selectionBox, ContentPresenter.ContentTemplateProperty, parent, ComboBox.SelectionBoxItemTemplateProperty);
             grid.Children.Add(selectionBox);
             return grid;
         }
@@ -163,7 +146,7 @@ namespace EmptyKeys.UserInterface.Themes
         {
             var dock = new DockPanel { LastChildFill = false };
             TabPanel tabs = ItemsHost(new TabPanel());
-            BindTo(tabs, DockPanel.DockProperty, parent, TabControl.TabStripPlacementProperty);
+            Bind(tabs, DockPanel.DockProperty, parent, TabControl.TabStripPlacementProperty);
             dock.Children.Add(tabs);
             return dock;
         }
@@ -174,15 +157,15 @@ namespace EmptyKeys.UserInterface.Themes
         private static UIElement WindowTree(UIElement parent)
         {
             var dock = new DockPanel();
-            BindTo(dock, Control.BackgroundProperty, parent, Control.BackgroundProperty);
+            Bind(dock, Control.BackgroundProperty, parent, Control.BackgroundProperty);
             var title = new Grid { Name = "PART_WindowTitle", Background = TitleBrush };
             var text = new TextBlock();
-            BindTo(text, TextBlock.TextProperty, parent, Window.TitleProperty);
+            Bind(text, TextBlock.TextProperty, parent, Window.TitleProperty);
             title.Children.Add(text);
             DockPanel.SetDock(title, Dock.Top);
             dock.Children.Add(title);
             var content = new ContentPresenter();
-            BindTo(content, ContentPresenter.ContentProperty, parent, ContentControl.ContentProperty);
+            Bind(content, ContentPresenter.ContentProperty, parent, ContentControl.ContentProperty);
             dock.Children.Add(content);
             return dock;
         }

@@ -1,4 +1,8 @@
+using System;
 using System.Collections.Generic;
+using EmptyKeys.UserInterface.Controls;
+using EmptyKeys.UserInterface.Data;
+using EmptyKeys.UserInterface.Media;
 
 namespace EmptyKeys.UserInterface.Themes
 {
@@ -31,6 +35,29 @@ namespace EmptyKeys.UserInterface.Themes
 
                 return resources;
             }
+        }
+
+        /// <summary>
+        /// A style that sets the background (when given) and the template that createTree builds.
+        /// </summary>
+        private static Style CreateStyle(Type type, Brush background, Func<UIElement, UIElement> createTree)
+        {
+            Style style = new Style(type);
+            if (background != null)
+            {
+                style.Setters.Add(new Setter(Control.BackgroundProperty, background));
+            }
+
+            style.Setters.Add(new Setter(Control.TemplateProperty, new ControlTemplate(type, createTree)));
+            return style;
+        }
+
+        /// <summary>
+        /// Binds a property of a template element to a property of the templated control.
+        /// </summary>
+        private static void Bind(UIElement element, DependencyProperty property, UIElement parent, DependencyProperty source, BindingMode mode = BindingMode.OneWay)
+        {
+            element.SetBinding(property, new Binding(source) { Source = parent, Mode = mode });
         }
 
         static partial void AddContentStyles(Dictionary<object, object> resources);
