@@ -112,7 +112,7 @@ namespace EmptyKeys.UserInterface.Tests
         }
 
         [Fact]
-        public void AClickPlacesTheCaretAndADragSelects()
+        public void AClickPlacesTheCaretADragSelectsAndADoubleClickSelectsAll()
         {
             TextBox box = this.Show<TextBox>();
             box.Text = "abcdef";
@@ -131,6 +131,14 @@ namespace EmptyKeys.UserInterface.Tests
             this.MouseTo(left + (charWidth * 1.5f));
             this.Press(false);
             Assert.Equal("bcd", box.SelectedText);
+
+            // A double-click selects all.
+            this.UpdateInput(600);
+            this.Press(true);
+            this.Press(false);
+            this.Press(true);
+            this.Press(false);
+            Assert.Equal("abcdef", box.SelectedText);
 
             // The view scrolls to keep the caret at the end of a long text in sight.
             box.Text = new string('a', 50);

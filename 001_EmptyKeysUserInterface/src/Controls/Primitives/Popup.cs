@@ -105,8 +105,8 @@ namespace EmptyKeys.UserInterface.Controls.Primitives
 						thisPopup.PopupWindow.Parent = thisPopup;
 
 						// Position is worked out again on every open, because the target or the
-						// pointer may have moved since the window was created. Like CreateWindow it places by RenderSize,
-						// since MeasureOverride always gives 0x0.
+						// pointer may have moved since the window was created. Like CreateWindow, it
+						// places by RenderSize, since MeasureOverride always gives 0x0.
 						if (thisPopup.IsStandalone)
 						{
 							thisPopup.ProcessPlacement(thisPopup.RenderSize);
