@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using EmptyKeys.UserInterface.Controls;
 using EmptyKeys.UserInterface.Input;
 using EngineStandIn;
@@ -145,6 +146,7 @@ namespace EmptyKeys.UserInterface.Tests
             }
 
             Assert.Equal(new UIElement[] { first, second, last, first }, focused);
+            Assert.Equal(4, ((StandInEngine)Engine.Instance).StandInAudioDevice.Played.Count(t => t == Media.SoundType.FocusChanged));
             Assert.True(first.IsFocused);
             Assert.False(last.IsFocused);
 

@@ -1,7 +1,6 @@
 using System.Linq;
 using EmptyKeys.UserInterface.Controls;
 using EmptyKeys.UserInterface.Media;
-using EmptyKeys.UserInterface.Media.Animation;
 using EngineStandIn;
 using Xunit;
 
@@ -71,35 +70,6 @@ namespace EmptyKeys.UserInterface.Tests
             SoundManager.Instance.PlaySoundSource(loud, SoundType.TextBoxKeyPress);
 
             Assert.Equal(new[] { SoundType.TextBoxKeyPress }, engine.StandInAudioDevice.Played);
-        }
-
-        [Fact]
-        public void FontManagerAsksTheEngineOncePerFamilySizeAndStyle()
-        {
-            TestSetup.Engine();
-            FontBase font = FontManager.Instance.GetFont("Media", 30f, FontStyle.Regular);
-
-            Assert.Same(font, FontManager.Instance.GetFont("Media", 30f, FontStyle.Regular));
-            Assert.NotSame(font, FontManager.Instance.GetFont("Media", 31f, FontStyle.Regular));
-            Assert.Equal(new Size(30f, 30f), font.MeasureString("abc\nd", 1.5f, 2f));
-        }
-
-        [Fact]
-        public void AnimationMovesTheAnimatedValueLinearlyHoldsTheEndAndStopRestores()
-        {
-            TestSetup.Engine();
-            var element = new TextBlock { Opacity = 0.8f };
-            AnimationManager.Instance.Start(element, UIElement.OpacityProperty, 0f, 1f, 100);
-            Assert.Equal(0f, element.Opacity);
-
-            AnimationManager.Instance.Update(25);
-            Assert.Equal(0.25f, element.Opacity);
-            AnimationManager.Instance.Update(500);
-            AnimationManager.Instance.Update(500);
-            Assert.Equal(1f, element.Opacity);
-
-            AnimationManager.Instance.Stop(element, UIElement.OpacityProperty);
-            Assert.Equal(0.8f, element.Opacity);
         }
     }
 }

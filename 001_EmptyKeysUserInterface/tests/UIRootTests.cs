@@ -129,27 +129,6 @@ namespace EmptyKeys.UserInterface.Tests
         }
 
         [Fact]
-        public void TabMovesFocusAndPlaysTheFocusSound()
-        {
-            StandInEngine engine = new StandInEngine(1280, 720);
-            Control first = new Control { TabIndex = 1 };
-            Control second = new Control { TabIndex = 2 };
-            StackPanel panel = new StackPanel();
-            panel.Children.Add(second);
-            panel.Children.Add(first);
-            UIRoot root = new UIRoot(1280, 720) { Content = panel };
-            root.UpdateLayout(16);
-            HashSet<KeyCode> keys = ((StandInKeyboardState)((StandInInputDevice)engine.InputDevice).KeyboardState).PressedKeys;
-
-            keys.Add(KeyCode.Tab);
-            root.UpdateInput(16);
-            keys.Clear();
-            root.UpdateInput(16);
-            Assert.Same(first, InputManager.Current.FocusedElement);
-            Assert.Equal(new[] { SoundType.FocusChanged }, engine.StandInAudioDevice.Played);
-        }
-
-        [Fact]
         public void AnAnimationStartedByAnEventTriggerEndsAtItsValue()
         {
             new StandInEngine(1280, 720);
