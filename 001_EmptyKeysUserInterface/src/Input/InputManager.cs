@@ -17,6 +17,7 @@ namespace EmptyKeys.UserInterface.Input
         private PointF lastLeftStick;
         private PointF lastRightStick;
         private double totalTime;
+        private double timestamp;
 
         private InputManager()
         {
