@@ -151,12 +151,20 @@ namespace EmptyKeys.UserInterface
         /// </summary>
         internal object ConvertValue(object value)
         {
-            if (value == null || value == UnsetValue || value.GetType() == this.PropertyType)
+            return value == UnsetValue ? value : ConvertNumber(value, this.PropertyType);
+        }
+
+        /// <summary>
+        /// Converts a number of another numeric type to the given type; other values pass unchanged.
+        /// </summary>
+        internal static object ConvertNumber(object value, Type type)
+        {
+            if (value == null || value.GetType() == type)
             {
                 return value;
             }
 
-            Type target = Nullable.GetUnderlyingType(this.PropertyType) ?? this.PropertyType;
+            Type target = Nullable.GetUnderlyingType(type) ?? type;
             if (value is IConvertible && target.GetTypeInfo().IsPrimitive && value.GetType().GetTypeInfo().IsPrimitive)
             {
                 return Convert.ChangeType(value, target, System.Globalization.CultureInfo.InvariantCulture);

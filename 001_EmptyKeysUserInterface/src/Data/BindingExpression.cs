@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.Globalization;
 using System.Reflection;
 
 namespace EmptyKeys.UserInterface.Data
@@ -74,13 +73,7 @@ namespace EmptyKeys.UserInterface.Data
                 return (bool)value ? Visibility.Visible : Visibility.Collapsed;
             }
 
-            Type underlying = Nullable.GetUnderlyingType(type) ?? type;
-            if (value is IConvertible && underlying.GetTypeInfo().IsPrimitive && value.GetType().GetTypeInfo().IsPrimitive)
-            {
-                return Convert.ChangeType(value, underlying, CultureInfo.InvariantCulture);
-            }
-
-            return value;
+            return DependencyProperty.ConvertNumber(value, type);
         }
 
         /// <summary>
