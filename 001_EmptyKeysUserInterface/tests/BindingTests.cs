@@ -125,8 +125,8 @@ namespace EmptyKeys.UserInterface.Tests
         {
             TestSetup.Engine();
             List<string> log = new List<string>();
-            CommandModel model = new CommandModel { Command = new LogCommand(log) };
-            Probe host = new Probe { DataContext = model };
+            CommandModel model = new CommandModel { Command = new TestCommand(log) };
+            Probe host = new Probe { Name = "host", DataContext = model };
             EventTrigger trigger = new EventTrigger(PokeEvent);
             EventTrigger.SetCommandPath(trigger, "Command");
             trigger.AddAction(new LogAction(log));
@@ -134,7 +134,7 @@ namespace EmptyKeys.UserInterface.Tests
             EventTrigger.ProcessTriggers(host);
 
             host.RaiseEvent(new RoutedEventArgs(PokeEvent, host));
-            Assert.Equal(new[] { "execute:CommandModel", "action:host" }, log);
+            Assert.Equal(new[] { "command model", "action host" }, log);
         }
 
         [Fact]
@@ -152,20 +152,20 @@ namespace EmptyKeys.UserInterface.Tests
             hot.Setters.Add(new Setter(Probe.AmountProperty, 9.0));
             style.Triggers.Add(hot);
 
-            Probe probe = new Probe();
+            Probe probe = new Probe { Name = "host" };
             probe.SetValue(Probe.TextProperty, "mine");
             probe.Style = style;
             Assert.Equal("mine", probe.GetValue(Probe.TextProperty));
             Assert.Equal(7.0, probe.GetValue(Probe.AmountProperty));
             probe.RaiseEvent(new RoutedEventArgs(PokeEvent, probe));
-            Assert.Equal(new[] { "action:host" }, log);
+            Assert.Equal(new[] { "action host" }, log);
             probe.SetValue(Probe.TextProperty, "hot");
             Assert.Equal(9.0, probe.GetValue(Probe.AmountProperty));
 
             probe.Style = new Style(typeof(Probe));
             Assert.Equal(0.0, probe.GetValue(Probe.AmountProperty));
             probe.RaiseEvent(new RoutedEventArgs(PokeEvent, probe));
-            Assert.Single(log);
+            Assert.Equal(new[] { "action host", "stop host" }, log);
         }
 
         private class Probe : UIElement
@@ -181,41 +181,12 @@ namespace EmptyKeys.UserInterface.Tests
         private class CommandModel
         {
             public ICommand Command { get; set; }
-        }
 
-        private class LogCommand : ICommand
-        {
-            private readonly List<string> log;
-
-            public LogCommand(List<string> log)
+            public override string ToString()
             {
-                this.log = log;
-            }
-
-            public bool CanExecute(object parameter)
-            {
-                return true;
-            }
-
-            public void Execute(object parameter)
-            {
-                this.log.Add("execute:" + parameter.GetType().Name);
+                return "model";
             }
         }
 
-        private class LogAction : TriggerAction
-        {
-            private readonly List<string> log;
-
-            public LogAction(List<string> log)
-            {
-                this.log = log;
-            }
-
-            public override void Invoke(UIElement uiElement)
-            {
-                this.log.Add(uiElement is Probe ? "action:host" : "action:other");
-            }
-        }
     }
 }

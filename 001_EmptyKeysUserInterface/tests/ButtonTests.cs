@@ -72,27 +72,12 @@ namespace EmptyKeys.UserInterface.Tests
     /// </summary>
     public class ButtonTests
     {
-        private sealed class Command : ICommand
-        {
-            public object Parameter;
-
-            public bool CanExecute(object parameter)
-            {
-                return true;
-            }
-
-            public void Execute(object parameter)
-            {
-                this.Parameter = parameter;
-            }
-        }
-
         [Fact]
         public void ButtonClicksOnReleaseOverItOrOnEnter()
         {
             var engine = TestSetup.Engine();
             var host = new PointerHost(engine);
-            var command = new Command();
+            var command = new TestCommand();
             var button = host.Add(new Button { Content = "OK", Command = command, CommandParameter = "p" }, 10, 10, 100, 30);
             int clicks = 0;
             button.Click += (s, e) => clicks++;
@@ -103,7 +88,7 @@ namespace EmptyKeys.UserInterface.Tests
             host.Press(false);
             Assert.False(button.IsPressed);
             Assert.Equal(1, clicks);
-            Assert.Equal("p", command.Parameter);
+            Assert.Equal("p", Assert.Single(command.Executed));
 
             // Released elsewhere: no click.
             host.Press(true);

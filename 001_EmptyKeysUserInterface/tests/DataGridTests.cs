@@ -21,23 +21,6 @@ namespace EmptyKeys.UserInterface.Tests
             public int B { get; set; }
         }
 
-        private class Command : ICommand
-        {
-            public bool Allowed;
-            public List<object> Executed = new List<object>();
-
-            public bool CanExecute(object parameter)
-            {
-                return this.Allowed;
-            }
-
-            public void Execute(object parameter)
-            {
-                this.Executed.Add(parameter);
-            }
-        }
-
-        private StandInInputDevice device;
         private UIRoot root;
 
         private static List<Pair> Pairs(int count)
@@ -67,7 +50,7 @@ namespace EmptyKeys.UserInterface.Tests
 
         private DataGrid Show(float width, int count, params DataGridColumn[] columns)
         {
-            this.device = (StandInInputDevice)TestSetup.Engine().InputDevice;
+            TestSetup.Engine();
             var grid = new DataGrid { ItemsSource = Pairs(count), Width = width };
             if (columns.Length > 0)
             {
@@ -93,26 +76,13 @@ namespace EmptyKeys.UserInterface.Tests
 
         private void Click(UIElement element, params KeyCode[] modifiers)
         {
-            HashSet<KeyCode> keys = ((StandInKeyboardState)this.device.KeyboardState).PressedKeys;
-            keys.UnionWith(modifiers);
-            this.device.MouseState.NormalizedX = (element.VisualPosition.X + (element.RenderSize.Width / 2)) / 800;
-            this.device.MouseState.NormalizedY = (element.VisualPosition.Y + (element.RenderSize.Height / 2)) / 600;
-            this.root.UpdateInput(600);
-            this.device.MouseState.IsLeftButtonPressed = true;
-            this.root.UpdateInput(10);
-            this.device.MouseState.IsLeftButtonPressed = false;
-            this.root.UpdateInput(10);
-            keys.Clear();
+            TestSetup.Click(this.root, element, modifiers);
             this.Layout();
         }
 
         private void Key(KeyCode key)
         {
-            HashSet<KeyCode> keys = ((StandInKeyboardState)this.device.KeyboardState).PressedKeys;
-            keys.Add(key);
-            this.root.UpdateInput(10);
-            keys.Remove(key);
-            this.root.UpdateInput(10);
+            TestSetup.Key(this.root, key);
             this.Layout();
         }
 
@@ -154,7 +124,7 @@ namespace EmptyKeys.UserInterface.Tests
             var order = new List<string>();
             DataGridSortingEventArgs raised = null;
             grid.Sorting += (sender, e) => { raised = e; order.Add("event"); };
-            var command = new Command();
+            var command = new TestCommand { Allowed = false };
             DataGrid.SetSortingCommand(grid, command);
 
             this.Click(a.ColumnHeader);
@@ -225,7 +195,7 @@ namespace EmptyKeys.UserInterface.Tests
         [Fact]
         public void SelectingARowOutsideTheVirtualizedWindowRealizesIt()
         {
-            this.device = (StandInInputDevice)TestSetup.Engine().InputDevice;
+            TestSetup.Engine();
             var grid = new DataGrid { EnableRowVirtualization = true };
             DataGrid.SetVirtualizedCacheMaxRows(grid, 10);
             grid.ItemsSource = Pairs(100);

@@ -141,7 +141,7 @@ namespace EmptyKeys.UserInterface.Tests
             List<UIElement> focused = new List<UIElement>();
             for (int i = 0; i < 4; i++)
             {
-                this.Key(KeyCode.Tab);
+                TestSetup.Key(this.root, KeyCode.Tab);
                 focused.Add(InputManager.Current.FocusedElement);
             }
 
@@ -151,9 +151,9 @@ namespace EmptyKeys.UserInterface.Tests
             Assert.False(last.IsFocused);
 
             ((StandInKeyboardState)this.device.KeyboardState).PressedKeys.Add(KeyCode.LeftShift);
-            this.Key(KeyCode.Tab);
+            TestSetup.Key(this.root, KeyCode.Tab);
             Assert.Same(last, InputManager.Current.FocusedElement);
-            this.Key(KeyCode.Tab);
+            TestSetup.Key(this.root, KeyCode.Tab);
             Assert.Same(second, InputManager.Current.FocusedElement);
             Assert.Equal(new[] { "got first", "lost first", "got first", "lost first" }, focusLog);
 
@@ -163,7 +163,7 @@ namespace EmptyKeys.UserInterface.Tests
             Window box = MessageBox.Instance.GetWindow(this.root);
             for (int i = 0; i < 3; i++)
             {
-                this.Key(KeyCode.Tab);
+                TestSetup.Key(this.root, KeyCode.Tab);
                 UIElement element = InputManager.Current.FocusedElement;
                 while (element != null && element != box)
                 {
@@ -283,15 +283,6 @@ namespace EmptyKeys.UserInterface.Tests
             this.device.GamepadState.DPad = new PointF(x, y);
             this.root.UpdateInput(10);
             this.device.GamepadState.DPad = default(PointF);
-            this.root.UpdateInput(10);
-        }
-
-        private void Key(KeyCode key)
-        {
-            HashSet<KeyCode> keys = ((StandInKeyboardState)this.device.KeyboardState).PressedKeys;
-            keys.Add(key);
-            this.root.UpdateInput(10);
-            keys.Remove(key);
             this.root.UpdateInput(10);
         }
     }

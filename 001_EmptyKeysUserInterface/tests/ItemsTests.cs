@@ -44,33 +44,15 @@ namespace EmptyKeys.UserInterface.Tests
             this.root.UpdateLayout(0);
         }
 
-        private void MoveTo(UIElement element)
+        private void ClickAndLayout(UIElement element, params KeyCode[] modifiers)
         {
-            this.device.MouseState.NormalizedX = (element.VisualPosition.X + (element.RenderSize.Width / 2)) / 800;
-            this.device.MouseState.NormalizedY = (element.VisualPosition.Y + (element.RenderSize.Height / 2)) / 600;
-            this.root.UpdateInput(600);
-        }
-
-        private void Click(UIElement element, params KeyCode[] modifiers)
-        {
-            HashSet<KeyCode> keys = ((StandInKeyboardState)this.device.KeyboardState).PressedKeys;
-            keys.UnionWith(modifiers);
-            this.MoveTo(element);
-            this.device.MouseState.IsLeftButtonPressed = true;
-            this.root.UpdateInput(10);
-            this.device.MouseState.IsLeftButtonPressed = false;
-            this.root.UpdateInput(10);
-            keys.Clear();
+            TestSetup.Click(this.root, element, modifiers);
             this.root.UpdateLayout(10);
         }
 
-        private void Key(KeyCode key)
+        private void KeyAndLayout(KeyCode key)
         {
-            HashSet<KeyCode> keys = ((StandInKeyboardState)this.device.KeyboardState).PressedKeys;
-            keys.Add(key);
-            this.root.UpdateInput(10);
-            keys.Remove(key);
-            this.root.UpdateInput(10);
+            TestSetup.Key(this.root, key);
             this.root.UpdateLayout(10);
         }
 
@@ -86,32 +68,32 @@ namespace EmptyKeys.UserInterface.Tests
             var listBox = new ListBox { ItemsSource = Letters(4) };
             this.Show(listBox);
 
-            this.Click(Container(listBox, 0));
-            this.Click(Container(listBox, 2));
+            this.ClickAndLayout(Container(listBox, 0));
+            this.ClickAndLayout(Container(listBox, 2));
             Assert.Equal(2, listBox.SelectedIndex);
             Assert.Equal("c2", listBox.SelectedItem);
             Assert.False(Container(listBox, 0).IsSelected);
             Assert.Equal(new object[] { "c2" }, Selected(listBox));
-            this.Click(Container(listBox, 2), KeyCode.LeftControl);
+            this.ClickAndLayout(Container(listBox, 2), KeyCode.LeftControl);
             Assert.Empty(Selected(listBox));
             Assert.Equal(-1, listBox.SelectedIndex);
 
             listBox.SelectionMode = SelectionMode.Multiple;
-            this.Click(Container(listBox, 2));
-            this.Click(Container(listBox, 0));
+            this.ClickAndLayout(Container(listBox, 2));
+            this.ClickAndLayout(Container(listBox, 0));
             Assert.Equal(new object[] { "c2", "a0" }, Selected(listBox));
-            this.Click(Container(listBox, 2));
+            this.ClickAndLayout(Container(listBox, 2));
             Assert.Equal(new object[] { "a0" }, Selected(listBox));
             Assert.Equal(0, listBox.SelectedIndex);
 
             // Extended: a plain click replaces the selection, Shift adds the range from the first
             // selected item, Ctrl toggles one.
             listBox.SelectionMode = SelectionMode.Extended;
-            this.Click(Container(listBox, 1));
+            this.ClickAndLayout(Container(listBox, 1));
             Assert.Equal(new object[] { "b1" }, Selected(listBox));
-            this.Click(Container(listBox, 3), KeyCode.LeftShift);
+            this.ClickAndLayout(Container(listBox, 3), KeyCode.LeftShift);
             Assert.Equal(new object[] { "b1", "c2", "d3" }, Selected(listBox));
-            this.Click(Container(listBox, 2), KeyCode.LeftControl);
+            this.ClickAndLayout(Container(listBox, 2), KeyCode.LeftControl);
             Assert.Equal(new object[] { "b1", "d3" }, Selected(listBox));
             Assert.False(Container(listBox, 0).IsSelected);
         }
@@ -122,12 +104,12 @@ namespace EmptyKeys.UserInterface.Tests
             this.Start();
             var listBox = new ListBox { ItemsSource = Letters(3) };
             this.Show(listBox);
-            this.Click(Container(listBox, 1));
-            this.Key(KeyCode.Down);
+            this.ClickAndLayout(Container(listBox, 1));
+            this.KeyAndLayout(KeyCode.Down);
             Assert.Equal(2, listBox.SelectedIndex);
             Assert.True(Container(listBox, 2).IsSelected);
             Assert.False(Container(listBox, 1).IsSelected);
-            this.Key(KeyCode.Down);
+            this.KeyAndLayout(KeyCode.Down);
             Assert.Equal(2, listBox.SelectedIndex);
 
             var grid = new ListBox
@@ -137,13 +119,13 @@ namespace EmptyKeys.UserInterface.Tests
             };
             this.Show(grid);
             Assert.IsType<UniformGrid>(grid.ItemsHost);
-            this.Click(Container(grid, 6));
-            this.Key(KeyCode.Up);
+            this.ClickAndLayout(Container(grid, 6));
+            this.KeyAndLayout(KeyCode.Up);
             Assert.Equal(2, grid.SelectedIndex);
 
             // From 6 no full row is left below with 10 items.
-            this.Click(Container(grid, 6));
-            this.Key(KeyCode.Down);
+            this.ClickAndLayout(Container(grid, 6));
+            this.KeyAndLayout(KeyCode.Down);
             Assert.Equal(6, grid.SelectedIndex);
         }
 
@@ -181,7 +163,7 @@ namespace EmptyKeys.UserInterface.Tests
             // A wheel turn at the end of the extent slides the window by one.
             var viewer = (ScrollViewer)StyleHelper.FindNameInTemplateContent(listBox, "PART_DataScrollViewer", listBox.Template);
             viewer.ScrollToVerticalOffset(viewer.ExtentHeight);
-            this.MoveTo(listBox);
+            TestSetup.MoveTo(this.root, listBox);
             this.device.MouseState.ScrollWheelValue -= 120;
             this.root.UpdateInput(10);
             Assert.Null(children[0]);
@@ -230,7 +212,7 @@ namespace EmptyKeys.UserInterface.Tests
             Assert.Equal(100f, viewer.ViewportHeight);
 
             // One notch down scrolls three lines.
-            this.MoveTo(viewer);
+            TestSetup.MoveTo(this.root, viewer);
             this.device.MouseState.ScrollWheelValue -= 120;
             this.root.UpdateInput(10);
             Assert.Equal(3 * ScrollViewer.scrollLineDelta, viewer.VerticalOffset);
@@ -264,14 +246,14 @@ namespace EmptyKeys.UserInterface.Tests
             }
 
             this.root.UpdateLayout(0);
-            this.Click(first);
+            this.ClickAndLayout(first);
             Assert.True(first.IsActive);
-            this.Click(second);
+            this.ClickAndLayout(second);
             Assert.True(second.IsActive);
             Assert.False(first.IsActive);
 
             UIElement title = StyleHelper.FindNameInTemplateContent(second, "PART_WindowTitle", second.Template);
-            this.MoveTo(title);
+            TestSetup.MoveTo(this.root, title);
             this.device.MouseState.IsLeftButtonPressed = true;
             this.root.UpdateInput(10);
             this.device.MouseState.NormalizedX += 30f / 800;
@@ -339,7 +321,7 @@ namespace EmptyKeys.UserInterface.Tests
             canvas.Children.Add(combo);
             this.Show(canvas);
 
-            this.Click(combo);
+            this.ClickAndLayout(combo);
             Assert.True(combo.IsDropDownOpen);
             Assert.Equal(Visibility.Visible, UIRoot.PopupWindow.Visibility);
             var popup = (Popup)StyleHelper.FindNameInTemplateContent(combo, ComboBox.PopupTemplateName, combo.Template);
@@ -347,7 +329,7 @@ namespace EmptyKeys.UserInterface.Tests
             Assert.True(UIRoot.PopupWindow.Top < 500);
 
             var item = (ComboBoxItem)combo.ItemsHost.Children[2];
-            this.Click(item);
+            this.ClickAndLayout(item);
             Assert.Equal("c2", combo.SelectedItem);
             Assert.Equal("c2", combo.SelectionBoxItem);
             Assert.True(item.IsHighlighted);
@@ -370,11 +352,11 @@ namespace EmptyKeys.UserInterface.Tests
             panel.Children.Add(to);
             this.Show(panel);
 
-            this.MoveTo(Container(from, 0));
+            TestSetup.MoveTo(this.root, Container(from, 0));
             this.device.MouseState.IsLeftButtonPressed = true;
             this.root.UpdateInput(10);
             Assert.True(DragDrop.Instance.IsDragDropInProgress);
-            this.MoveTo(Container(to, 1));
+            TestSetup.MoveTo(this.root, Container(to, 1));
             this.device.MouseState.IsLeftButtonPressed = false;
             this.root.UpdateInput(10);
 

@@ -26,46 +26,6 @@ namespace EmptyKeys.UserInterface.Tests
             }
         }
 
-        private sealed class LogCommand : ICommand
-        {
-            private readonly List<string> log;
-
-            public LogCommand(List<string> log)
-            {
-                this.log = log;
-            }
-
-            public bool CanExecute(object parameter)
-            {
-                return true;
-            }
-
-            public void Execute(object parameter)
-            {
-                this.log.Add("command " + parameter);
-            }
-        }
-
-        private sealed class LogAction : TriggerAction
-        {
-            private readonly List<string> log;
-
-            public LogAction(List<string> log)
-            {
-                this.log = log;
-            }
-
-            public override void Invoke(UIElement uiElement)
-            {
-                this.log.Add("action " + uiElement.Name);
-            }
-
-            public override void Stop(UIElement uiElement)
-            {
-                this.log.Add("stop " + uiElement.Name);
-            }
-        }
-
         private static ControlTemplate BorderTemplate()
         {
             return new ControlTemplate(typeof(Probe), parent => new Border { Name = "PART_Box", Child = new Border() });
@@ -77,7 +37,7 @@ namespace EmptyKeys.UserInterface.Tests
             TestSetup.Engine();
             var log = new List<string>();
             var trigger = new EventTrigger(PokeEvent);
-            EventTrigger.SetCommand(trigger, new LogCommand(log));
+            EventTrigger.SetCommand(trigger, new TestCommand(log));
             trigger.AddAction(new LogAction(log));
             ControlTemplate template = BorderTemplate();
             template.Triggers.Add(trigger);
