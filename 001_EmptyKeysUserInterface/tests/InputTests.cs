@@ -175,6 +175,30 @@ namespace EmptyKeys.UserInterface.Tests
         }
 
         [Fact]
+        public void TabSkipsTheScrollViewersOfAListAndATextBox()
+        {
+            this.Start();
+            ListBox list = new ListBox { ItemsSource = new List<string> { "a" } };
+            TextBox box = new TextBox();
+            Button button = new Button();
+            StackPanel panel = new StackPanel();
+            foreach (Control control in new Control[] { list, box, button })
+            {
+                panel.Children.Add(control);
+            }
+
+            this.Show(panel);
+            List<UIElement> focused = new List<UIElement>();
+            for (int i = 0; i < 4; i++)
+            {
+                TestSetup.Key(this.root, KeyCode.Tab);
+                focused.Add(InputManager.Current.FocusedElement);
+            }
+
+            Assert.Equal(new UIElement[] { list, list.ItemsHost.Children[0], box, button }, focused);
+        }
+
+        [Fact]
         public void DPadMovesFocusToTheGamepadHelpTabIndexAndShowsTheHelpTarget()
         {
             this.Start();

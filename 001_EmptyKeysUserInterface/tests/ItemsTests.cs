@@ -217,12 +217,14 @@ namespace EmptyKeys.UserInterface.Tests
             this.root.UpdateInput(10);
             Assert.Equal(3 * ScrollViewer.scrollLineDelta, viewer.VerticalOffset);
 
-            // Moving the scroll bar scrolls too and counts as a scroll command.
+            // Moving the scroll bar scrolls too; a use of its buttons counts as a scroll command.
             var bar = (ScrollBar)StyleHelper.FindNameInTemplateContent(viewer, "PART_VerticalScrollBar", viewer.Template);
             Assert.Equal(Visibility.Visible, bar.Visibility);
             Assert.Equal(200f, bar.Maximum);
             bar.Value = 100;
             Assert.Equal(100f, viewer.VerticalOffset);
+            this.ClickAndLayout(StyleHelper.FindNameInTemplateContent(bar, "PART_LineIncrease", bar.Template));
+            Assert.Equal(100f + ScrollViewer.scrollLineDelta, viewer.VerticalOffset);
             Assert.Equal(1, commands);
 
             viewer.ScrollToVerticalOffset(500);
@@ -230,6 +232,58 @@ namespace EmptyKeys.UserInterface.Tests
             viewer.ScrollToVerticalOffset(-5);
             Assert.Equal(0f, viewer.VerticalOffset);
             Assert.True(changes >= 4);
+        }
+
+        [Fact]
+        public void ScrollBarLineButtonAndThumbSlideAVirtualizedListAtTheEnd()
+        {
+            this.Start();
+            var listBox = new ListBox { Height = 200 };
+            ListBox.SetEnableVirtualization(listBox, true);
+            listBox.ItemsSource = Letters(100);
+            this.Show(listBox);
+            var viewer = (ScrollViewer)StyleHelper.FindNameInTemplateContent(listBox, "PART_DataScrollViewer", listBox.Template);
+            viewer.ScrollToVerticalOffset(viewer.ExtentHeight);
+            this.root.UpdateLayout(10);
+
+            // At the end the bar cannot move, yet each use slides the window by one.
+            var bar = (ScrollBar)StyleHelper.FindNameInTemplateContent(viewer, "PART_VerticalScrollBar", viewer.Template);
+            this.ClickAndLayout(StyleHelper.FindNameInTemplateContent(bar, "PART_LineIncrease", bar.Template));
+            Thumb thumb = ((Track)StyleHelper.FindNameInTemplateContent(bar, "PART_Track", bar.Template)).Thumb;
+            TestSetup.MoveTo(this.root, thumb);
+            this.device.MouseState.IsLeftButtonPressed = true;
+            this.root.UpdateInput(10);
+            this.device.MouseState.NormalizedY += 0.05f;
+            this.root.UpdateInput(10);
+            this.device.MouseState.IsLeftButtonPressed = false;
+            this.root.UpdateInput(10);
+            int[] realized = Enumerable.Range(0, 100).Where(i => listBox.ItemsHost.Children[i] != null).ToArray();
+            Assert.Equal(new[] { 2, 52 }, new[] { realized.First(), realized.Last() });
+        }
+
+        [Fact]
+        public void TheWheelScrollsTheInnermostViewerThatCanScroll()
+        {
+            this.Start();
+            var list = new ListBox { ItemsSource = Letters(30), Height = 100 };
+            var panel = new StackPanel();
+            panel.Children.Add(list);
+            panel.Children.Add(new Canvas { Height = 400 });
+            var page = new ScrollViewer { Content = panel, Height = 200 };
+            this.Show(page);
+            var inner = (ScrollViewer)StyleHelper.FindNameInTemplateContent(list, "PART_DataScrollViewer", list.Template);
+            TestSetup.MoveTo(this.root, list);
+            this.device.MouseState.ScrollWheelValue -= 120;
+            this.root.UpdateInput(10);
+            Assert.Equal(3 * ScrollViewer.scrollLineDelta, inner.VerticalOffset);
+            Assert.Equal(0f, page.VerticalOffset);
+
+            // A list that fits lets the wheel on to the page.
+            list.ItemsSource = Letters(2);
+            this.root.UpdateLayout(10);
+            this.device.MouseState.ScrollWheelValue -= 120;
+            this.root.UpdateInput(10);
+            Assert.Equal(3 * ScrollViewer.scrollLineDelta, page.VerticalOffset);
         }
 
         [Fact]

@@ -242,6 +242,21 @@ namespace EmptyKeys.UserInterface.Tests
             Assert.Equal(30, caretFrames);
         }
 
+        [Fact]
+        public void TextAndCaretKeepTheBoxPadding()
+        {
+            TextBox box = this.Show<TextBox>();
+            box.Text = "ab";
+            this.Type(KeyCode.End);
+            this.root.UpdateLayout(0);
+            this.engine.StandInRenderer.Calls.Clear();
+            this.root.Draw(16);
+            var text = this.engine.StandInRenderer.Calls.First(c => c.Text == "ab");
+            var caret = this.engine.StandInRenderer.Calls.First(c => c.Kind == RenderCallKind.Draw && c.Size.Width == 1);
+            Assert.Equal(box.ScrollViewer.VisualPosition.X + box.Padding.Left, text.Position.X);
+            Assert.Equal(text.Position.X + box.Font.MeasureString("ab", 1, 1).Width, caret.Position.X);
+        }
+
         private T Show<T>() where T : TextBox, new()
         {
             this.engine = TestSetup.Engine();

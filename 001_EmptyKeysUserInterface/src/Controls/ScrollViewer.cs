@@ -49,6 +49,15 @@ namespace EmptyKeys.UserInterface.Controls
                 new FrameworkPropertyMetadata(ScrollBarVisibility.Auto, FrameworkPropertyMetadataOptions.AffectsMeasure));
             ScrollChangedEvent = EventManager.RegisterRoutedEvent("ScrollChanged", RoutingStrategy.Bubble,
                 typeof(ScrollChangedEventHandler), typeOfThis);
+            EventManager.RegisterClassHandler(typeOfThis, MouseWheelEvent, new MouseWheelEventHandler((s, e) => ((ScrollViewer)s).OnMouseWheel(e)));
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="ScrollViewer"/> class.
+        /// </summary>
+        public ScrollViewer()
+        {
+            this.IsTabStop = false;
         }
 
         /// <summary>
@@ -61,7 +70,7 @@ namespace EmptyKeys.UserInterface.Controls
         }
 
         /// <summary>
-        /// Occurs when the user scrolled with a scroll bar.
+        /// Occurs on each use of a scroll bar's line or page buttons or thumb, also when the bar is already at its end.
         /// </summary>
         public event EventHandler ScrollCommandInvoked;
 
@@ -203,10 +212,12 @@ namespace EmptyKeys.UserInterface.Controls
             }
         }
 
-        /// <inheritdoc />
-        protected override void OnPreviewMouseWheel(object sender, MouseWheelEventArgs e)
+        /// <summary>
+        /// Scrolls by an unhandled wheel turn that bubbles up from the content, so the innermost
+        /// viewer that can scroll takes it and content that fits lets it bubble on.
+        /// </summary>
+        private void OnMouseWheel(MouseWheelEventArgs e)
         {
-            base.OnPreviewMouseWheel(sender, e);
             if (this.Presenter != null && this.Presenter.CanVerticallyScroll && this.ExtentHeight > this.ViewportHeight)
             {
                 // One notch (120) scrolls three lines.
@@ -262,12 +273,16 @@ namespace EmptyKeys.UserInterface.Controls
             if (old != null)
             {
                 old.ValueChanged -= this.OnScrollBarValueChanged;
+                old.RemoveHandler(Button.ClickEvent, new RoutedEventHandler(this.OnScrollBarUsed));
+                old.RemoveHandler(Thumb.DragDeltaEvent, new DragDeltaEventHandler(this.OnScrollBarUsed));
             }
 
             var scrollBar = StyleHelper.FindNameInTemplateContent(this, name, this.Template) as ScrollBar;
             if (scrollBar != null)
             {
                 scrollBar.ValueChanged += this.OnScrollBarValueChanged;
+                scrollBar.AddHandler(Button.ClickEvent, new RoutedEventHandler(this.OnScrollBarUsed));
+                scrollBar.AddHandler(Thumb.DragDeltaEvent, new DragDeltaEventHandler(this.OnScrollBarUsed));
                 scrollBar.SmallChange = scrollLineDelta;
                 scrollBar.Visibility = Visibility.Collapsed;
             }
@@ -310,7 +325,13 @@ namespace EmptyKeys.UserInterface.Controls
             {
                 this.ScrollToHorizontalOffset(e.NewValue);
             }
+        }
 
+        /// <summary>
+        /// Runs after the bar has moved its value (its own class handler comes first), whether or not the value changed.
+        /// </summary>
+        private void OnScrollBarUsed(object sender, RoutedEventArgs e)
+        {
             this.OnScrollCommandInvoked();
         }
     }

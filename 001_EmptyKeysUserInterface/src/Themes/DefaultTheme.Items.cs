@@ -127,7 +127,7 @@ namespace EmptyKeys.UserInterface.Themes
         }
 
         /// <summary>
-        /// The presenter fills what the scroll bars (right and bottom) leave.
+        /// The presenter fills what the scroll bars (right and bottom) leave, inside the viewer's Padding.
         /// </summary>
         private static UIElement ScrollViewerTree(UIElement parent)
         {
@@ -138,7 +138,9 @@ namespace EmptyKeys.UserInterface.Themes
             var horizontal = new ScrollBar { Name = "PART_HorizontalScrollBar", Orientation = Orientation.Horizontal };
             DockPanel.SetDock(horizontal, Dock.Bottom);
             dock.Children.Add(horizontal);
-            dock.Children.Add(new ScrollContentPresenter { Name = "PART_ScrollContentPresenter" });
+            var presenter = new ScrollContentPresenter { Name = "PART_ScrollContentPresenter" };
+            Bind(presenter, UIElement.MarginProperty, parent, Control.PaddingProperty);
+            dock.Children.Add(presenter);
             return dock;
         }
 
