@@ -115,6 +115,24 @@ namespace EmptyKeys.UserInterface.Tests
         }
 
         [Fact]
+        public void StarColumnsFollowANarrowedGridAndAResizedRoot()
+        {
+            var one = Column("A", new DataGridLength(1, DataGridLengthUnitType.Star));
+            var two = Column("B", new DataGridLength(2, DataGridLengthUnitType.Star));
+            DataGrid grid = this.Show(600, 2, one, two);
+
+            grid.Width = 300;
+            this.Layout();
+            Assert.Equal(new[] { 100f, 200f }, new[] { one.ActualWidth, two.ActualWidth });
+
+            grid.Width = float.NaN;
+            this.Layout();
+            this.root.Resize(600, 600);
+            this.Layout();
+            Assert.Equal(new[] { 200f, 400f }, new[] { one.ActualWidth, two.ActualWidth });
+        }
+
+        [Fact]
         public void HeaderClickClearsOtherSortsRaisesSortingThenRunsTheCommand()
         {
             var a = Column("A", new DataGridLength(100));
@@ -190,6 +208,29 @@ namespace EmptyKeys.UserInterface.Tests
             this.Layout();
             Assert.Equal(116, data.HorizontalOffset);
             Assert.Equal(116, headers.HorizontalOffset);
+        }
+
+        [Fact]
+        public void SelectionScrollsTheRowIntoViewOnceAndLeavesAWideRowsAxisAlone()
+        {
+            DataGrid grid = this.Show(200, Column("A", new DataGridLength(500)), Column("B", new DataGridLength(500)));
+            grid.Height = 300;
+            grid.HorizontalScrollBarVisibility = ScrollBarVisibility.Auto;
+            this.Layout();
+            ScrollViewer data = Part(grid, "PART_DataScrollViewer");
+
+            // The rows are wider than the viewport, so selecting one never scrolls sideways.
+            this.Click(Row(grid, 1));
+            Assert.Equal(0, data.HorizontalOffset);
+            data.ScrollToHorizontalOffset(100);
+            this.Layout();
+
+            // One selection change brings the row into view twice; the row's bottom meets the
+            // viewport's.
+            grid.SelectedIndex = 30;
+            this.Layout();
+            Assert.Equal((31 * Row(grid, 30).RenderSize.Height) - data.ViewportHeight, data.VerticalOffset);
+            Assert.Equal(100, data.HorizontalOffset);
         }
 
         [Fact]

@@ -219,6 +219,25 @@ namespace EmptyKeys.UserInterface.Tests
         }
 
         [Fact]
+        public void ScrollingToTheCaretIsClampedAgainstTheExtentOfTheNewText()
+        {
+            TextBox box = this.Show<TextBox>();
+            for (int i = 0; i < 30; i++)
+            {
+                this.Type(KeyCode.A);
+                this.root.UpdateLayout(10);
+            }
+
+            // The caret at the end of the text asks for more than the last full viewport.
+            Assert.Equal(box.ExtentWidth - box.ViewportWidth, box.HorizontalOffset);
+
+            box.Text = new string('b', 50);
+            this.Type(KeyCode.End);
+            this.root.UpdateLayout(10);
+            Assert.Equal(box.ExtentWidth - box.ViewportWidth, box.HorizontalOffset);
+        }
+
+        [Fact]
         public void OpacityAppliesOnceAndTheCaretBlinks()
         {
             TextBox box = this.Show<TextBox>();

@@ -255,7 +255,8 @@ namespace EmptyKeys.UserInterface.Controls
         }
 
         /// <summary>
-        /// Scrolls the viewer the least amount that shows the whole target.
+        /// Scrolls the viewer the least amount that shows the whole target. On an axis where the
+        /// target already spans the viewport nothing scrolls.
         /// </summary>
         internal void BringTargetIntoView(UIElement targetObject, ScrollViewer scrollViewer)
         {
@@ -264,24 +265,27 @@ namespace EmptyKeys.UserInterface.Controls
                 return;
             }
 
-            PointF origin = scrollViewer.Presenter.VisualPosition;
-            float top = targetObject.VisualPosition.Y - origin.Y + scrollViewer.VerticalOffset;
-            float left = targetObject.VisualPosition.X - origin.X + scrollViewer.HorizontalOffset;
+            // The target is measured from the scrolled content, both placed by the same layout, so
+            // a second call before the next layout gives the same offsets.
+            UIElement content = scrollViewer.Presenter.Content as UIElement ?? scrollViewer.Presenter.ContentVisualTree;
+            PointF origin = content != null ? content.VisualPosition : scrollViewer.Presenter.VisualPosition;
+            float top = targetObject.VisualPosition.Y - origin.Y;
+            float left = targetObject.VisualPosition.X - origin.X;
             Size size = targetObject.RenderSize;
-            if (top < scrollViewer.VerticalOffset)
+            if (top < scrollViewer.VerticalOffset && top + size.Height < scrollViewer.VerticalOffset + scrollViewer.ViewportHeight)
             {
                 scrollViewer.ScrollToVerticalOffset(top);
             }
-            else if (top + size.Height > scrollViewer.VerticalOffset + scrollViewer.ViewportHeight)
+            else if (top > scrollViewer.VerticalOffset && top + size.Height > scrollViewer.VerticalOffset + scrollViewer.ViewportHeight)
             {
                 scrollViewer.ScrollToVerticalOffset(top + size.Height - scrollViewer.ViewportHeight);
             }
 
-            if (left < scrollViewer.HorizontalOffset)
+            if (left < scrollViewer.HorizontalOffset && left + size.Width < scrollViewer.HorizontalOffset + scrollViewer.ViewportWidth)
             {
                 scrollViewer.ScrollToHorizontalOffset(left);
             }
-            else if (left + size.Width > scrollViewer.HorizontalOffset + scrollViewer.ViewportWidth)
+            else if (left > scrollViewer.HorizontalOffset && left + size.Width > scrollViewer.HorizontalOffset + scrollViewer.ViewportWidth)
             {
                 scrollViewer.ScrollToHorizontalOffset(left + size.Width - scrollViewer.ViewportWidth);
             }

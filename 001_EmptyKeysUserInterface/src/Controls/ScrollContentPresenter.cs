@@ -13,6 +13,17 @@ namespace EmptyKeys.UserInterface.Controls
         private Rect clipRectangle;
 
         /// <summary>
+        /// The horizontal offset last asked for, which the next arrange clamps against the extent
+        /// its layout measured (text typed just before may ask to scroll past the old extent).
+        /// </summary>
+        private float requestedHorizontalOffset;
+
+        /// <summary>
+        /// The vertical offset last asked for, clamped by the next arrange like the horizontal one.
+        /// </summary>
+        private float requestedVerticalOffset;
+
+        /// <summary>
         /// Gets the width of the content.
         /// </summary>
         public float ExtentWidth { get; private set; }
@@ -51,7 +62,13 @@ namespace EmptyKeys.UserInterface.Controls
         /// <inheritdoc />
         public void SetHorizontalOffset(float offset)
         {
+            this.requestedHorizontalOffset = offset;
             offset = Clamp(offset, this.ExtentWidth - this.ViewportWidth);
+            if (offset != this.requestedHorizontalOffset)
+            {
+                this.InvalidateArrange();
+            }
+
             if (offset != this.HorizontalOffset)
             {
                 this.HorizontalOffset = offset;
@@ -62,7 +79,13 @@ namespace EmptyKeys.UserInterface.Controls
         /// <inheritdoc />
         public void SetVerticalOffset(float offset)
         {
+            this.requestedVerticalOffset = offset;
             offset = Clamp(offset, this.ExtentHeight - this.ViewportHeight);
+            if (offset != this.requestedVerticalOffset)
+            {
+                this.InvalidateArrange();
+            }
+
             if (offset != this.VerticalOffset)
             {
                 this.VerticalOffset = offset;
@@ -85,6 +108,17 @@ namespace EmptyKeys.UserInterface.Controls
                 contentAvailable.Height = float.PositiveInfinity;
             }
 
+            // A finite size offered is the viewport already, for those that read it before arrange.
+            if (!float.IsPositiveInfinity(availableSize.Width))
+            {
+                this.ViewportWidth = availableSize.Width;
+            }
+
+            if (!float.IsPositiveInfinity(availableSize.Height))
+            {
+                this.ViewportHeight = availableSize.Height;
+            }
+
             Size desired = base.MeasureOverride(contentAvailable);
             this.ExtentWidth = desired.Width;
             this.ExtentHeight = desired.Height;
@@ -96,8 +130,10 @@ namespace EmptyKeys.UserInterface.Controls
         {
             this.ViewportWidth = finalSize.Width;
             this.ViewportHeight = finalSize.Height;
-            this.HorizontalOffset = Clamp(this.HorizontalOffset, this.ExtentWidth - this.ViewportWidth);
-            this.VerticalOffset = Clamp(this.VerticalOffset, this.ExtentHeight - this.ViewportHeight);
+            this.HorizontalOffset = Clamp(this.requestedHorizontalOffset, this.ExtentWidth - this.ViewportWidth);
+            this.VerticalOffset = Clamp(this.requestedVerticalOffset, this.ExtentHeight - this.ViewportHeight);
+            this.requestedHorizontalOffset = this.HorizontalOffset;
+            this.requestedVerticalOffset = this.VerticalOffset;
 
             UIElement visual = this.Content as UIElement ?? this.ContentVisualTree;
             if (visual != null)
