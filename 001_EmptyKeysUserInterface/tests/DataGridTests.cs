@@ -206,6 +206,7 @@ namespace EmptyKeys.UserInterface.Tests
             grid.SelectedIndex = 80;
             Assert.Same(grid.Items[80], Row(grid, 80).Item);
             Assert.Null(grid.ItemsHost.Children[0]);
+            Assert.True(Row(grid, 80).IsSelected);
         }
     }
 }

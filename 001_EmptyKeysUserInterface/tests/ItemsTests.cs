@@ -172,6 +172,30 @@ namespace EmptyKeys.UserInterface.Tests
         }
 
         [Fact]
+        public void ListBoxContainersRealizedLaterShowTheSelection()
+        {
+            this.Start();
+            var listBox = new ListBox { Height = 200 };
+            ListBox.SetEnableVirtualization(listBox, true);
+            listBox.ItemsSource = Letters(100);
+            this.Show(listBox);
+            this.ClickAndLayout(Container(listBox, 0));
+
+            // A wheel turn at the end drops item 0's container, one at the top makes a new one.
+            var viewer = (ScrollViewer)StyleHelper.FindNameInTemplateContent(listBox, "PART_DataScrollViewer", listBox.Template);
+            foreach (float offset in new[] { viewer.ExtentHeight, 0 })
+            {
+                viewer.ScrollToVerticalOffset(offset);
+                this.device.MouseState.ScrollWheelValue -= 120;
+                this.root.UpdateInput(10);
+            }
+
+            Assert.True(Container(listBox, 0).IsSelected);
+            listBox.SelectedIndex = 80;
+            Assert.True(Container(listBox, 80).IsSelected);
+        }
+
+        [Fact]
         public void ItemsFollowTheSourceAndSelectionFollowsItsItem()
         {
             TestSetup.Engine();
@@ -338,6 +362,24 @@ namespace EmptyKeys.UserInterface.Tests
         }
 
         [Fact]
+        public void RestingOnAnOpenComboBoxWithAToolTipKeepsItsListPickable()
+        {
+            this.Start();
+            var combo = new ComboBox { ItemsSource = Letters(3), Width = 100, Height = 30 };
+            ToolTipService.SetToolTip(combo, "tip");
+            var canvas = new Canvas();
+            canvas.Children.Add(combo);
+            this.Show(canvas);
+
+            this.ClickAndLayout(combo);
+            this.root.UpdateLayout(600);
+            Assert.True(combo.IsDropDownOpen);
+            Assert.IsNotType<ToolTip>(UIRoot.PopupWindow.Content);
+            this.ClickAndLayout(combo.ItemsHost.Children[2]);
+            Assert.Equal("c2", combo.SelectedItem);
+        }
+
+        [Fact]
         public void DragDropMovesAnItemBeforeTheItemItIsDroppedOn()
         {
             this.Start();
@@ -378,6 +420,22 @@ namespace EmptyKeys.UserInterface.Tests
             Assert.IsType<TabPanel>(tabs.ItemsHost);
             Assert.Equal(40f, tabs.ItemsHost.DesiredSize.Height);
             Assert.Equal(new Size(50, 15), tabs.ItemsHost.Children[1].RenderSize);
+        }
+
+        [Fact]
+        public void TabStripPlacementChangedAfterTheFirstFrameStacksTheTabs()
+        {
+            this.Start();
+            var tabs = new TabControl
+            {
+                ItemsSource = new object[] { new Canvas { Width = 30, Height = 20 }, new Canvas { Width = 40, Height = 20 } },
+            };
+            this.Show(tabs);
+
+            tabs.TabStripPlacement = Dock.Left;
+            this.root.UpdateLayout(10);
+            Assert.Equal(40f, tabs.ItemsHost.DesiredSize.Height);
+            Assert.Equal(0f, tabs.ItemsHost.Children[1].VisualPosition.X);
         }
     }
 }

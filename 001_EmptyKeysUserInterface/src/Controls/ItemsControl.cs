@@ -170,7 +170,7 @@ namespace EmptyKeys.UserInterface.Controls
         }
 
         /// <summary>
-        /// Called after any change of the items.
+        /// Called after any change of the items or of a container.
         /// </summary>
         internal virtual void OnItemsChangedInternal()
         {
@@ -218,7 +218,8 @@ namespace EmptyKeys.UserInterface.Controls
         }
 
         /// <summary>
-        /// Makes a container for the item at index (in place of its slot).
+        /// Makes a container for the item at index (in place of its slot); the selection entries
+        /// then follow the new containers.
         /// </summary>
         internal void SetItem(int index, object item)
         {
@@ -229,6 +230,7 @@ namespace EmptyKeys.UserInterface.Controls
 
             this.ItemsHost.Children.RemoveAt(index);
             this.ItemsHost.Children.Insert(index, this.CreateContainer(item));
+            this.OnItemsChangedInternal();
         }
 
         /// <summary>

@@ -19,7 +19,7 @@ namespace EmptyKeys.UserInterface.Controls
         static TabControl()
         {
             TabStripPlacementProperty = DependencyProperty.Register("TabStripPlacement", typeof(Dock), typeOfThis,
-                new FrameworkPropertyMetadata(Dock.Top, FrameworkPropertyMetadataOptions.AffectsMeasure));
+                new FrameworkPropertyMetadata(Dock.Top, FrameworkPropertyMetadataOptions.AffectsMeasure, OnTabStripPlacementChanged));
         }
 
         /// <summary>
@@ -29,6 +29,18 @@ namespace EmptyKeys.UserInterface.Controls
         {
             get { return (Dock)this.GetValue(TabStripPlacementProperty); }
             set { this.SetValue(TabStripPlacementProperty, value); }
+        }
+
+        /// <summary>
+        /// The tab panel reads the placement when it measures, so it is measured again.
+        /// </summary>
+        private static void OnTabStripPlacementChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var tabControl = (TabControl)d;
+            if (tabControl.ItemsHost != null)
+            {
+                tabControl.ItemsHost.InvalidateMeasure();
+            }
         }
     }
 }

@@ -167,6 +167,13 @@ namespace EmptyKeys.UserInterface.Controls
                 return;
             }
 
+            // Popups share one window, so no tooltip opens while another popup shows in it.
+            Window popupWindow = UIRoot.PopupWindow;
+            if (popupWindow != null && popupWindow.Visibility == Visibility.Visible && !(popupWindow.Content is ToolTip))
+            {
+                return;
+            }
+
             this.hoverTime += elapsedGameTime;
             if (this.hoverTime >= InitialShowDelay)
             {
