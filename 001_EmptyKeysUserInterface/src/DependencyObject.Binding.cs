@@ -34,6 +34,30 @@ namespace EmptyKeys.UserInterface
         }
 
         /// <summary>
+        /// Tells whether a binding gives the property its value.
+        /// </summary>
+        /// <param name="property">The property.</param>
+        /// <returns>True when the property's expression layer holds a bound value.</returns>
+        internal bool HasBindingValue(DependencyProperty property)
+        {
+            EffectiveValueEntry entry;
+            return this.entries.TryGetValue(property.GlobalIndex, out entry) && entry.IsExpression;
+        }
+
+        /// <summary>
+        /// Gives a bound property its source's value again (e.g. after a trigger's value replaced it).
+        /// </summary>
+        /// <param name="property">The property; nothing happens when it has no binding.</param>
+        internal void RefreshBinding(DependencyProperty property)
+        {
+            BindingExpression expression;
+            if (this.bindings != null && this.bindings.TryGetValue(property, out expression))
+            {
+                expression.UpdateTarget();
+            }
+        }
+
+        /// <summary>
         /// Removes every binding of this object; the bound properties fall back to their other values.
         /// </summary>
         public void ClearAllBindings()

@@ -5,7 +5,7 @@ namespace EmptyKeys.UserInterface
 {
     /// <summary>
     /// A property trigger: while Property has Value on the host, the setters apply; when it stops,
-    /// they are undone (the host's earlier local values come back).
+    /// they are undone (the host's earlier local values, or its bound values, come back).
     /// </summary>
     public class Trigger : TriggerBase
     {
@@ -70,6 +70,7 @@ namespace EmptyKeys.UserInterface
             foreach (KeyValuePair<DependencyProperty, object> pair in oldValues)
             {
                 host.SetValue(pair.Key, pair.Value);
+                host.RefreshBinding(pair.Key);
             }
         }
 

@@ -9,7 +9,7 @@ namespace EmptyKeys.UserInterface
     {
         /// <summary>
         /// The style property. Setting a style gives its setter values to the properties that have
-        /// no local value and attaches its triggers.
+        /// no local or bound value and attaches its triggers.
         /// </summary>
         public static readonly DependencyProperty StyleProperty =
             DependencyProperty.Register("Style", typeof(Style), typeof(UIElement),
@@ -65,7 +65,7 @@ namespace EmptyKeys.UserInterface
             this.appliedSetters = new List<Setter>();
             foreach (Setter setter in style.Setters)
             {
-                if (this.ReadLocalValue(setter.Property) == DependencyProperty.UnsetValue)
+                if (this.ReadLocalValue(setter.Property) == DependencyProperty.UnsetValue && !this.HasBindingValue(setter.Property))
                 {
                     this.appliedSetters.Add(setter);
                     this.SetValue(setter.Property, setter.Value);

@@ -1,6 +1,8 @@
 using System.Collections.Generic;
+using EmptyKeys.UserInterface.Controls;
 using EmptyKeys.UserInterface.Data;
 using EmptyKeys.UserInterface.Input;
+using EmptyKeys.UserInterface.Media;
 using EmptyKeys.UserInterface.Mvvm;
 using Xunit;
 
@@ -168,6 +170,29 @@ namespace EmptyKeys.UserInterface.Tests
             Assert.Equal(new[] { "action host", "stop host" }, log);
         }
 
+        [Fact]
+        public void AStyleSetterAndAnEndedTriggerLeaveABoundValue()
+        {
+            var host = new PointerHost(TestSetup.Engine());
+            var style = new Style(typeof(Button));
+            style.Setters.Add(new Setter(Control.TemplateProperty, new ControlTemplate(typeof(Button), p => new Border { Background = Brushes.White })));
+            style.Setters.Add(new Setter(Control.BackgroundProperty, Brushes.Transparent));
+            var hover = new Trigger { Property = UIElement.IsMouseOverProperty, Value = true };
+            hover.Setters.Add(new Setter(Control.BackgroundProperty, Brushes.White));
+            style.Triggers.Add(hover);
+            host.Canvas.Resources[typeof(Button)] = style;
+            var bound = new SolidColorBrush(new ColorW(1f, 0f, 0f, 1f));
+            var button = new Button();
+            button.SetBinding(Control.BackgroundProperty, new Binding("Brush") { Source = new BrushModel { Brush = bound } });
+            host.Add(button, 10, 10, 100, 30);
+            Assert.Same(bound, button.Background);
+
+            host.Move(50, 20);
+            Assert.Same(Brushes.White, button.Background);
+            host.Move(300, 300);
+            Assert.Same(bound, button.Background);
+        }
+
         private class Probe : UIElement
         {
             public static readonly DependencyProperty TextProperty =
@@ -176,6 +201,11 @@ namespace EmptyKeys.UserInterface.Tests
             public static readonly DependencyProperty AmountProperty =
                 DependencyProperty.Register("Amount", typeof(double), typeof(Probe),
                     new FrameworkPropertyMetadata(0.0, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
+        }
+
+        private class BrushModel
+        {
+            public Brush Brush { get; set; }
         }
 
         private class CommandModel

@@ -161,7 +161,7 @@ namespace EmptyKeys.UserInterface.Data
         /// Puts the source value into the target's expression layer; a source or path that is
         /// missing leaves the target to its other values.
         /// </summary>
-        private void UpdateTarget()
+        internal void UpdateTarget()
         {
             this.isUpdatingTarget = true;
             try
