@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using EmptyKeys.UserInterface.Controls;
 using EmptyKeys.UserInterface.Input;
+using EmptyKeys.UserInterface.Media;
 using Xunit;
 
 namespace EmptyKeys.UserInterface.Tests
@@ -91,6 +92,21 @@ namespace EmptyKeys.UserInterface.Tests
 
             var duplicate = new ControlTemplate(parent => new Border { Name = "x", Child = new Border { Name = "x" } });
             Assert.Throws<ArgumentException>(() => duplicate.CreateVisualTree(new Probe()));
+        }
+
+        [Fact]
+        public void AnOwnTriggerAddedAfterTheTemplateRunsOnAClick()
+        {
+            var host = new PointerHost(TestSetup.Engine());
+            var log = new List<string>();
+            var button = new Button { Name = "b", Template = new ControlTemplate(typeof(Button), p => new Border { Background = Brushes.White }) };
+            var trigger = new EventTrigger(Button.ClickEvent);
+            trigger.AddAction(new LogAction(log));
+            button.Triggers.Add(trigger);
+            host.Add(button, 10, 10, 100, 30);
+
+            host.Click(50, 20);
+            Assert.Equal(new[] { "action b" }, log);
         }
     }
 }
