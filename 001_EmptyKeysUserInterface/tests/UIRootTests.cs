@@ -148,6 +148,18 @@ namespace EmptyKeys.UserInterface.Tests
             Assert.Equal(1f, border.Opacity);
         }
 
+        [Fact]
+        public void AWindowBehindARootWithNoContentTakesAClick()
+        {
+            TestSetup.Engine();
+            UIRoot root = new UIRoot(800, 600);
+            root.OwnedWindowsContent = new ObservableCollection<WindowViewModel> { new WindowViewModel() };
+            root.UpdateLayout(16);
+
+            TestSetup.Click(root, root.Windows[0]);
+            Assert.True(root.Windows[0].IsActive);
+        }
+
         private static Border Colored(int index)
         {
             return new Border { Width = 50, Height = 50, Background = new SolidColorBrush(new ColorW(index / 10f, 0, 0, 1)) };

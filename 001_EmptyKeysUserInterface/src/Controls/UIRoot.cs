@@ -355,10 +355,11 @@ namespace EmptyKeys.UserInterface.Controls
 					result = this.VisualTree.HitTest(point, isMouseOver);
 				}
 
-				// A miss, or a hit on the root style's background element, falls through to the
-				// windows that are not on top, so those windows stay clickable behind an empty
-				// background.
-				if (result == null || result.Name == RootStyle.UIRootBackgroundName)
+				// A miss, or a hit on the root style's background element or on its presenter with
+				// nothing to show, falls through to the windows that are not on top, so those
+				// windows stay clickable behind an empty background.
+				if (result == null || result.Name == RootStyle.UIRootBackgroundName
+					|| (result is ContentPresenter && result.TemplatedParent == this))
 				{
 					lock (windowsLockObject)
 					{
