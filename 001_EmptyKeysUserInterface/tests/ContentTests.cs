@@ -74,6 +74,29 @@ namespace EmptyKeys.UserInterface.Tests
         }
 
         [Fact]
+        public void ContentTemplatesInsetContentByPadding()
+        {
+            var engine = TestSetup.Engine();
+            var host = new PointerHost(engine);
+            var button = new Button { Content = "abc", Padding = new Thickness(10) };
+            var control = new ContentControl { Content = "abc", Padding = new Thickness(5) };
+            var box = new GroupBox { Header = "Head", Content = "Body text", Padding = new Thickness(5) };
+            Canvas.SetTop(control, 100);
+            Canvas.SetTop(box, 200);
+            host.Canvas.Children.Add(button);
+            host.Canvas.Children.Add(control);
+            host.Canvas.Children.Add(box);
+            host.Frame();
+            host.Root.Draw(16);
+
+            Assert.Equal(new Size(50, 40), button.RenderSize);
+            Assert.Equal(new Size(40, 30), control.RenderSize);
+            Assert.Equal(new Size(102, 52), box.RenderSize);
+            var texts = engine.StandInRenderer.Calls.Where(c => c.Kind == RenderCallKind.DrawText).Select(c => c.Text + " " + c.Position);
+            Assert.Equal(new[] { "abc {X:10 Y:10}", "abc {X:5 Y:105}", "Head {X:0 Y:200}", "Body text {X:6 Y:226}" }, texts);
+        }
+
+        [Fact]
         public void GridSharesStarsAfterPixelRows()
         {
             TestSetup.Engine();
@@ -181,6 +204,33 @@ namespace EmptyKeys.UserInterface.Tests
             var missing = new Image { Source = new BitmapImage("none") };
             missing.Measure(new Size(200, 200));
             Assert.Equal(new Size(0, 0), missing.DesiredSize);
+        }
+
+        [Fact]
+        public void ImageClipsUniformToFillToItsOwnSize()
+        {
+            StandInEngine engine = TestSetup.Engine();
+            engine.StandInRenderer.AddTexture("pic", 100, 50);
+            var host = new PointerHost(engine);
+            var image = host.Add(new Image { Source = new BitmapImage("pic"), Stretch = Stretch.UniformToFill }, 10, 10, 80, 80);
+            var panel = host.Add(new StackPanel(), 0, 200, 300, 100);
+            panel.Children.Add(new Image { Source = new BitmapImage("pic"), Stretch = Stretch.UniformToFill, Width = 80, Height = 80 });
+            host.Frame();
+            host.Root.Draw(16);
+
+            // Drawn 160x80 centred on its 80x80 box, and clipped to the box.
+            var draws = engine.StandInRenderer.Calls.Where(c => c.Kind == RenderCallKind.Draw && c.Texture.ToString().StartsWith("pic")).ToList();
+            Assert.Equal(2, draws.Count);
+            Assert.Equal(new PointF(-30, 10), draws[0].Position);
+            Assert.Equal(new Size(160, 80), draws[0].Size);
+            Assert.Equal(new Rect(10, 10, 80, 80), draws[0].Clip);
+            Assert.Equal(new PointF(70, 200), draws[1].Position);
+            Assert.Equal(new Size(160, 80), draws[1].Size);
+            Assert.Equal(new Rect(110, 200, 80, 80), draws[1].Clip);
+
+            // The box's right part hits the image.
+            host.Move(85, 50);
+            Assert.True(image.IsMouseOver);
         }
     }
 }

@@ -30,15 +30,15 @@ namespace EmptyKeys.UserInterface.Themes
         }
 
         /// <summary>
-        /// A border drawing the control's background and border, with the control's content.
+        /// A border drawing the control's background and border, with the control's content inset
+        /// by its padding.
         /// </summary>
         private static UIElement CreateButtonTree(UIElement parent)
         {
             Border root = (Border)CreateBackgroundTree(parent);
-            ContentPresenter presenter = new ContentPresenter();
+            ContentPresenter presenter = PaddedContentPresenter(parent);
             presenter.HorizontalAlignment = HorizontalAlignment.Center;
             presenter.VerticalAlignment = VerticalAlignment.Center;
-            Bind(presenter, ContentPresenter.ContentProperty, parent, ContentControl.ContentProperty);
             root.Child = presenter;
             return root;
         }

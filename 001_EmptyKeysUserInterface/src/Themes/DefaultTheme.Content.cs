@@ -14,7 +14,7 @@ namespace EmptyKeys.UserInterface.Themes
         static partial void AddContentStyles(Dictionary<object, object> resources)
         {
             resources[typeof(ContentControl)] = CreateStyle(typeof(ContentControl), null,
-                parent => ContentPresenterFor(parent, ContentControl.ContentProperty));
+                parent => PaddedContentPresenter(parent));
             resources[typeof(HeaderedContentControl)] = CreateStyle(typeof(HeaderedContentControl), null, HeaderedContentTree);
             Style groupBox = CreateStyle(typeof(GroupBox), null, HeaderedContentTree);
             groupBox.Setters.Add(new Setter(Control.BorderBrushProperty, Brushes.White));
@@ -42,6 +42,16 @@ namespace EmptyKeys.UserInterface.Themes
         }
 
         /// <summary>
+        /// Builds a presenter of the control's content, inset by the control's padding.
+        /// </summary>
+        private static ContentPresenter PaddedContentPresenter(UIElement parent)
+        {
+            ContentPresenter presenter = ContentPresenterFor(parent, ContentControl.ContentProperty);
+            Bind(presenter, UIElement.MarginProperty, parent, Control.PaddingProperty);
+            return presenter;
+        }
+
+        /// <summary>
         /// The header above the content, in a grid of an auto row and a star row; the content sits
         /// in a border drawn with the control's border brush and thickness.
         /// </summary>
@@ -51,7 +61,7 @@ namespace EmptyKeys.UserInterface.Themes
             grid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
             grid.RowDefinitions.Add(new RowDefinition());
             grid.Children.Add(ContentPresenterFor(parent, HeaderedContentControl.HeaderProperty));
-            var frame = new Border { Child = ContentPresenterFor(parent, ContentControl.ContentProperty) };
+            var frame = new Border { Child = PaddedContentPresenter(parent) };
             frame.SetBinding(Border.BorderBrushProperty, new Binding(Control.BorderBrushProperty) { Source = parent });
             frame.SetBinding(Border.BorderThicknessProperty, new Binding(Control.BorderThicknessProperty) { Source = parent });
             Grid.SetRow(frame, 1);
