@@ -168,6 +168,28 @@ namespace EmptyKeys.UserInterface.Tests
         }
 
         [Fact]
+        public void SliderTrackTouchMovesValueAsAMousePressDoes()
+        {
+            var engine = TestSetup.Engine();
+            var host = new PointerHost(engine);
+            var slider = host.Add(new Slider { Maximum = 100 }, 0, 0, 110, 20);
+            host.Move(35, 10);
+            host.Press(true);
+            host.Press(false);
+            Assert.Equal(30f, slider.Value);
+
+            slider.Value = 0;
+            host.Frame();
+            var touch = engine.InputDevice.TouchState;
+            touch.IsTouched = true;
+            touch.Action = Input.TouchAction.DOWN;
+            touch.NormalizedX = 35 / 800f;
+            touch.NormalizedY = 10 / 600f;
+            host.Frame();
+            Assert.Equal(30f, slider.Value);
+        }
+
+        [Fact]
         public void ScrollBarTemplateBindsTrackAndMovesValue()
         {
             TestSetup.Engine();

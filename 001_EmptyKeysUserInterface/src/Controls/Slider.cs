@@ -323,8 +323,10 @@ namespace EmptyKeys.UserInterface.Controls
         /// <see cref="FrameworkElement.OnPreviewTouchDown"/>
         protected override void OnPreviewTouchDown(EmptyKeys.UserInterface.Input.TouchEventArgs e)
         {
+            // The hit is a repeat button or, with a templated button, an element of its template.
+            UIElement source = e.Source as UIElement;
             if ((Track != null) && // If track isn't null
-                (e.Source is RepeatButton) && // then check if we are hitting a repeat button
+                (source is RepeatButton || source?.TemplatedParent is RepeatButton) && // then check if we are hitting a repeat button
                 ((Track.DecreaseRepeatButton != null) || // if one of these is assigned
                 (Track.IncreaseRepeatButton != null)))
             {
