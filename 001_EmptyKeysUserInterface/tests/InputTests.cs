@@ -175,27 +175,29 @@ namespace EmptyKeys.UserInterface.Tests
         }
 
         [Fact]
-        public void TabSkipsTheScrollViewersOfAListAndATextBox()
+        public void TabSkipsTheScrollViewersAndScrollPartsOfAListATextBoxASliderAndAPage()
         {
             this.Start();
             ListBox list = new ListBox { ItemsSource = new List<string> { "a" } };
             TextBox box = new TextBox();
-            Button button = new Button();
+            Slider slider = new Slider();
+            Button button = new Button { Height = 300 };
             StackPanel panel = new StackPanel();
-            foreach (Control control in new Control[] { list, box, button })
+            foreach (Control control in new Control[] { list, box, slider, button })
             {
                 panel.Children.Add(control);
             }
 
-            this.Show(panel);
+            // The page's scroll bar shows, as the panel is taller than the page.
+            this.Show(new ScrollViewer { Content = panel, Height = 200 });
             List<UIElement> focused = new List<UIElement>();
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < 5; i++)
             {
                 TestSetup.Key(this.root, KeyCode.Tab);
                 focused.Add(InputManager.Current.FocusedElement);
             }
 
-            Assert.Equal(new UIElement[] { list, list.ItemsHost.Children[0], box, button }, focused);
+            Assert.Equal(new UIElement[] { list, list.ItemsHost.Children[0], box, slider, button }, focused);
         }
 
         [Fact]

@@ -44,6 +44,16 @@ namespace EmptyKeys.UserInterface.Tests
             this.root.UpdateLayout(0);
         }
 
+        private ListBox ShowVirtualizedList()
+        {
+            this.Start();
+            var listBox = new ListBox { Height = 200 };
+            ListBox.SetEnableVirtualization(listBox, true);
+            listBox.ItemsSource = Letters(100);
+            this.Show(listBox);
+            return listBox;
+        }
+
         private void ClickAndLayout(UIElement element, params KeyCode[] modifiers)
         {
             TestSetup.Click(this.root, element, modifiers);
@@ -148,11 +158,7 @@ namespace EmptyKeys.UserInterface.Tests
         [Fact]
         public void ListBoxVirtualizationKeepsNoContainerPastThe51stAndSlidesAtTheEnd()
         {
-            this.Start();
-            var listBox = new ListBox { Height = 200 };
-            ListBox.SetEnableVirtualization(listBox, true);
-            listBox.ItemsSource = Letters(100);
-            this.Show(listBox);
+            ListBox listBox = this.ShowVirtualizedList();
 
             var children = listBox.ItemsHost.Children;
             Assert.Equal(100, children.Count);
@@ -174,11 +180,7 @@ namespace EmptyKeys.UserInterface.Tests
         [Fact]
         public void ListBoxContainersRealizedLaterShowTheSelection()
         {
-            this.Start();
-            var listBox = new ListBox { Height = 200 };
-            ListBox.SetEnableVirtualization(listBox, true);
-            listBox.ItemsSource = Letters(100);
-            this.Show(listBox);
+            ListBox listBox = this.ShowVirtualizedList();
             this.ClickAndLayout(Container(listBox, 0));
 
             // A wheel turn at the end drops item 0's container, one at the top makes a new one.
@@ -261,11 +263,7 @@ namespace EmptyKeys.UserInterface.Tests
         [Fact]
         public void ScrollBarLineButtonAndThumbSlideAVirtualizedListAtTheEnd()
         {
-            this.Start();
-            var listBox = new ListBox { Height = 200 };
-            ListBox.SetEnableVirtualization(listBox, true);
-            listBox.ItemsSource = Letters(100);
-            this.Show(listBox);
+            ListBox listBox = this.ShowVirtualizedList();
             var viewer = (ScrollViewer)StyleHelper.FindNameInTemplateContent(listBox, "PART_DataScrollViewer", listBox.Template);
             viewer.ScrollToVerticalOffset(viewer.ExtentHeight);
             this.root.UpdateLayout(10);

@@ -113,21 +113,22 @@ namespace EmptyKeys.UserInterface.Themes
         }
 
         /// <summary>
-        /// PART_Track with a groove of two repeat buttons and a thumb.
+        /// PART_Track with a groove of two repeat buttons and a thumb; as the thumb, the buttons are
+        /// no tab stops.
         /// </summary>
         private static UIElement CreateSliderTree(UIElement parent)
         {
             bool vertical = ((Slider)parent).Orientation == Orientation.Vertical;
             Track track = new Track();
             track.Name = "PART_Track";
-            track.DecreaseRepeatButton = new RepeatButton { Background = GrooveBrush };
-            track.IncreaseRepeatButton = new RepeatButton { Background = GrooveBrush };
+            track.DecreaseRepeatButton = new RepeatButton { Background = GrooveBrush, IsTabStop = false };
+            track.IncreaseRepeatButton = new RepeatButton { Background = GrooveBrush, IsTabStop = false };
             track.Thumb = new Thumb { Width = vertical ? 20 : 10, Height = vertical ? 10 : 20 };
             return track;
         }
 
         /// <summary>
-        /// Two line buttons at the ends and PART_Track between them.
+        /// Two line buttons at the ends and PART_Track between them; none of the bar's parts is a tab stop.
         /// </summary>
         private static UIElement CreateScrollBarTree(UIElement parent)
         {
@@ -135,17 +136,17 @@ namespace EmptyKeys.UserInterface.Themes
             DockPanel root = new DockPanel();
             Bind(root, Control.BackgroundProperty, parent, Control.BackgroundProperty);
 
-            RepeatButton lineDecrease = new RepeatButton { Name = "PART_LineDecrease", Width = 16, Height = 16 };
+            RepeatButton lineDecrease = new RepeatButton { Name = "PART_LineDecrease", Width = 16, Height = 16, IsTabStop = false };
             DockPanel.SetDock(lineDecrease, vertical ? Dock.Top : Dock.Left);
-            RepeatButton lineIncrease = new RepeatButton { Name = "PART_LineIncrease", Width = 16, Height = 16 };
+            RepeatButton lineIncrease = new RepeatButton { Name = "PART_LineIncrease", Width = 16, Height = 16, IsTabStop = false };
             DockPanel.SetDock(lineIncrease, vertical ? Dock.Bottom : Dock.Right);
 
             // A vertical bar grows downward, so its track is reversed.
             Track track = new Track();
             track.Name = "PART_Track";
             track.IsDirectionReversed = vertical;
-            track.DecreaseRepeatButton = new RepeatButton { Background = Brushes.Transparent };
-            track.IncreaseRepeatButton = new RepeatButton { Background = Brushes.Transparent };
+            track.DecreaseRepeatButton = new RepeatButton { Background = Brushes.Transparent, IsTabStop = false };
+            track.IncreaseRepeatButton = new RepeatButton { Background = Brushes.Transparent, IsTabStop = false };
             track.Thumb = new Thumb();
 
             root.Children.Add(lineDecrease);
