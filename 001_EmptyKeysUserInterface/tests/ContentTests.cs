@@ -143,10 +143,24 @@ namespace EmptyKeys.UserInterface.Tests
             grid.Arrange(new Rect(0, 0, 400, 100));
             Assert.Equal(new[] { 40f, 80f, 50f, 230f }, grid.ColumnDefinitions.Select(c => c.ActualSize));
 
-            // Changing a definition's width makes the grid measure again.
+            // Changing a definition's size or bounds makes the grid measure again.
             capped.Width = new GridLength(60);
             grid.Measure(new Size(400, 100));
             Assert.Equal(100, grid.DesiredSize.Width);
+            capped.MaxWidth = 50;
+            grid.Measure(new Size(400, 100));
+            Assert.Equal(90, grid.DesiredSize.Width);
+            var row = new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) };
+            grid.RowDefinitions.Add(row);
+            grid.Measure(new Size(400, 100));
+            row.MinHeight = 30;
+            grid.Measure(new Size(400, 100));
+            Assert.Equal(30, grid.DesiredSize.Height);
+            row.MinHeight = 0;
+            grid.Measure(new Size(400, 100));
+            row.MaxHeight = 10;
+            grid.Measure(new Size(400, 100));
+            Assert.Equal(10, grid.DesiredSize.Height);
         }
 
         [Fact]

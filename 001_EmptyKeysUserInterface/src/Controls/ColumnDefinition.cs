@@ -76,12 +76,11 @@ namespace EmptyKeys.UserInterface.Controls
 		{
             typeOfThis = typeof(ColumnDefinition);
             // Default width is one star, so columns with no width set share leftover space
-            // equally; only a width change re-measures the parent grid, while Min/MaxWidth changes
-            // trigger nothing here.
+            // equally; a change of Width, MinWidth or MaxWidth re-measures the parent grid.
             WidthProperty = DependencyProperty.Register("Width", typeof(GridLength), typeOfThis, new FrameworkPropertyMetadata(new GridLength(1f, GridUnitType.Star), FrameworkPropertyMetadataOptions.AffectsParentMeasure));
-			MinWidthProperty = DependencyProperty.Register("MinWidth", typeof(float), typeOfThis, new FrameworkPropertyMetadata(0f, FrameworkPropertyMetadataOptions.None));
+			MinWidthProperty = DependencyProperty.Register("MinWidth", typeof(float), typeOfThis, new FrameworkPropertyMetadata(0f, FrameworkPropertyMetadataOptions.AffectsParentMeasure));
 			// Infinity means no upper bound by default; MinWidth defaults to 0.
-			MaxWidthProperty = DependencyProperty.Register("MaxWidth", typeof(float), typeOfThis, new FrameworkPropertyMetadata(float.PositiveInfinity, FrameworkPropertyMetadataOptions.None));
+			MaxWidthProperty = DependencyProperty.Register("MaxWidth", typeof(float), typeOfThis, new FrameworkPropertyMetadata(float.PositiveInfinity, FrameworkPropertyMetadataOptions.AffectsParentMeasure));
 			dependencyType = DependencyObjectType.FromSystemTypeInternal(typeOfThis);
         }
 	}

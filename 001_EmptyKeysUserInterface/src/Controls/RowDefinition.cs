@@ -9,14 +9,13 @@ namespace EmptyKeys.UserInterface.Controls
     {
         static readonly Type typeOfThis; private static DependencyObjectType dependencyType; static RowDefinition() {
             typeOfThis = typeof (RowDefinition);
-            // By default a row takes one star share of the remaining height. Changing Height asks
-            // the parent grid to measure again.
+            // By default a row takes one star share of the remaining height. Changing Height,
+            // MinHeight or MaxHeight asks the parent grid to measure again.
             HeightProperty = DependencyProperty.Register(nameof (Height), typeof (GridLength), typeOfThis, new FrameworkPropertyMetadata( new GridLength( 1.0f, GridUnitType.Star ), FrameworkPropertyMetadataOptions.AffectsParentMeasure));
-			// Changing MinHeight or MaxHeight does not by itself ask for a new layout; the bounds
-			// are read through UserMinSize and UserMaxSize the next time the grid measures.
-			MinHeightProperty = DependencyProperty.Register("MinHeight", typeof(float), typeOfThis, new FrameworkPropertyMetadata(0.0f, FrameworkPropertyMetadataOptions.None));
+			// The bounds are read through UserMinSize and UserMaxSize when the grid measures.
+			MinHeightProperty = DependencyProperty.Register("MinHeight", typeof(float), typeOfThis, new FrameworkPropertyMetadata(0.0f, FrameworkPropertyMetadataOptions.AffectsParentMeasure));
 			// Positive infinity means the row height has no upper bound.
-			MaxHeightProperty = DependencyProperty.Register("MaxHeight", typeof(float), typeOfThis, new FrameworkPropertyMetadata(float.PositiveInfinity, FrameworkPropertyMetadataOptions.None));
+			MaxHeightProperty = DependencyProperty.Register("MaxHeight", typeof(float), typeOfThis, new FrameworkPropertyMetadata(float.PositiveInfinity, FrameworkPropertyMetadataOptions.AffectsParentMeasure));
         dependencyType = DependencyObjectType.FromSystemTypeInternal(typeOfThis);
         }
 
