@@ -183,6 +183,17 @@ namespace EmptyKeys.UserInterface.Tests
             Assert.Equal(60, c.VisualOffset.X);
             Assert.Equal(0, c.VisualOffset.Y);
             Assert.Equal(30, c.RenderSize.Width);
+
+            // A child wider than the panel takes a line of its own; the lines after it break as measured.
+            var wide = new WrapPanel();
+            Add(wide, new Probe(150, 10));
+            var after = Add(wide, new Probe(70, 20));
+            var last = Add(wide, new Probe(40, 20));
+            Layout(wide, 100, 100);
+            Assert.Equal(50, wide.DesiredSize.Height);
+            Assert.Equal(10, after.VisualOffset.Y);
+            Assert.Equal(30, last.VisualOffset.Y);
+            Assert.Equal(20, last.RenderSize.Height);
         }
 
         [Fact]

@@ -224,18 +224,17 @@ namespace EmptyKeys.UserInterface.Controls
 
 					accumulatedV += curLineSize.V;
 					curLineSize = childSize;
+					firstInLine = i;
 
 					if (childSize.U > uvFinalSize.U) //the case where the child is wider than the available
 					{
-						// The ++i places the oversized child alone in the range [i, i+1). It also
-						// skips that child in the loop, so it is never added to the next line.
-						ArrangeLine(orientation, accumulatedV, childSize.V, i, ++i, useItemU, itemU);
+						// The oversized child is placed alone in the range [i, i+1), and the next
+						// line starts at the following child.
+						ArrangeLine(orientation, accumulatedV, childSize.V, i, i + 1, useItemU, itemU);
 						accumulatedV += childSize.V;
 						curLineSize.Initialize(orientation);
+						firstInLine = i + 1;
 					}
-					// After an oversized child, i already points past it, so the next line starts
-					// at the following child.
-					firstInLine = i;
 				}
 				else //continue to accumulate a line
 				{
