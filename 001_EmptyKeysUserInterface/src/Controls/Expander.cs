@@ -109,12 +109,12 @@ namespace EmptyKeys.UserInterface.Controls
                 // horizontal expansion.
                 border = StyleHelper.FindNameInTemplateContent(this, "PART_Border", Template) as Border;
                 expanderGrid = StyleHelper.FindNameInTemplateContent(this, "PART_ExpanderGrid", Template) as Grid;
-                // This dereferences expanderGrid without a null check, so the template must
-                // provide a Grid named PART_ExpanderGrid.
-                content = expanderGrid.RowDefinitions.FirstOrDefault(row => row.Name == "PART_Content");
+                // A template without a Grid named PART_ExpanderGrid leaves content null, and
+                // CheckExpanded then does nothing.
+                content = expanderGrid?.RowDefinitions.FirstOrDefault(row => row.Name == "PART_Content");
                 if (content == null)
                 {
-                    content = expanderGrid.ColumnDefinitions.FirstOrDefault(row => row.Name == "PART_Content");
+                    content = expanderGrid?.ColumnDefinitions.FirstOrDefault(row => row.Name == "PART_Content");
                 }
                 expanderContent = StyleHelper.FindNameInTemplateContent(this, "PART_ExpanderContent", Template);
                 // The state is applied without taking focus, because this is applying the template
