@@ -632,12 +632,12 @@ namespace EmptyKeys.UserInterface.Controls
 						if (this.previousOwnedWindows != null)
 						{
 							this.previousOwnedWindows.CollectionChanged -= this.collection_CollectionChanged;
+							this.previousOwnedWindows = null;
 						}
 
 						var notifytWindows = this.OwnedWindowsContent as INotifyCollectionChanged;
 						// A collection that does not raise change notifications is built once and
-						// never tracked; previousOwnedWindows then still refers to any earlier
-						// collection.
+						// never tracked; previousOwnedWindows then stays null.
 						if (notifytWindows != null)
 						{
 							notifytWindows.CollectionChanged += this.collection_CollectionChanged;
