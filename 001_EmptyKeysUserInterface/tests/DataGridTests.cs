@@ -248,6 +248,14 @@ namespace EmptyKeys.UserInterface.Tests
             Assert.Same(grid.Items[80], Row(grid, 80).Item);
             Assert.Null(grid.ItemsHost.Children[0]);
             Assert.True(Row(grid, 80).IsSelected);
+
+            // Moving back to a distant row drops the far window, keeping the window's 11 rows.
+            this.Layout();
+            grid.SelectedIndex = 20;
+            this.Layout();
+            Assert.Same(grid.Items[20], Row(grid, 20).Item);
+            Assert.Null(grid.ItemsHost.Children[80]);
+            Assert.Equal(11, Enumerable.Range(0, 100).Count(i => grid.ItemsHost.Children[i] != null));
         }
     }
 }

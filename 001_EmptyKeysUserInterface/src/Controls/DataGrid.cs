@@ -1004,9 +1004,8 @@ namespace EmptyKeys.UserInterface.Controls
         {
             var size = GetVirtualizedCacheMaxRows(this);
 
-            // Every realized row is reset from the old window start up to the realized count. This
-            // assumes the window started near 0 when rows were counted.
-            for (int i = firstDataRowIndex; i <= virtualizedCount; i++)
+            // Every realized row of the old window is reset before the new window is built.
+            for (int i = firstDataRowIndex; i <= lastDataRowIndex; i++)
             {
                 ResetItem(i);
             }
