@@ -257,5 +257,22 @@ namespace EmptyKeys.UserInterface.Tests
             Assert.Null(grid.ItemsHost.Children[80]);
             Assert.Equal(11, Enumerable.Range(0, 100).Count(i => grid.ItemsHost.Children[i] != null));
         }
+
+        [Fact]
+        public void ShowingMoreGridsAddsNoBringIntoViewHandler()
+        {
+            this.Show(2);
+            int handlers = BringIntoViewHandlers().GetInvocationList().Length;
+
+            // Each grid shown later (every screen of a game) would add one that keeps it alive.
+            this.Show(2);
+            this.Show(2);
+            Assert.Equal(handlers, BringIntoViewHandlers().GetInvocationList().Length);
+        }
+
+        private static System.Delegate BringIntoViewHandlers()
+        {
+            return EventManager.GetClassDelegates(DependencyObjectType.FromSystemTypeInternal(typeof(DataGrid)), UIElement.RequestBringIntoViewEvent);
+        }
     }
 }

@@ -202,6 +202,14 @@ namespace EmptyKeys.UserInterface.Controls
         }
 
         /// <summary>
+        /// Registers the class handlers once for all data grids.
+        /// </summary>
+        static DataGrid()
+        {
+            EventManager.RegisterClassHandler(typeof(DataGrid), UIElement.RequestBringIntoViewEvent, new RequestBringIntoViewEventHandler(OnRequestBringIntoView));
+        }
+
+        /// <summary>
         /// Initializes a new instance of the <see cref="DataGrid"/> class.
         /// </summary>
         public DataGrid() : base()
@@ -209,8 +217,6 @@ namespace EmptyKeys.UserInterface.Controls
             columns = new DataGridColumnCollection(this);
             columns.CollectionChanged += OnColumnsChanged;
             CanSelectMultiple = true;
-
-            EventManager.RegisterClassHandler(typeof(DataGrid), UIElement.RequestBringIntoViewEvent, new RequestBringIntoViewEventHandler(OnRequestBringIntoView));
         }
 
         /// <summary>
@@ -961,7 +967,7 @@ namespace EmptyKeys.UserInterface.Controls
             }
         }
 
-        void OnRequestBringIntoView(object sender, RequestBringIntoViewEventArgs e)
+        static void OnRequestBringIntoView(object sender, RequestBringIntoViewEventArgs e)
         {
             DataGrid dataGrid;
             if ((dataGrid = sender as DataGrid) != null)
