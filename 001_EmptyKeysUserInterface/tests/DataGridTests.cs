@@ -259,6 +259,24 @@ namespace EmptyKeys.UserInterface.Tests
         }
 
         [Fact]
+        public void SizeToCellsAndAutoColumnsTakeTheWidestCellWhateverTheRowOrder()
+        {
+            var auto = Column("A", new DataGridLength(1, DataGridLengthUnitType.Auto));
+            var cells = Column("A", new DataGridLength(1, DataGridLengthUnitType.SizeToCells));
+            var star = Column("B", new DataGridLength(1, DataGridLengthUnitType.Star));
+            DataGrid grid = this.Show(600, 0, auto, cells, star);
+            grid.ItemsSource = new[] { "mid m", "wide wide wide", "mid m" }.Select(a => new Pair { A = a }).ToList();
+            this.Layout();
+
+            float widest = Row(grid, 1).Cells[0].DesiredSize.Width;
+            Assert.Equal(widest, auto.ActualWidth);
+            Assert.Equal(widest, cells.ActualWidth);
+            Assert.Equal(widest, Row(grid, 1).Cells[1].RenderSize.Width);
+            Assert.Equal(widest, Row(grid, 2).Cells[1].RenderSize.Width);
+            Assert.Equal(600 - (2 * widest), star.ActualWidth);
+        }
+
+        [Fact]
         public void ShowingMoreGridsAddsNoBringIntoViewHandler()
         {
             this.Show(2);

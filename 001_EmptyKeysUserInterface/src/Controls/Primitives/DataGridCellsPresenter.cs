@@ -97,9 +97,9 @@ namespace EmptyKeys.UserInterface.Controls.Primitives
 						continue;
 					}
 
-					// Fixed and star widths pin the cell to the column's actual width. Auto leaves
-					// the cell free to size to its content.
-					if (!column.Width.IsAuto)
+					// Fixed and star widths pin the cell to the column's actual width. Auto and
+					// size-to-cells leave the cell free to size to its content.
+					if (!column.Width.IsAuto && !column.Width.IsSizeToCells)
 					{
 						cell.Width = column.ActualWidth;
 					}
@@ -136,7 +136,10 @@ namespace EmptyKeys.UserInterface.Controls.Primitives
 						continue;
 					}
 
-					if (cell.DesiredSize.Width > column.ColumnHeader.DesiredSize.Width)
+					// The header was measured before the cells, so its desired width misses what
+					// earlier cells set; a cell only widens a column no earlier cell made wider.
+					if (cell.DesiredSize.Width > column.ColumnHeader.DesiredSize.Width
+						&& (float.IsNaN(column.ActualWidth) || cell.DesiredSize.Width > column.ActualWidth))
 					{
 						column.ColumnHeader.SetWidthInternal(cell.DesiredSize.Width);
 					}
@@ -144,10 +147,10 @@ namespace EmptyKeys.UserInterface.Controls.Primitives
 					DataGridLength width = column.Width;
 					if (width.IsSizeToCells)
 					{
-						// In size-to-cells mode the header's MaxWidth works as the running limit,
-						// so the width can only shrink here. A cell narrower than that limit
-						// becomes the new one.
-						if (cell.DesiredSize.Width < column.ColumnHeader.MaxWidth)
+						// In size-to-cells mode the column is as wide as its widest cell, even when
+						// the header is wider: the first cell sets the width and only a wider cell
+						// changes it. The header's MaxWidth follows, so the header never outgrows it.
+						if (float.IsNaN(column.ActualWidth) || cell.DesiredSize.Width > column.ActualWidth)
 						{
 							column.ColumnHeader.SetWidthInternal(cell.DesiredSize.Width);
 						}
