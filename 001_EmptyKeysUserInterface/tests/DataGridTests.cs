@@ -203,8 +203,13 @@ namespace EmptyKeys.UserInterface.Tests
             this.Layout();
             Assert.Equal(100, headers.HorizontalOffset);
 
-            // Pushing the right stick right scrolls right, by one line per unit.
-            grid.RaiseEvent(new GamepadMoveEventArgs(GamepadInput.RightThumbStick, new PointF(1, 0), null, 0, UIElement.PreviewGamepadMoveEvent, grid));
+            // Pushing the right stick right, with the grid focused, scrolls right by one line per unit.
+            this.Click(Row(grid, 0));
+            GamepadStateBase gamepad = Engine.Instance.InputDevice.GamepadState;
+            gamepad.RightThumbStick = new PointF(1, 0);
+            this.root.UpdateInput(10);
+            gamepad.RightThumbStick = default(PointF);
+            this.root.UpdateInput(10);
             this.Layout();
             Assert.Equal(116, data.HorizontalOffset);
             Assert.Equal(116, headers.HorizontalOffset);
