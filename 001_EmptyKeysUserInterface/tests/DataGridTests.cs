@@ -203,8 +203,13 @@ namespace EmptyKeys.UserInterface.Tests
             this.Layout();
             Assert.Equal(100, headers.HorizontalOffset);
 
-            // Pushing the right stick right scrolls right, by one line per unit.
-            grid.RaiseEvent(new GamepadMoveEventArgs(GamepadInput.RightThumbStick, new PointF(1, 0), null, 0, UIElement.PreviewGamepadMoveEvent, grid));
+            // Pushing the right stick right, with the grid focused, scrolls right by one line per unit.
+            this.Click(Row(grid, 0));
+            GamepadStateBase gamepad = Engine.Instance.InputDevice.GamepadState;
+            gamepad.RightThumbStick = new PointF(1, 0);
+            this.root.UpdateInput(10);
+            gamepad.RightThumbStick = default(PointF);
+            this.root.UpdateInput(10);
             this.Layout();
             Assert.Equal(116, data.HorizontalOffset);
             Assert.Equal(116, headers.HorizontalOffset);
@@ -248,6 +253,49 @@ namespace EmptyKeys.UserInterface.Tests
             Assert.Same(grid.Items[80], Row(grid, 80).Item);
             Assert.Null(grid.ItemsHost.Children[0]);
             Assert.True(Row(grid, 80).IsSelected);
+
+            // Moving back to a distant row drops the far window, keeping the window's 11 rows.
+            this.Layout();
+            grid.SelectedIndex = 20;
+            this.Layout();
+            Assert.Same(grid.Items[20], Row(grid, 20).Item);
+            Assert.Null(grid.ItemsHost.Children[80]);
+            Assert.Equal(11, Enumerable.Range(0, 100).Count(i => grid.ItemsHost.Children[i] != null));
+        }
+
+        [Fact]
+        public void SizeToCellsAndAutoColumnsTakeTheWidestCellWhateverTheRowOrder()
+        {
+            var auto = Column("A", new DataGridLength(1, DataGridLengthUnitType.Auto));
+            var cells = Column("A", new DataGridLength(1, DataGridLengthUnitType.SizeToCells));
+            var star = Column("B", new DataGridLength(1, DataGridLengthUnitType.Star));
+            DataGrid grid = this.Show(600, 0, auto, cells, star);
+            grid.ItemsSource = new[] { "mid m", "wide wide wide", "mid m" }.Select(a => new Pair { A = a }).ToList();
+            this.Layout();
+
+            float widest = Row(grid, 1).Cells[0].DesiredSize.Width;
+            Assert.Equal(widest, auto.ActualWidth);
+            Assert.Equal(widest, cells.ActualWidth);
+            Assert.Equal(widest, Row(grid, 1).Cells[1].RenderSize.Width);
+            Assert.Equal(widest, Row(grid, 2).Cells[1].RenderSize.Width);
+            Assert.Equal(600 - (2 * widest), star.ActualWidth);
+        }
+
+        [Fact]
+        public void ShowingMoreGridsAddsNoBringIntoViewHandler()
+        {
+            this.Show(2);
+            int handlers = BringIntoViewHandlers().GetInvocationList().Length;
+
+            // Each grid shown later (every screen of a game) would add one that keeps it alive.
+            this.Show(2);
+            this.Show(2);
+            Assert.Equal(handlers, BringIntoViewHandlers().GetInvocationList().Length);
+        }
+
+        private static System.Delegate BringIntoViewHandlers()
+        {
+            return EventManager.GetClassDelegates(DependencyObjectType.FromSystemTypeInternal(typeof(DataGrid)), UIElement.RequestBringIntoViewEvent);
         }
     }
 }

@@ -202,6 +202,14 @@ namespace EmptyKeys.UserInterface.Controls
         }
 
         /// <summary>
+        /// Registers the class handlers once for all data grids.
+        /// </summary>
+        static DataGrid()
+        {
+            EventManager.RegisterClassHandler(typeof(DataGrid), UIElement.RequestBringIntoViewEvent, new RequestBringIntoViewEventHandler(OnRequestBringIntoView));
+        }
+
+        /// <summary>
         /// Initializes a new instance of the <see cref="DataGrid"/> class.
         /// </summary>
         public DataGrid() : base()
@@ -209,8 +217,6 @@ namespace EmptyKeys.UserInterface.Controls
             columns = new DataGridColumnCollection(this);
             columns.CollectionChanged += OnColumnsChanged;
             CanSelectMultiple = true;
-
-            EventManager.RegisterClassHandler(typeof(DataGrid), UIElement.RequestBringIntoViewEvent, new RequestBringIntoViewEventHandler(OnRequestBringIntoView));
         }
 
         /// <summary>
@@ -961,7 +967,7 @@ namespace EmptyKeys.UserInterface.Controls
             }
         }
 
-        void OnRequestBringIntoView(object sender, RequestBringIntoViewEventArgs e)
+        static void OnRequestBringIntoView(object sender, RequestBringIntoViewEventArgs e)
         {
             DataGrid dataGrid;
             if ((dataGrid = sender as DataGrid) != null)
@@ -1004,9 +1010,8 @@ namespace EmptyKeys.UserInterface.Controls
         {
             var size = GetVirtualizedCacheMaxRows(this);
 
-            // Every realized row is reset from the old window start up to the realized count. This
-            // assumes the window started near 0 when rows were counted.
-            for (int i = firstDataRowIndex; i <= virtualizedCount; i++)
+            // Every realized row of the old window is reset before the new window is built.
+            for (int i = firstDataRowIndex; i <= lastDataRowIndex; i++)
             {
                 ResetItem(i);
             }
