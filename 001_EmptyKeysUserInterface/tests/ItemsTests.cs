@@ -156,7 +156,7 @@ namespace EmptyKeys.UserInterface.Tests
         }
 
         [Fact]
-        public void ListBoxVirtualizationKeepsNoContainerPastThe51stAndSlidesAtTheEnd()
+        public void ListBoxVirtualizationKeepsNoContainerPastThe51stSlidesAtTheEndAndJumpsBack()
         {
             ListBox listBox = this.ShowVirtualizedList();
 
@@ -175,6 +175,35 @@ namespace EmptyKeys.UserInterface.Tests
             Assert.Null(children[0]);
             Assert.NotNull(children[51]);
             Assert.Null(children[52]);
+
+            // Slid on to 40..90, a jump back to the first item keeps none of the old window.
+            for (int i = 0; i < 39; i++)
+            {
+                this.device.MouseState.ScrollWheelValue -= 120;
+                this.root.UpdateInput(10);
+            }
+
+            Assert.NotNull(children[90]);
+            listBox.ScrollIntoView("a0");
+            int[] realized = Enumerable.Range(0, 100).Where(i => children[i] != null).ToArray();
+            Assert.Equal(Enumerable.Range(0, 51), realized);
+        }
+
+        [Fact]
+        public void AClickInAListInsideAVirtualizedListKeepsItsWindow()
+        {
+            this.Start();
+            var inner = new ListBox { ItemsSource = Letters(3) };
+            var items = new ObservableCollection<object>(Letters(99));
+            items.Insert(0, inner);
+            var listBox = new ListBox { Height = 200, ItemsSource = items };
+            ListBox.SetEnableVirtualization(listBox, true);
+            this.Show(listBox);
+
+            this.ClickAndLayout(Container(inner, 1));
+            Assert.Equal(1, inner.SelectedIndex);
+            Assert.Same(inner, Container(listBox, 0).Content);
+            Assert.NotNull(listBox.ItemsHost.Children[50]);
         }
 
         [Fact]

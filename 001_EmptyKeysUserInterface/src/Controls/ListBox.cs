@@ -888,10 +888,11 @@ namespace EmptyKeys.UserInterface.Controls
                 if (GetEnableVirtualization(this))
                 {
                     // The target is located among the host's children. A target inside the window
-                    // is scrolled normally, and one outside rebuilds the window around it.
-                    var index = ItemsHost.Children.IndexOf(targetObject);
+                    // is scrolled normally, and one outside rebuilds the window around it. A target
+                    // that is not among them (a nested element, or none) is scrolled normally.
+                    var index = targetObject != null ? ItemsHost.Children.IndexOf(targetObject) : -1;
 
-                    if (index < firstDataRowIndex)
+                    if (index != -1 && index < firstDataRowIndex)
                     {
                         MoveToIndex(index);
                         return;
@@ -919,9 +920,8 @@ namespace EmptyKeys.UserInterface.Controls
         private void MoveToIndex(int index)
         {
             var count = firstDataRowIndex;
-            // Drops every container from the current window start up to virtualizedCount before
-            // building a new window. Slots past that may still hold containers.
-            while (count <= virtualizedCount)
+            // Drops every container of the current window before building a new window.
+            while (count <= lastDataRowIndex)
             {
                 ResetItem(count);
                 count++;
