@@ -249,13 +249,16 @@ namespace EmptyKeys.UserInterface
 				return;
 			}
 
-			// Handlers may set Cancel to stop the drag before the popup opens.
+			// Handlers may set Cancel to stop the drag before the popup opens; source and data are
+			// then cleared, so no drop target acts on the cancelled drag.
 			if (DragStarting != null)
 			{
 				DragDropEventArgs arg = new DragDropEventArgs(dropData, button);
 				DragStarting(sender, arg);
 				if (arg.Cancel)
 				{
+					dragSource = null;
+					dropData = null;
 					return;
 				}
 			}

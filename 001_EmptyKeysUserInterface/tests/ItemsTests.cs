@@ -461,7 +461,7 @@ namespace EmptyKeys.UserInterface.Tests
         }
 
         [Fact]
-        public void DragDropMovesAnItemBeforeTheItemItIsDroppedOn()
+        public void DragDropMovesAnItemBeforeTheItemItIsDroppedOnUnlessTheDragIsCancelled()
         {
             this.Start();
             var source = new ObservableCollection<string> { "x" };
@@ -475,13 +475,28 @@ namespace EmptyKeys.UserInterface.Tests
             panel.Children.Add(to);
             this.Show(panel);
 
-            TestSetup.MoveTo(this.root, Container(from, 0));
-            this.device.MouseState.IsLeftButtonPressed = true;
-            this.root.UpdateInput(10);
-            Assert.True(DragDrop.Instance.IsDragDropInProgress);
-            TestSetup.MoveTo(this.root, Container(to, 1));
-            this.device.MouseState.IsLeftButtonPressed = false;
-            this.root.UpdateInput(10);
+            // A drag its starting handler cancels moves nothing, even when released on a target.
+            foreach (bool cancelled in new[] { true, false })
+            {
+                DragDropEventHandler starting = (s, e) => e.Cancel = cancelled;
+                DragDrop.Instance.DragStarting += starting;
+                try
+                {
+                    TestSetup.MoveTo(this.root, Container(from, 0));
+                    this.device.MouseState.IsLeftButtonPressed = true;
+                    this.root.UpdateInput(10);
+                    Assert.Equal(!cancelled, DragDrop.Instance.IsDragDropInProgress);
+                    TestSetup.MoveTo(this.root, Container(to, 1));
+                    this.device.MouseState.IsLeftButtonPressed = false;
+                    this.root.UpdateInput(10);
+                }
+                finally
+                {
+                    DragDrop.Instance.DragStarting -= starting;
+                }
+
+                Assert.Equal(cancelled ? 3 : 4, target.Count);
+            }
 
             Assert.False(DragDrop.Instance.IsDragDropInProgress);
             Assert.Equal(new[] { "a", "x", "b", "c" }, target);
