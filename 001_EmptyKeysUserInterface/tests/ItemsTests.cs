@@ -1,6 +1,8 @@
+using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using EmptyKeys.UserInterface.Controls;
 using EmptyKeys.UserInterface.Controls.Primitives;
 using EmptyKeys.UserInterface.Input;
@@ -417,7 +419,7 @@ namespace EmptyKeys.UserInterface.Tests
         }
 
         [Fact]
-        public void ComboBoxOpensUpwardNearTheBottomAndAReleasedItemIsSelected()
+        public void ComboBoxOpensUpwardNearTheBottomAndAReleasedOrTappedItemIsSelected()
         {
             this.Start();
             var combo = new ComboBox { ItemsSource = Letters(3), Width = 100, Height = 30 };
@@ -440,6 +442,36 @@ namespace EmptyKeys.UserInterface.Tests
             Assert.True(item.IsHighlighted);
             Assert.False(combo.IsDropDownOpen);
             Assert.Equal(Visibility.Collapsed, UIRoot.PopupWindow.Visibility);
+
+            // A tap on an entry picks it and closes the list as well.
+            this.ClickAndLayout(combo);
+            UIElement first = combo.ItemsHost.Children[0];
+            this.device.TouchState.NormalizedX = (first.VisualPosition.X + (first.RenderSize.Width / 2)) / 800;
+            this.device.TouchState.NormalizedY = (first.VisualPosition.Y + (first.RenderSize.Height / 2)) / 600;
+            this.device.TouchState.HasGesture = true;
+            this.device.TouchState.Gesture = TouchGestures.Tap;
+            this.root.UpdateInput(16);
+            this.device.TouchState.HasGesture = false;
+            this.root.UpdateInput(16);
+            Assert.Equal("a0", combo.SelectedItem);
+            Assert.False(combo.IsDropDownOpen);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static WeakReference MakeAndDropAComboBox()
+        {
+            return new WeakReference(new ComboBox { ItemsSource = Letters(3) });
+        }
+
+        [Fact]
+        public void AComboBoxNoLongerUsedCanBeCollected()
+        {
+            TestSetup.Engine();
+            WeakReference combo = MakeAndDropAComboBox();
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            GC.Collect();
+            Assert.False(combo.IsAlive);
         }
 
         [Fact]

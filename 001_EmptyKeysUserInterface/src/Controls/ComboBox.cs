@@ -117,6 +117,10 @@ namespace EmptyKeys.UserInterface.Controls
         static ComboBox()
         {
             dependencyType = DependencyObjectType.FromSystemTypeInternal(typeOfThis);
+
+            // A class handler for RequestBringIntoView, so entries that call BringIntoView scroll
+            // inside the drop-down's scroll viewer.
+            EventManager.RegisterClassHandler(typeof(ComboBox), ComboBox.RequestBringIntoViewEvent, new RequestBringIntoViewEventHandler(OnRequestBringIntoView));
         }
 
         /// <summary>
@@ -125,10 +129,6 @@ namespace EmptyKeys.UserInterface.Controls
         public ComboBox()
         {
             this.CanSelectMultiple = false;
-
-            // A class handler for RequestBringIntoView, so entries that call BringIntoView scroll
-            // inside the drop-down's scroll viewer.
-            EventManager.RegisterClassHandler(typeof(ComboBox), ComboBox.RequestBringIntoViewEvent, new RequestBringIntoViewEventHandler(OnRequestBringIntoView));
         }
 
         #endregion // Constructors and Initialization
@@ -175,7 +175,7 @@ namespace EmptyKeys.UserInterface.Controls
         internal void NotifyComboBoxItemMouseUp(ComboBoxItem comboBoxItem)
         {
             // Clicking an entry with no matching data item just closes the list. Otherwise it
-            // replaces any selection with only this entry.
+            // replaces any selection with only this entry and then closes the list.
             object item = this.ItemFromContainer(comboBoxItem);
             if (item == null)
             {
@@ -185,6 +185,7 @@ namespace EmptyKeys.UserInterface.Controls
             int index = this.Items.IndexOf(item);
             this.SelectJustThisItem(new ItemInfo(item, comboBoxItem, index));
             this.SetHighlightedItem(comboBoxItem);
+            this.Close();
         }
 
         private void SetHighlightedItem(ComboBoxItem comboBoxItem)
@@ -298,11 +299,16 @@ namespace EmptyKeys.UserInterface.Controls
 
             // Opens upward when the control's bottom edge plus the full MaxDropDownHeight would
             // pass the bottom of the viewport. Example: Y 500, height 30, max 150 gives 680, which
-            // is more than a 600 high viewport, so the popup goes to Top. The viewport height is
-            // divided by DpiScaleY first so it is compared in the same units as RenderPosition.
+            // is more than a 600 high viewport, so the popup goes to Top, else to Bottom. The
+            // viewport height is divided by DpiScaleY first so it is compared in the same units as
+            // RenderPosition.
             if (this.RenderPosition.Y + this.RenderSize.Height + this.MaxDropDownHeight > rect.Height )
             {
                 this.dropDownPopup.Placement = PlacementMode.Top;
+            }
+            else
+            {
+                this.dropDownPopup.Placement = PlacementMode.Bottom;
             }
 
             this.Focus();
@@ -416,7 +422,7 @@ namespace EmptyKeys.UserInterface.Controls
             this.UpdateSelectionBoxItem();
         }
 
-        private void OnRequestBringIntoView(object sender, RequestBringIntoViewEventArgs e)
+        private static void OnRequestBringIntoView(object sender, RequestBringIntoViewEventArgs e)
         {
             ComboBox owner = sender as ComboBox;
             if (owner != null)
