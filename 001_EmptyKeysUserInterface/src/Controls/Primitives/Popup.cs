@@ -277,7 +277,7 @@ namespace EmptyKeys.UserInterface.Controls.Primitives
 				case PlacementMode.Relative:
 				{
 					PopupWindow.Top = VerticalOffset;
-					PopupWindow.Left = -size.Width + HorizontalOffset;
+					PopupWindow.Left = HorizontalOffset;
 				}
 				break;
 
