@@ -1,6 +1,8 @@
+using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using EmptyKeys.UserInterface.Controls;
 using EmptyKeys.UserInterface.Controls.Primitives;
 using EmptyKeys.UserInterface.Input;
@@ -156,7 +158,7 @@ namespace EmptyKeys.UserInterface.Tests
         }
 
         [Fact]
-        public void ListBoxVirtualizationKeepsNoContainerPastThe51stAndSlidesAtTheEnd()
+        public void ListBoxVirtualizationKeepsNoContainerPastThe51stSlidesAtTheEndAndJumpsBack()
         {
             ListBox listBox = this.ShowVirtualizedList();
 
@@ -175,6 +177,35 @@ namespace EmptyKeys.UserInterface.Tests
             Assert.Null(children[0]);
             Assert.NotNull(children[51]);
             Assert.Null(children[52]);
+
+            // Slid on to 40..90, a jump back to the first item keeps none of the old window.
+            for (int i = 0; i < 39; i++)
+            {
+                this.device.MouseState.ScrollWheelValue -= 120;
+                this.root.UpdateInput(10);
+            }
+
+            Assert.NotNull(children[90]);
+            listBox.ScrollIntoView("a0");
+            int[] realized = Enumerable.Range(0, 100).Where(i => children[i] != null).ToArray();
+            Assert.Equal(Enumerable.Range(0, 51), realized);
+        }
+
+        [Fact]
+        public void AClickInAListInsideAVirtualizedListKeepsItsWindow()
+        {
+            this.Start();
+            var inner = new ListBox { ItemsSource = Letters(3) };
+            var items = new ObservableCollection<object>(Letters(99));
+            items.Insert(0, inner);
+            var listBox = new ListBox { Height = 200, ItemsSource = items };
+            ListBox.SetEnableVirtualization(listBox, true);
+            this.Show(listBox);
+
+            this.ClickAndLayout(Container(inner, 1));
+            Assert.Equal(1, inner.SelectedIndex);
+            Assert.Same(inner, Container(listBox, 0).Content);
+            Assert.NotNull(listBox.ItemsHost.Children[50]);
         }
 
         [Fact]
@@ -388,7 +419,7 @@ namespace EmptyKeys.UserInterface.Tests
         }
 
         [Fact]
-        public void ComboBoxOpensUpwardNearTheBottomAndAReleasedItemIsSelected()
+        public void ComboBoxOpensUpwardNearTheBottomAndAReleasedOrTappedItemIsSelected()
         {
             this.Start();
             var combo = new ComboBox { ItemsSource = Letters(3), Width = 100, Height = 30 };
@@ -411,6 +442,36 @@ namespace EmptyKeys.UserInterface.Tests
             Assert.True(item.IsHighlighted);
             Assert.False(combo.IsDropDownOpen);
             Assert.Equal(Visibility.Collapsed, UIRoot.PopupWindow.Visibility);
+
+            // A tap on an entry picks it and closes the list as well.
+            this.ClickAndLayout(combo);
+            UIElement first = combo.ItemsHost.Children[0];
+            this.device.TouchState.NormalizedX = (first.VisualPosition.X + (first.RenderSize.Width / 2)) / 800;
+            this.device.TouchState.NormalizedY = (first.VisualPosition.Y + (first.RenderSize.Height / 2)) / 600;
+            this.device.TouchState.HasGesture = true;
+            this.device.TouchState.Gesture = TouchGestures.Tap;
+            this.root.UpdateInput(16);
+            this.device.TouchState.HasGesture = false;
+            this.root.UpdateInput(16);
+            Assert.Equal("a0", combo.SelectedItem);
+            Assert.False(combo.IsDropDownOpen);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static WeakReference MakeAndDropAComboBox()
+        {
+            return new WeakReference(new ComboBox { ItemsSource = Letters(3) });
+        }
+
+        [Fact]
+        public void AComboBoxNoLongerUsedCanBeCollected()
+        {
+            TestSetup.Engine();
+            WeakReference combo = MakeAndDropAComboBox();
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            GC.Collect();
+            Assert.False(combo.IsAlive);
         }
 
         [Fact]
@@ -432,7 +493,7 @@ namespace EmptyKeys.UserInterface.Tests
         }
 
         [Fact]
-        public void DragDropMovesAnItemBeforeTheItemItIsDroppedOn()
+        public void DragDropMovesAnItemBeforeTheItemItIsDroppedOnUnlessTheDragIsCancelled()
         {
             this.Start();
             var source = new ObservableCollection<string> { "x" };
@@ -446,13 +507,28 @@ namespace EmptyKeys.UserInterface.Tests
             panel.Children.Add(to);
             this.Show(panel);
 
-            TestSetup.MoveTo(this.root, Container(from, 0));
-            this.device.MouseState.IsLeftButtonPressed = true;
-            this.root.UpdateInput(10);
-            Assert.True(DragDrop.Instance.IsDragDropInProgress);
-            TestSetup.MoveTo(this.root, Container(to, 1));
-            this.device.MouseState.IsLeftButtonPressed = false;
-            this.root.UpdateInput(10);
+            // A drag its starting handler cancels moves nothing, even when released on a target.
+            foreach (bool cancelled in new[] { true, false })
+            {
+                DragDropEventHandler starting = (s, e) => e.Cancel = cancelled;
+                DragDrop.Instance.DragStarting += starting;
+                try
+                {
+                    TestSetup.MoveTo(this.root, Container(from, 0));
+                    this.device.MouseState.IsLeftButtonPressed = true;
+                    this.root.UpdateInput(10);
+                    Assert.Equal(!cancelled, DragDrop.Instance.IsDragDropInProgress);
+                    TestSetup.MoveTo(this.root, Container(to, 1));
+                    this.device.MouseState.IsLeftButtonPressed = false;
+                    this.root.UpdateInput(10);
+                }
+                finally
+                {
+                    DragDrop.Instance.DragStarting -= starting;
+                }
+
+                Assert.Equal(cancelled ? 3 : 4, target.Count);
+            }
 
             Assert.False(DragDrop.Instance.IsDragDropInProgress);
             Assert.Equal(new[] { "a", "x", "b", "c" }, target);
