@@ -1,6 +1,8 @@
+using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using EmptyKeys.UserInterface.Controls;
 using EmptyKeys.UserInterface.Data;
 using EmptyKeys.UserInterface.Input;
@@ -281,21 +283,21 @@ namespace EmptyKeys.UserInterface.Tests
             Assert.Equal(600 - (2 * widest), star.ActualWidth);
         }
 
-        [Fact]
-        public void ShowingMoreGridsAddsNoBringIntoViewHandler()
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static WeakReference MakeAndDropADataGrid()
         {
-            this.Show(2);
-            int handlers = BringIntoViewHandlers().GetInvocationList().Length;
-
-            // Each grid shown later (every screen of a game) would add one that keeps it alive.
-            this.Show(2);
-            this.Show(2);
-            Assert.Equal(handlers, BringIntoViewHandlers().GetInvocationList().Length);
+            return new WeakReference(new DataGrid { ItemsSource = Pairs(2) });
         }
 
-        private static System.Delegate BringIntoViewHandlers()
+        [Fact]
+        public void ADataGridNoLongerUsedCanBeCollected()
         {
-            return EventManager.GetClassDelegates(DependencyObjectType.FromSystemTypeInternal(typeof(DataGrid)), UIElement.RequestBringIntoViewEvent);
+            TestSetup.Engine();
+            WeakReference grid = MakeAndDropADataGrid();
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            GC.Collect();
+            Assert.False(grid.IsAlive);
         }
     }
 }
