@@ -276,6 +276,26 @@ namespace EmptyKeys.UserInterface.Tests
             Assert.Equal(text.Position.X + box.Font.MeasureString("ab", 1, 1).Width, caret.Position.X);
         }
 
+        [Fact]
+        public void SelectionOfScrolledTextIsDrawnUnderItsCharacters()
+        {
+            TextBox box = this.Show<TextBox>();
+            box.Text = new string('a', 50);
+            this.root.UpdateLayout(0);
+            this.Type(KeyCode.End);
+            this.Chord(KeyCode.LeftShift, KeyCode.Left);
+            this.Chord(KeyCode.LeftShift, KeyCode.Left);
+            var (selection, caret, text) = this.DrawSelection();
+            Assert.Equal(caret.Position.X, selection.Position.X);
+            Assert.Equal(2 * box.Font.MeasureString("a", 1, 1).Width, selection.Size.Width);
+
+            // All selected, the highlight covers just the visible text.
+            this.Chord(KeyCode.LeftControl, KeyCode.A);
+            (selection, caret, text) = this.DrawSelection();
+            Assert.Equal(text.Clip.Value.X, selection.Position.X);
+            Assert.Equal(text.Clip.Value.Width, selection.Size.Width);
+        }
+
         private T Show<T>() where T : TextBox, new()
         {
             this.engine = TestSetup.Engine();
@@ -292,6 +312,15 @@ namespace EmptyKeys.UserInterface.Tests
             this.root.UpdateLayout(0);
             box.Focus();
             return box;
+        }
+
+        private (RenderCall Selection, RenderCall Caret, RenderCall Text) DrawSelection()
+        {
+            this.root.UpdateLayout(0);
+            this.engine.StandInRenderer.Calls.Clear();
+            this.root.Draw(16);
+            var draws = this.engine.StandInRenderer.Calls.Where(c => c.Kind == RenderCallKind.Draw).ToList();
+            return (draws[draws.Count - 2], draws[draws.Count - 1], this.engine.StandInRenderer.Calls.First(c => c.Kind == RenderCallKind.DrawText));
         }
 
         private void UpdateInput(double elapsed)

@@ -707,10 +707,12 @@ namespace EmptyKeys.UserInterface.Controls.Primitives
 					&& this.TextEditor.SelectionLength != 0)
 				{
 					this.selectionStartVisualOffset = this.TextEditor.GetSelectionStartVisualOffset(DpiScaleX, DpiScaleY);
+					// The part of the selection scrolled out of view on the left is not drawn.
+					this.selectionStartVisualOffset.X = Math.Max(this.HorizontalOffset, this.selectionStartVisualOffset.X);
 
 					this.selectionPosition = new PointF(
-						this.ScrollViewer.VisualPosition.X + this.selectionStartVisualOffset.X + this.ScrollViewer.HorizontalOffset,
-						this.ScrollViewer.VisualPosition.Y + this.selectionStartVisualOffset.Y + this.ScrollViewer.VerticalOffset);
+						this.ScrollViewer.VisualPosition.X + this.selectionStartVisualOffset.X,
+						this.ScrollViewer.VisualPosition.Y + this.selectionStartVisualOffset.Y);
 
 					// The selection rectangle is computed in unscaled units first, then multiplied
 					// by the DPI scale and rounded to device pixels, so it lines up with the
@@ -718,17 +720,15 @@ namespace EmptyKeys.UserInterface.Controls.Primitives
 					this.selectionPosition.Y += this.ScrollViewer.Padding.Top - this.VerticalOffset;
 
 					this.selectionEndVisualOffset = this.TextEditor.GetSelectionEndVisualOffset(DpiScaleX, DpiScaleY);
-					// Adjust end offset with scroll viewer's horizontal and vertical offset.
-					this.selectionEndVisualOffset.X -= this.ScrollViewer.HorizontalOffset;
-					this.selectionEndVisualOffset.Y -= this.ScrollViewer.VerticalOffset;
 
 					this.selectionRenderSize.Width = this.selectionEndVisualOffset.X - this.selectionStartVisualOffset.X;
 					this.selectionRenderSize.Height =
 						this.ScrollViewer.RenderSize.Height - (this.ScrollViewer.Padding.Top + this.ScrollViewer.Padding.Bottom);
 
-					// Clamp the selection to the viewport so long selections do not paint outside
-					// the text area.
-					this.selectionRenderSize.Width = Math.Min(this.ScrollViewer.ViewportWidth, selectionRenderSize.Width);
+					// Clamp the selection to the scrolled viewport so long selections do not paint
+					// outside the text area.
+					this.selectionRenderSize.Width = Math.Max(0, Math.Min(
+						this.HorizontalOffset + this.ScrollViewer.ViewportWidth - this.selectionStartVisualOffset.X, selectionRenderSize.Width));
 					this.selectionRenderSize.Height = Math.Min(this.ScrollViewer.ViewportHeight, selectionRenderSize.Height);
 
 					switch (this.TextAlignment)
