@@ -190,6 +190,25 @@ namespace EmptyKeys.UserInterface.Tests
         }
 
         [Fact]
+        public void SliderTrackPressMovesValueToThePointerAtAnyDisplayScale()
+        {
+            var engine = TestSetup.Engine();
+            UIRoot.DpiX = UIRoot.DpiY = 192;
+            try
+            {
+                // Layout units are 2 pixels; the thumb centre of Value 50 is at pixel 110.
+                var host = new PointerHost(engine);
+                var slider = host.Add(new Slider { Maximum = 100, Value = 50 }, 0, 0, 110, 20);
+                host.Click(150, 20);
+                Assert.Equal(70f, slider.Value);
+            }
+            finally
+            {
+                UIRoot.DpiX = UIRoot.DpiY = 96;
+            }
+        }
+
+        [Fact]
         public void ScrollBarTemplateBindsTrackAndMovesValue()
         {
             TestSetup.Engine();

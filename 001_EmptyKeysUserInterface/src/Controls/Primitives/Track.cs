@@ -565,24 +565,17 @@ namespace EmptyKeys.UserInterface.Controls.Primitives
         /// <summary>
         /// get computed value from point
         /// </summary>
-        /// <param name="point"><see cref="PointF"/> with value coordinates</param>
+        /// <param name="point"><see cref="PointF"/> in pixels relative to the track</param>
         /// <returns>computed value</returns>
         public float ValueFromPoint(PointF point)
         {
             float result;
-            // The same thumb centre offset is subtracted from both X and Y. Only the component for
-            // the current Orientation is used by ValueFromDistance.
-            float distance = 
-                this.ValueFromDistance(point.X - this.thumbCenterOffset, point.Y - this.thumbCenterOffset);
-
-            if (this.Orientation == Orientation.Horizontal)
-            {
-                result = this.Value / UIElement.DpiScaleX + distance;
-            }
-            else
-            {
-                result = this.Value / UIElement.DpiScaleY + distance;
-            }
+            // The point is in pixels, so the thumb centre offset is scaled to pixels before it is
+            // subtracted from both X and Y. Only the component for the current Orientation is used
+            // by ValueFromDistance.
+            float distance = this.ValueFromDistance(
+                point.X - (this.thumbCenterOffset * UIElement.DpiScaleX), point.Y - (this.thumbCenterOffset * UIElement.DpiScaleY));
+            result = this.Value + distance;
 
             // The result is clamped into Minimum..Maximum before it is returned.
             return System.Math.Max(this.Minimum, System.Math.Min(this.Maximum, result));
