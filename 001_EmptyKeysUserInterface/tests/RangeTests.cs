@@ -168,6 +168,28 @@ namespace EmptyKeys.UserInterface.Tests
         }
 
         [Fact]
+        public void SliderBothShouldersJumpToTheMiddleOfARangeBelowZero()
+        {
+            var engine = TestSetup.Engine();
+            var host = new PointerHost(engine);
+            var slider = host.Add(new Slider { Minimum = -100, Maximum = 100, Value = -50 }, 0, 0, 110, 20);
+            var gamepad = engine.InputDevice.GamepadState;
+            slider.Focus();
+            gamepad.IsLeftShoulderButtonPressed = gamepad.IsRightShoulderButtonPressed = true;
+
+            // From below the middle right goes to it; from above it left does.
+            foreach (var (start, direction) in new[] { (-50f, 1f), (50f, -1f) })
+            {
+                slider.Value = start;
+                gamepad.DPad = new PointF(direction, 0);
+                host.Frame();
+                gamepad.DPad = new PointF();
+                host.Frame();
+                Assert.Equal(0f, slider.Value);
+            }
+        }
+
+        [Fact]
         public void SliderTrackTouchMovesValueAsAMousePressDoes()
         {
             var engine = TestSetup.Engine();

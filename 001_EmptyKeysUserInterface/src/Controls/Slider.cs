@@ -244,19 +244,20 @@ namespace EmptyKeys.UserInterface.Controls
 
                 if (e.State.IsLeftShoulderButtonPressed && e.State.IsRightShoulderButtonPressed && TickFrequency != 0)
                 {
-                    // Both shoulder buttons pressed -> jump by half of the range
+                    // Both shoulder buttons pressed -> jump by half of the range, measured from
+                    // Minimum, so a move toward the middle of Minimum..Maximum lands on it
                     increment = (Maximum - Minimum) / 2.0f / TickFrequency * TickFrequency;
-                    if (increment <= startValue)
+                    if (Minimum + increment <= startValue)
                     {
-                        if (e.MoveVector.X < 0 && startValue > increment)
+                        if (e.MoveVector.X < 0 && startValue > Minimum + increment)
                         {
-                            startValue = increment;
+                            startValue = Minimum + increment;
                             increment = 0;
                         }
                     }
                     else
                     {
-                        startValue = 0;
+                        startValue = Minimum;
                     }
 
                     // A zero multiplier keeps CalculaceFasterIncrement from adding acceleration to
