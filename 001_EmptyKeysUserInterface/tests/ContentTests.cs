@@ -167,6 +167,38 @@ namespace EmptyKeys.UserInterface.Tests
             centred.Draw(engine.Renderer, 0, 1);
             RenderCall call = engine.StandInRenderer.Calls.Single(c => c.Kind == RenderCallKind.DrawText);
             Assert.Equal(25, call.Position.X);
+
+            // Right and centred text keep the padding: 10 on the left, 20 on the right.
+            centred.Padding = new Thickness(10, 0, 20, 0);
+            foreach (var (alignment, x) in new[] { (TextAlignment.Center, 20f), (TextAlignment.Right, 30f) })
+            {
+                centred.TextAlignment = alignment;
+                centred.Arrange(new Rect(0, 0, 200, 100));
+                engine.StandInRenderer.Calls.Clear();
+                centred.Draw(engine.Renderer, 0, 1);
+                Assert.Equal(x, engine.StandInRenderer.Calls.Single(c => c.Kind == RenderCallKind.DrawText).Position.X);
+            }
+        }
+
+        [Fact]
+        public void ClippedTextBlockDrawsTextInItsDeviceBounds()
+        {
+            StandInEngine engine = TestSetup.Engine();
+            UIRoot.DpiX = UIRoot.DpiY = 192;
+            try
+            {
+                // Text 300 pixels wide in a box of 100x30 units, which is 200x60 pixels.
+                var host = new PointerHost(engine);
+                host.Add(new TextBlock { Text = new string('a', 30) }, 10, 10, 100, 30);
+                host.Root.Draw(16);
+                RenderCall call = engine.StandInRenderer.Calls.Single(c => c.Kind == RenderCallKind.DrawText);
+                Assert.Equal(new Rect(20, 20, 200, 60), call.Clip);
+                Assert.Equal(new Size(200, 60), call.Size);
+            }
+            finally
+            {
+                UIRoot.DpiX = UIRoot.DpiY = 96;
+            }
         }
 
         [Fact]

@@ -291,8 +291,8 @@ namespace EmptyKeys.UserInterface.Controls
         }
 
         /// <summary>
-        /// Sets textOffset from TextAlignment. Center and Right use the free space of finalSize and
-        /// do not add Padding.Left; Left uses Padding.Left only. Padding.Top is always applied.
+        /// Sets textOffset from TextAlignment. Center and Right use the free space of finalSize
+        /// inside the padding; Left uses Padding.Left only. Padding.Top is always applied.
         /// </summary>
         private void CalcContentOffset(Size finalSize, float width)
         {
@@ -303,11 +303,11 @@ namespace EmptyKeys.UserInterface.Controls
             if (textAlignment == TextAlignment.Center)
             {
                 // For example a 200 wide box with 150 wide text gives an offset of 25.
-                textOffset.X = (finalSize.Width - width) / 2;
+                textOffset.X = Padding.Left + ((finalSize.Width - Padding.Left - Padding.Right - width) / 2);
             }
             else if (textAlignment == TextAlignment.Right)
             {
-                textOffset.X = finalSize.Width - width;
+                textOffset.X = finalSize.Width - Padding.Right - width;
             }
             else
             {
@@ -413,7 +413,7 @@ namespace EmptyKeys.UserInterface.Controls
                     clipRectangle.Y = RenderPosition.Y;
                     clipRectangle.Size = DeviceRenderSize;
                     spriterenderer.BeginClipped(clipRectangle, activeEffect);
-                    spriterenderer.DrawText(font, text, textPosition, DesiredSize, foreground.Color * opacity * opacitylevel, scale, 1);
+                    spriterenderer.DrawText(font, text, textPosition, DeviceRenderSize, foreground.Color * opacity * opacitylevel, scale, 1);
                     spriterenderer.EndClipped((activeEffect != null));
                     spriterenderer.Begin();
                 }
