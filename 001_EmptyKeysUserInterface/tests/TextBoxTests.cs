@@ -285,15 +285,42 @@ namespace EmptyKeys.UserInterface.Tests
             this.Type(KeyCode.End);
             this.Chord(KeyCode.LeftShift, KeyCode.Left);
             this.Chord(KeyCode.LeftShift, KeyCode.Left);
-            var (selection, caret, text) = this.DrawSelection();
+            var (selection, caret, text) = this.DrawBox();
             Assert.Equal(caret.Position.X, selection.Position.X);
             Assert.Equal(2 * box.Font.MeasureString("a", 1, 1).Width, selection.Size.Width);
 
             // All selected, the highlight covers just the visible text.
             this.Chord(KeyCode.LeftControl, KeyCode.A);
-            (selection, caret, text) = this.DrawSelection();
+            (selection, caret, text) = this.DrawBox();
             Assert.Equal(text.Clip.Value.X, selection.Position.X);
             Assert.Equal(text.Clip.Value.Width, selection.Size.Width);
+        }
+
+        [Fact]
+        public void AClickInRightAlignedTextPlacesTheCaretAsTheTextDoes()
+        {
+            TextBox box = this.Show<TextBox>();
+            box.TextAlignment = TextAlignment.Right;
+            float left = box.ScrollViewer.VisualPosition.X;
+
+            // Stand-in characters are all as wide, but a line break has no width; the long text
+            // is wider than the view and ends at the right of its extent.
+            var cases = new[] { ("abc\n", 179f, "abxc\n"), ("abcdefghijabcdefghijabcdefghij", 99f, "abcdefghijxabcdefghijabcdefghij") };
+            foreach (var (text, x, typed) in cases)
+            {
+                box.Text = text;
+                this.root.UpdateLayout(0);
+                this.Type(KeyCode.Home);
+                this.UpdateInput(600);
+                this.MouseTo(left + x);
+                this.Press(true);
+                this.Press(false);
+                float clicked = this.DrawBox().Caret.Position.X;
+                this.Type(KeyCode.Left, KeyCode.Right);
+                Assert.Equal(clicked, this.DrawBox().Caret.Position.X);
+                this.Type(KeyCode.X);
+                Assert.Equal(typed, box.Text);
+            }
         }
 
         private T Show<T>() where T : TextBox, new()
@@ -314,7 +341,7 @@ namespace EmptyKeys.UserInterface.Tests
             return box;
         }
 
-        private (RenderCall Selection, RenderCall Caret, RenderCall Text) DrawSelection()
+        private (RenderCall Selection, RenderCall Caret, RenderCall Text) DrawBox()
         {
             this.root.UpdateLayout(0);
             this.engine.StandInRenderer.Calls.Clear();

@@ -477,7 +477,9 @@ namespace EmptyKeys.UserInterface.Documents
 
                     break;
                 case TextAlignment.Right:
-                    viewSize = parent.ScrollViewer.ViewportWidth;
+                    // Text wider than the viewport ends at the extent's right edge, as in
+                    // GetIndexVisualOffset; viewSize plus the scroll offset is that edge.
+                    viewSize = Math.Max(parent.ScrollViewer.ViewportWidth, parent.ScrollViewer.ExtentWidth) - parent.HorizontalOffset;
 
                     // in password mode all characters are replaced with the password char
                     if (this.PasswordMode)
@@ -495,9 +497,9 @@ namespace EmptyKeys.UserInterface.Documents
                         visualOffset.X = viewSize;
                     }
 
-                    // Right alignment starts from the full text and drops the last char each step,
-                    // since text is measured leftward from the viewport's right edge plus the
-                    // scroll offset.
+                    // Right alignment starts from the full text and drops the first char each
+                    // step, since the text after the caret is measured leftward from the right
+                    // edge.
                     for (int i = 0; i < this.textContainer.Length; i++)
                     {
                         originalSize = font.MeasureString(text, dpiScaleX, dpiScaleY);
@@ -513,7 +515,7 @@ namespace EmptyKeys.UserInterface.Documents
 
                         this.CaretIndex = i + 1;
                         visualOffset.X = viewSize + parent.HorizontalOffset;
-                        text.Remove(text.Length - 1, 1);
+                        text.Remove(0, 1);
                     }
 
                     break;
