@@ -168,6 +168,28 @@ namespace EmptyKeys.UserInterface.Tests
         }
 
         [Fact]
+        public void SliderBothShouldersJumpToTheMiddleOfARangeBelowZero()
+        {
+            var engine = TestSetup.Engine();
+            var host = new PointerHost(engine);
+            var slider = host.Add(new Slider { Minimum = -100, Maximum = 100, Value = -50 }, 0, 0, 110, 20);
+            var gamepad = engine.InputDevice.GamepadState;
+            slider.Focus();
+            gamepad.IsLeftShoulderButtonPressed = gamepad.IsRightShoulderButtonPressed = true;
+
+            // From below the middle right goes to it; from above it left does.
+            foreach (var (start, direction) in new[] { (-50f, 1f), (50f, -1f) })
+            {
+                slider.Value = start;
+                gamepad.DPad = new PointF(direction, 0);
+                host.Frame();
+                gamepad.DPad = new PointF();
+                host.Frame();
+                Assert.Equal(0f, slider.Value);
+            }
+        }
+
+        [Fact]
         public void SliderTrackTouchMovesValueAsAMousePressDoes()
         {
             var engine = TestSetup.Engine();
@@ -187,6 +209,25 @@ namespace EmptyKeys.UserInterface.Tests
             touch.NormalizedY = 10 / 600f;
             host.Frame();
             Assert.Equal(30f, slider.Value);
+        }
+
+        [Fact]
+        public void SliderTrackPressMovesValueToThePointerAtAnyDisplayScale()
+        {
+            var engine = TestSetup.Engine();
+            UIRoot.DpiX = UIRoot.DpiY = 192;
+            try
+            {
+                // Layout units are 2 pixels; the thumb centre of Value 50 is at pixel 110.
+                var host = new PointerHost(engine);
+                var slider = host.Add(new Slider { Maximum = 100, Value = 50 }, 0, 0, 110, 20);
+                host.Click(150, 20);
+                Assert.Equal(70f, slider.Value);
+            }
+            finally
+            {
+                UIRoot.DpiX = UIRoot.DpiY = 96;
+            }
         }
 
         [Fact]
