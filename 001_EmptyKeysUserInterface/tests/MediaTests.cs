@@ -59,6 +59,25 @@ namespace EmptyKeys.UserInterface.Tests
         }
 
         [Fact]
+        public void AControlDrawsItsBackgroundAndTextAtTheirBrushesChangedOpacity()
+        {
+            StandInEngine engine = TestSetup.Engine();
+            var background = new SolidColorBrush(new ColorW(1f, 0f, 0f, 1f));
+            var foreground = new SolidColorBrush(new ColorW(0f, 1f, 0f, 1f));
+            var host = new PointerHost(engine);
+            host.Add(new Button { Content = "ok", Background = background, Foreground = foreground }, 10, 10, 100, 30);
+            host.Root.Draw(16);
+
+            background.Opacity = 0.5f;
+            foreground.Opacity = 0.5f;
+            host.Frame();
+            engine.StandInRenderer.Calls.Clear();
+            host.Root.Draw(16);
+            Assert.Equal(128, engine.StandInRenderer.Calls.Single(c => c.Kind == RenderCallKind.Draw && c.Color.R > 0).Color.A);
+            Assert.Equal(128, engine.StandInRenderer.Calls.Single(c => c.Kind == RenderCallKind.DrawText).Color.A);
+        }
+
+        [Fact]
         public void SoundManagerPlaysThroughTheEngineUnlessTheSourceDisablesSound()
         {
             StandInEngine engine = TestSetup.Engine();

@@ -413,7 +413,7 @@ namespace EmptyKeys.UserInterface.Controls
                     clipRectangle.Y = RenderPosition.Y;
                     clipRectangle.Size = DeviceRenderSize;
                     spriterenderer.BeginClipped(clipRectangle, activeEffect);
-                    spriterenderer.DrawText(font, text, textPosition, DeviceRenderSize, foreground.Color * opacity * opacitylevel, scale, 1);
+                    spriterenderer.DrawText(font, text, textPosition, DeviceRenderSize, foreground.Color * foreground.Opacity * opacity * opacitylevel, scale, 1);
                     spriterenderer.EndClipped((activeEffect != null));
                     spriterenderer.Begin();
                 }
@@ -427,7 +427,7 @@ namespace EmptyKeys.UserInterface.Controls
                         spriterenderer.Begin(activeEffect);
                     }
 
-                    spriterenderer.DrawText(font, text, textPosition, DeviceRenderSize, foreground.Color * opacity * opacitylevel, scale, 1);
+                    spriterenderer.DrawText(font, text, textPosition, DeviceRenderSize, foreground.Color * foreground.Opacity * opacity * opacitylevel, scale, 1);
 
                     if (activeEffect != null)
                     {
