@@ -1,8 +1,6 @@
-using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using EmptyKeys.UserInterface.Controls;
 using EmptyKeys.UserInterface.Data;
 using EmptyKeys.UserInterface.Input;
@@ -283,21 +281,11 @@ namespace EmptyKeys.UserInterface.Tests
             Assert.Equal(600 - (2 * widest), star.ActualWidth);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        private static WeakReference MakeAndDropADataGrid()
-        {
-            return new WeakReference(new DataGrid { ItemsSource = Pairs(2) });
-        }
-
         [Fact]
         public void ADataGridNoLongerUsedCanBeCollected()
         {
             TestSetup.Engine();
-            WeakReference grid = MakeAndDropADataGrid();
-            GC.Collect();
-            GC.WaitForPendingFinalizers();
-            GC.Collect();
-            Assert.False(grid.IsAlive);
+            Assert.True(TestSetup.IsCollectedOnceDropped(() => new DataGrid { ItemsSource = Pairs(2) }));
         }
     }
 }

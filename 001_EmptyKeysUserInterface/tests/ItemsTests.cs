@@ -1,8 +1,6 @@
-using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using EmptyKeys.UserInterface.Controls;
 using EmptyKeys.UserInterface.Controls.Primitives;
 using EmptyKeys.UserInterface.Input;
@@ -457,21 +455,11 @@ namespace EmptyKeys.UserInterface.Tests
             Assert.False(combo.IsDropDownOpen);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        private static WeakReference MakeAndDropAComboBox()
-        {
-            return new WeakReference(new ComboBox { ItemsSource = Letters(3) });
-        }
-
         [Fact]
         public void AComboBoxNoLongerUsedCanBeCollected()
         {
             TestSetup.Engine();
-            WeakReference combo = MakeAndDropAComboBox();
-            GC.Collect();
-            GC.WaitForPendingFinalizers();
-            GC.Collect();
-            Assert.False(combo.IsAlive);
+            Assert.True(TestSetup.IsCollectedOnceDropped(() => new ComboBox { ItemsSource = Letters(3) }));
         }
 
         [Fact]

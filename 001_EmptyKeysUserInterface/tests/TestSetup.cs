@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using EmptyKeys.UserInterface.Controls;
 using EmptyKeys.UserInterface.Input;
 using EngineStandIn;
@@ -57,6 +59,24 @@ namespace EmptyKeys.UserInterface.Tests
             root.UpdateInput(10);
             keys.Remove(key);
             root.UpdateInput(10);
+        }
+
+        /// <summary>
+        /// Makes an object, drops it and tells whether a garbage collection then frees it.
+        /// </summary>
+        public static bool IsCollectedOnceDropped(Func<object> make)
+        {
+            WeakReference reference = MakeWeak(make);
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            GC.Collect();
+            return !reference.IsAlive;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static WeakReference MakeWeak(Func<object> make)
+        {
+            return new WeakReference(make());
         }
 
         private static HashSet<KeyCode> Keys()
