@@ -437,11 +437,11 @@ namespace EmptyKeys.UserInterface.Controls.Primitives
 
 			if (this.TextEditor != null)
 			{
-				// These raw key values are compared alongside CapsLock and the Windows keys, so
-				// all of them play no keystroke sound. The editor still receives them below.
-				if ((int)e.Key == 164 || (int)e.Key == 165 ||
-					(int)e.Key == 163 || (int)e.Key == 162 ||
-					(int)e.Key == 160 || (int)e.Key == 161 ||
+				// The Alt, Control and Shift keys, CapsLock and the Windows keys play no keystroke
+				// sound. The editor still receives them below.
+				if (e.Key == KeyCode.LeftAlt || e.Key == KeyCode.RightAlt ||
+					e.Key == KeyCode.RightControl || e.Key == KeyCode.LeftControl ||
+					e.Key == KeyCode.LeftShift || e.Key == KeyCode.RightShift ||
 					e.Key == KeyCode.CapsLock || e.Key == KeyCode.LWin ||
 					e.Key == KeyCode.RWin)
 				{
