@@ -580,15 +580,15 @@ namespace EmptyKeys.UserInterface.Controls.Primitives
 			this.mouseSelectMode = false;
 		}
 
-		private void UpdateSelection(bool changeFlag)
+		private void UpdateSelection(bool extend)
 		{
 			// The caret moved before the anchor, so the selection start moves to the caret. With
-			// changeFlag the gap is added to the current length, which grows the selection
+			// extend the gap is added to the current length, which grows the selection
 			// leftward from its previous extent. Without it, the length becomes exactly the span
 			// from caret to anchor.
 			if (this.TextEditor.CaretIndex < this.TextEditor.SelectionStartIndex)
 			{
-				if (changeFlag)
+				if (extend)
 				{
 					this.TextEditor.SelectionLength +=
 						this.TextEditor.SelectionStartIndex - this.TextEditor.CaretIndex;
@@ -608,9 +608,9 @@ namespace EmptyKeys.UserInterface.Controls.Primitives
 			}
 			else
 			{
-				// A caret on the anchor clears the selection only when changeFlag is false.
+				// A caret on the anchor clears the selection only when extend is false.
 				// Otherwise the current length is kept.
-				if (!changeFlag)
+				if (!extend)
 				{
 					this.TextEditor.SelectionLength = 0;
 				}
