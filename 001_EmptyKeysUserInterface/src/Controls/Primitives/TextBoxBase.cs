@@ -299,8 +299,7 @@ namespace EmptyKeys.UserInterface.Controls.Primitives
 					float viewportWidth = (float)Math.Floor(this.ScrollViewer.ViewportWidth -
 						(this.ScrollViewer.Padding.Left + this.ScrollViewer.Padding.Right));
 
-					TextAlignment textAlignment = this.TextAlignment;
-					switch (textAlignment)
+					switch (this.TextAlignment)
 					{
 						case TextAlignment.Center:
 						case TextAlignment.Justify:
