@@ -139,8 +139,7 @@ namespace EmptyKeys.UserInterface.Documents
 
                     if (e.Key == KeyCode.Left)
                     {
-                        int tmp = this.CaretIndex;
-                        this.CaretIndex = tmp - 1;
+                        this.CaretIndex = this.CaretIndex - 1;
                         this.RaiseTextContainerChanged();
                         return;
                     }
@@ -165,8 +164,7 @@ namespace EmptyKeys.UserInterface.Documents
 
                     if (e.Key == KeyCode.Right)
                     {
-                        int tmp = this.CaretIndex;
-                        this.CaretIndex = tmp + 1;
+                        this.CaretIndex = this.CaretIndex + 1;
                         this.RaiseTextContainerChanged();
                         return;
                     }
