@@ -325,7 +325,7 @@ namespace EmptyKeys.UserInterface.Controls
         {
             Media.TextureBase background = BackgroundTexture;
 
-            if (background != null && (object)background != Border.BackgroundTextureProperty.DefaultValue)
+            if (background != null && background != Border.BackgroundTextureProperty.DefaultValue)
             {
                 background.Dispose();
             }
