@@ -299,8 +299,7 @@ namespace EmptyKeys.UserInterface.Controls.Primitives
 					float viewportWidth = (float)Math.Floor(this.ScrollViewer.ViewportWidth -
 						(this.ScrollViewer.Padding.Left + this.ScrollViewer.Padding.Right));
 
-					TextAlignment textAlignment = this.TextAlignment;
-					switch (textAlignment)
+					switch (this.TextAlignment)
 					{
 						case TextAlignment.Center:
 						case TextAlignment.Justify:
@@ -437,11 +436,11 @@ namespace EmptyKeys.UserInterface.Controls.Primitives
 
 			if (this.TextEditor != null)
 			{
-				// These raw key values are compared alongside CapsLock and the Windows keys, so
-				// all of them play no keystroke sound. The editor still receives them below.
-				if ((int)e.Key == 164 || (int)e.Key == 165 ||
-					(int)e.Key == 163 || (int)e.Key == 162 ||
-					(int)e.Key == 160 || (int)e.Key == 161 ||
+				// The Alt, Control and Shift keys, CapsLock and the Windows keys play no keystroke
+				// sound. The editor still receives them below.
+				if (e.Key == KeyCode.LeftAlt || e.Key == KeyCode.RightAlt ||
+					e.Key == KeyCode.RightControl || e.Key == KeyCode.LeftControl ||
+					e.Key == KeyCode.LeftShift || e.Key == KeyCode.RightShift ||
 					e.Key == KeyCode.CapsLock || e.Key == KeyCode.LWin ||
 					e.Key == KeyCode.RWin)
 				{
@@ -580,15 +579,15 @@ namespace EmptyKeys.UserInterface.Controls.Primitives
 			this.mouseSelectMode = false;
 		}
 
-		private void UpdateSelection(bool changeFlag)
+		private void UpdateSelection(bool extend)
 		{
 			// The caret moved before the anchor, so the selection start moves to the caret. With
-			// changeFlag the gap is added to the current length, which grows the selection
+			// extend the gap is added to the current length, which grows the selection
 			// leftward from its previous extent. Without it, the length becomes exactly the span
 			// from caret to anchor.
 			if (this.TextEditor.CaretIndex < this.TextEditor.SelectionStartIndex)
 			{
-				if (changeFlag)
+				if (extend)
 				{
 					this.TextEditor.SelectionLength +=
 						this.TextEditor.SelectionStartIndex - this.TextEditor.CaretIndex;
@@ -608,9 +607,9 @@ namespace EmptyKeys.UserInterface.Controls.Primitives
 			}
 			else
 			{
-				// A caret on the anchor clears the selection only when changeFlag is false.
+				// A caret on the anchor clears the selection only when extend is false.
 				// Otherwise the current length is kept.
-				if (!changeFlag)
+				if (!extend)
 				{
 					this.TextEditor.SelectionLength = 0;
 				}
