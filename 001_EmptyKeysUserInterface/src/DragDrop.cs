@@ -117,8 +117,8 @@ namespace EmptyKeys.UserInterface
 
 		static DragDrop()
 		{
-			IsDragSourceProperty = DependencyProperty.RegisterAttached("IsDragSource", typeof(bool), typeOfThis, new FrameworkPropertyMetadata((bool)false, FrameworkPropertyMetadataOptions.None, IsDragSourceChanged));
-			IsDropTargetProperty = DependencyProperty.RegisterAttached("IsDropTarget", typeof(bool), typeOfThis, new FrameworkPropertyMetadata((bool)false, FrameworkPropertyMetadataOptions.None, IsDropTargetChanged));
+			IsDragSourceProperty = DependencyProperty.RegisterAttached("IsDragSource", typeof(bool), typeOfThis, new FrameworkPropertyMetadata(false, FrameworkPropertyMetadataOptions.None, IsDragSourceChanged));
+			IsDropTargetProperty = DependencyProperty.RegisterAttached("IsDropTarget", typeof(bool), typeOfThis, new FrameworkPropertyMetadata(false, FrameworkPropertyMetadataOptions.None, IsDropTargetChanged));
 		}
 
 		public bool IsDragDropInProgress { get; private set; }
