@@ -20,8 +20,7 @@ namespace EmptyKeys.UserInterface
 
         public void Add(object target, Delegate handler)
         {
-            RouteItem item = new RouteItem(target, handler);
-            eventRoute.Add(item);
+            eventRoute.Add(new RouteItem(target, handler));
         }
 
         /// <summary>
