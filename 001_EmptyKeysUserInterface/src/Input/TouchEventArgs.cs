@@ -69,8 +69,8 @@ namespace EmptyKeys.UserInterface.Input
         {
             // A handler of any other delegate type becomes null after the as-cast, and invoking it
             // throws.
-            TouchEventHandler touchHendler = handler as TouchEventHandler;
-            touchHendler(target, this);
+            TouchEventHandler touchHandler = handler as TouchEventHandler;
+            touchHandler(target, this);
         }
 
         /// <summary>

@@ -84,8 +84,8 @@ namespace EmptyKeys.UserInterface.Input
         {
             // A delegate that is not a TouchGestureEventHandler becomes null here and throws when
             // invoked.
-            TouchGestureEventHandler touchHedler = handler as TouchGestureEventHandler;
-            touchHedler(target, this);
+            TouchGestureEventHandler touchHandler = handler as TouchGestureEventHandler;
+            touchHandler(target, this);
         }
 
         /// <summary>
