@@ -85,11 +85,11 @@ namespace EmptyKeys.UserInterface.Input
             // Converts to coordinates local to the element by subtracting its render position. For
             // example, with a touch at (300, 200) and the element at (100, 50), the result is
             // (200, 150).
-            PointF mousePosition = this.GetPosition();
-            mousePosition.X = mousePosition.X - element.RenderPosition.X;
-            mousePosition.Y = mousePosition.Y - element.RenderPosition.Y;
+            PointF position = this.GetPosition();
+            position.X = position.X - element.RenderPosition.X;
+            position.Y = position.Y - element.RenderPosition.Y;
 
-            return mousePosition;
+            return position;
         }
 
         /// <summary>

@@ -99,11 +99,11 @@ namespace EmptyKeys.UserInterface.Input
         {
             // Same conversion as the touch args: viewport position minus the element's render
             // position.
-            PointF mousePosition = this.GetPosition();
-            mousePosition.X = mousePosition.X - element.RenderPosition.X;
-            mousePosition.Y = mousePosition.Y - element.RenderPosition.Y;
+            PointF position = this.GetPosition();
+            position.X = position.X - element.RenderPosition.X;
+            position.Y = position.Y - element.RenderPosition.Y;
 
-            return mousePosition;
+            return position;
         }
 
         /// <summary>
