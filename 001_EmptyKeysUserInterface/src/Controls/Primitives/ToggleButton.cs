@@ -25,16 +25,16 @@ namespace EmptyKeys.UserInterface.Controls.Primitives
 		{
 			Nullable<bool> nullable = null;
 			ToggleButton toggleButton = d as ToggleButton;
-			Nullable<bool> nullable2 = (Nullable<bool>)e.OldValue;
-			Nullable<bool> nullable3 = (Nullable<bool>)e.NewValue;
+			Nullable<bool> oldValue = (Nullable<bool>)e.OldValue;
+			Nullable<bool> newValue = (Nullable<bool>)e.NewValue;
 			// Null maps to Indeterminate, true to Checked, and false to Unchecked. Exactly one of
 			// the three events is raised per change.
-			if (nullable3 == nullable)
+			if (newValue == nullable)
 			{
 				toggleButton.OnIndeterminate(new RoutedEventArgs(ToggleButton.IndeterminateEvent));
 				return;
 			}
-			if (nullable3 == true)
+			if (newValue == true)
 			{
 				toggleButton.OnChecked(new RoutedEventArgs(ToggleButton.CheckedEvent));
 				return;
