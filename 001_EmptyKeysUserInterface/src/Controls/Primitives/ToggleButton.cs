@@ -23,13 +23,12 @@ namespace EmptyKeys.UserInterface.Controls.Primitives
 		public static readonly DependencyProperty IsCheckedProperty;
 		private static void OnIsCheckedChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
 		{
-			Nullable<bool> nullable = null;
 			ToggleButton toggleButton = d as ToggleButton;
 			Nullable<bool> oldValue = (Nullable<bool>)e.OldValue;
 			Nullable<bool> newValue = (Nullable<bool>)e.NewValue;
 			// Null maps to Indeterminate, true to Checked, and false to Unchecked. Exactly one of
 			// the three events is raised per change.
-			if (newValue == nullable)
+			if (newValue == null)
 			{
 				toggleButton.OnIndeterminate(new RoutedEventArgs(ToggleButton.IndeterminateEvent));
 				return;
