@@ -185,34 +185,34 @@ namespace EmptyKeys.UserInterface.Controls.Primitives
 		/// </summary>
 		protected virtual void OnToggle()
 		{
-			Nullable<bool> nullable;
-			Nullable<bool> nullable2 = IsChecked;
+			Nullable<bool> newIsChecked;
+			Nullable<bool> isChecked = IsChecked;
 			// With IsThreeState the cycle is false, true, null, then false again. Without it, true
 			// goes straight to false.
-			if (nullable2 == true)
+			if (isChecked == true)
 			{
 				if (IsThreeState)
 				{
-					nullable = null;
+					newIsChecked = null;
 				}
 				else
 				{
-					nullable = new Nullable<bool>(false);
+					newIsChecked = new Nullable<bool>(false);
 				}
 			}
-			else if (nullable2 == null)
+			else if (isChecked == null)
 			{
 				// Indeterminate always moves to false, whatever IsThreeState is, so a two-state
 				// button set to null by code recovers on the next click.
-				nullable = new Nullable<bool>(false);
+				newIsChecked = new Nullable<bool>(false);
 			}
 			else
 			{
-				nullable = new Nullable<bool>(true);
+				newIsChecked = new Nullable<bool>(true);
 			}
 			// Setting the property starts OnIsCheckedChanged, which raises the matching routed
 			// event.
-			SetValue(IsCheckedProperty, nullable);
+			SetValue(IsCheckedProperty, newIsChecked);
 		}
 	}
 }
