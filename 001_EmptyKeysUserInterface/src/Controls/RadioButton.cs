@@ -151,7 +151,7 @@ namespace EmptyKeys.UserInterface.Controls
                 {
                     elements.RemoveAt(i);
                 }
-                else if ((object)element == elementToRemove)
+                else if (element == elementToRemove)
                 {
                     elements.RemoveAt(i);
                 }
@@ -205,7 +205,7 @@ namespace EmptyKeys.UserInterface.Controls
                             // index.
                             continue;
                         }
-                        else if ((object)elem != this)
+                        else if (elem != this)
                         {
                             isChecked = elem.IsChecked;
                             if (isChecked.HasValue && isChecked.Value)
