@@ -146,12 +146,12 @@ namespace EmptyKeys.UserInterface.Controls
             {
                 float horizontalChange = e.HorizontalChange;
                 float verticalChange = e.VerticalChange;
-                float val = track.ValueFromDistance(horizontalChange, verticalChange);
+                float valueChange = track.ValueFromDistance(horizontalChange, verticalChange);
                 // Zero, NaN and infinite deltas are ignored, so the value and tooltip position
                 // stay unchanged.
-                if (!float.IsInfinity(val) && !float.IsNaN(val) && val != 0f)
+                if (!float.IsInfinity(valueChange) && !float.IsNaN(valueChange) && valueChange != 0f)
                 {
-                    float newValue = slider.Value + val;
+                    float newValue = slider.Value + valueChange;
 
                     // Check if the movement is mostly in the correct direction
                     if (slider.Orientation == Orientation.Horizontal)
