@@ -194,15 +194,15 @@ namespace EmptyKeys.UserInterface.Controls
                     (Track.DecreaseRepeatButton != null && Track.DecreaseRepeatButton.IsMouseOver))
                 {
                     PointF position = e.MouseDevice.GetPosition(Track);
-                    var fValue = Track.ValueFromPoint(position);
+                    var pointValue = Track.ValueFromPoint(position);
 
                     // Things are fine -> update value
-                    if (!float.IsInfinity(fValue) && !float.IsNaN(fValue))
+                    if (!float.IsInfinity(pointValue) && !float.IsNaN(pointValue))
                     {
-                        UpdateValue(fValue);
+                        UpdateValue(pointValue);
                         // A later drag that strays too far across the track then falls back to the
                         // clicked value, not an older one.
-                        previousValue = fValue;
+                        previousValue = pointValue;
                     }
 
                     // The event stays unhandled while the thumb is under the pointer, so the thumb
@@ -335,11 +335,11 @@ namespace EmptyKeys.UserInterface.Controls
                 // unlike the mouse path.
                 e.Handled = true;
                 PointF position = e.GetPosition(Track);
-                var fValue = Track.ValueFromPoint(position);
-                if (!float.IsInfinity(fValue) && !float.IsNaN(fValue))
+                var pointValue = Track.ValueFromPoint(position);
+                if (!float.IsInfinity(pointValue) && !float.IsNaN(pointValue))
                 {
-                    UpdateValue(fValue);
-                    previousValue = fValue; // Finger doesn't move mouse; no nice dragging support
+                    UpdateValue(pointValue);
+                    previousValue = pointValue; // Finger doesn't move mouse; no nice dragging support
                 }
             }
 
