@@ -23,18 +23,17 @@ namespace EmptyKeys.UserInterface.Controls.Primitives
 		public static readonly DependencyProperty IsCheckedProperty;
 		private static void OnIsCheckedChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
 		{
-			Nullable<bool> nullable = null;
 			ToggleButton toggleButton = d as ToggleButton;
-			Nullable<bool> nullable2 = (Nullable<bool>)e.OldValue;
-			Nullable<bool> nullable3 = (Nullable<bool>)e.NewValue;
+			Nullable<bool> oldValue = (Nullable<bool>)e.OldValue;
+			Nullable<bool> newValue = (Nullable<bool>)e.NewValue;
 			// Null maps to Indeterminate, true to Checked, and false to Unchecked. Exactly one of
 			// the three events is raised per change.
-			if (nullable3 == nullable)
+			if (newValue == null)
 			{
 				toggleButton.OnIndeterminate(new RoutedEventArgs(ToggleButton.IndeterminateEvent));
 				return;
 			}
-			if (nullable3 == true)
+			if (newValue == true)
 			{
 				toggleButton.OnChecked(new RoutedEventArgs(ToggleButton.CheckedEvent));
 				return;
@@ -186,34 +185,34 @@ namespace EmptyKeys.UserInterface.Controls.Primitives
 		/// </summary>
 		protected virtual void OnToggle()
 		{
-			Nullable<bool> nullable;
-			Nullable<bool> nullable2 = IsChecked;
+			Nullable<bool> newIsChecked;
+			Nullable<bool> isChecked = IsChecked;
 			// With IsThreeState the cycle is false, true, null, then false again. Without it, true
 			// goes straight to false.
-			if (nullable2 == true)
+			if (isChecked == true)
 			{
 				if (IsThreeState)
 				{
-					nullable = null;
+					newIsChecked = null;
 				}
 				else
 				{
-					nullable = new Nullable<bool>(false);
+					newIsChecked = new Nullable<bool>(false);
 				}
 			}
-			else if (nullable2 == null)
+			else if (isChecked == null)
 			{
 				// Indeterminate always moves to false, whatever IsThreeState is, so a two-state
 				// button set to null by code recovers on the next click.
-				nullable = new Nullable<bool>(false);
+				newIsChecked = new Nullable<bool>(false);
 			}
 			else
 			{
-				nullable = new Nullable<bool>(true);
+				newIsChecked = new Nullable<bool>(true);
 			}
 			// Setting the property starts OnIsCheckedChanged, which raises the matching routed
 			// event.
-			SetValue(IsCheckedProperty, nullable);
+			SetValue(IsCheckedProperty, newIsChecked);
 		}
 	}
 }
