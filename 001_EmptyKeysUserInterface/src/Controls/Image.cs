@@ -105,40 +105,40 @@ namespace EmptyKeys.UserInterface.Controls
 
 		protected Size CalculateSize(Size availableSize, Stretch stretch)
 		{
-			bool flag = float.IsPositiveInfinity(availableSize.Width);
-			bool flag2 = float.IsPositiveInfinity(availableSize.Height);
+			bool widthUnbounded = float.IsPositiveInfinity(availableSize.Width);
+			bool heightUnbounded = float.IsPositiveInfinity(availableSize.Height);
 			Size result = imageSize;
 			// None, or both axes unbounded, keeps the natural pixel size.
-			if ((stretch == Stretch.Uniform || stretch == Stretch.Fill || stretch == Stretch.UniformToFill) && !(flag && flag2))
+			if ((stretch == Stretch.Uniform || stretch == Stretch.Fill || stretch == Stretch.UniformToFill) && !(widthUnbounded && heightUnbounded))
 			{
-				float num;
-				float num2;
+				float scaleX;
+				float scaleY;
 				// A zero-size dimension scales by 0 instead of dividing by zero.
 				if (imageSize.Width == 0f)
 				{
-					num = 0f;
+					scaleX = 0f;
 				}
 				else
 				{
-					num = availableSize.Width / imageSize.Width;
+					scaleX = availableSize.Width / imageSize.Width;
 				}
 				if (imageSize.Height == 0f)
 				{
-					num2 = 0f;
+					scaleY = 0f;
 				}
 				else
 				{
-					num2 = availableSize.Height / imageSize.Height;
+					scaleY = availableSize.Height / imageSize.Height;
 				}
 				// With one unbounded axis, that axis borrows the other's scale, so even Fill keeps
 				// the aspect ratio.
-				if (flag)
+				if (widthUnbounded)
 				{
-					num = num2;
+					scaleX = scaleY;
 				}
-				else if (flag2)
+				else if (heightUnbounded)
 				{
-					num2 = num;
+					scaleY = scaleX;
 				}
 				else
 				{
@@ -147,15 +147,15 @@ namespace EmptyKeys.UserInterface.Controls
 					switch (stretch)
 					{
 					case Stretch.Uniform:
-						num = (num2 = Math.Min(num, num2));
+						scaleX = (scaleY = Math.Min(scaleX, scaleY));
 						break;
 					case Stretch.UniformToFill:
-						num = (num2 = Math.Max(num, num2));
+						scaleX = (scaleY = Math.Max(scaleX, scaleY));
 						break;
 					}
 				}
-				result.Width *= num;
-				result.Height *= num2;
+				result.Width *= scaleX;
+				result.Height *= scaleY;
 			}
 			return result;
 		}
