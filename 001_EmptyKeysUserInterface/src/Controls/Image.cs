@@ -63,10 +63,10 @@ namespace EmptyKeys.UserInterface.Controls
 			// OnDraw.
 			if (needsClipBounds)
 			{
-				PointF val = new PointF(point.X - RenderPosition.X, point.Y - RenderPosition.Y);
-				val.X -= (unclippedDeviceRenderSize.Width - DeviceRenderSize.Width) / 2f;
-				val.Y -= (unclippedDeviceRenderSize.Height - DeviceRenderSize.Height) / 2f;
-				if (!(val.X >= 0f && val.X < DeviceRenderSize.Width && val.Y >= 0f && val.Y < DeviceRenderSize.Height))
+				PointF localPoint = new PointF(point.X - RenderPosition.X, point.Y - RenderPosition.Y);
+				localPoint.X -= (unclippedDeviceRenderSize.Width - DeviceRenderSize.Width) / 2f;
+				localPoint.Y -= (unclippedDeviceRenderSize.Height - DeviceRenderSize.Height) / 2f;
+				if (!(localPoint.X >= 0f && localPoint.X < DeviceRenderSize.Width && localPoint.Y >= 0f && localPoint.Y < DeviceRenderSize.Height))
 				{
 					IsMouseOver = false;
 					return null;
