@@ -588,33 +588,33 @@ namespace EmptyKeys.UserInterface.Controls
                 // Each pair of clicks in the count raises one double-click. A count of 2 or 3
                 // gives one event, and a count of 4 or 5 gives two. A count of 1 gives none,
                 // because of the check above.
-                int num = e.ClickCount / 2;
-                for (int i = 0; i < num; i++)
+                int doubleClickCount = e.ClickCount / 2;
+                for (int i = 0; i < doubleClickCount; i++)
                 {
                     // Each raised event gets fresh arguments carrying the current mouse state and
                     // the original timestamp and source. Marking one handled therefore does not
                     // mark the incoming mouse-down directly.
-                    Input.MouseButtonEventArgs e2 = new Input.MouseButtonEventArgs(e.ChangedButton, Engine.Instance.InputDevice.MouseState, e.Timestamp, e.RoutedEvent, e.Source);
+                    Input.MouseButtonEventArgs doubleClickArgs = new Input.MouseButtonEventArgs(e.ChangedButton, Engine.Instance.InputDevice.MouseState, e.Timestamp, e.RoutedEvent, e.Source);
                     // Every synthesized event reports exactly two clicks, whatever the incoming
                     // count was.
-                    e2.ClickCount = 2;
+                    doubleClickArgs.ClickCount = 2;
                     // A preview mouse-down maps to the preview double-click. Any other routed
                     // event reaching this handler (the class handlers cover only the two
                     // mouse-down events) maps to the plain double-click.
                     if (e.RoutedEvent == Control.PreviewMouseDownEvent)
                     {
-                        e2.RoutedEvent = Control.PreviewMouseDoubleClickEvent;
-                        control.OnPreviewMouseDoubleClick(e2);
+                        doubleClickArgs.RoutedEvent = Control.PreviewMouseDoubleClickEvent;
+                        control.OnPreviewMouseDoubleClick(doubleClickArgs);
                     }
                     else
                     {
-                        e2.RoutedEvent = Control.MouseDoubleClickEvent;
-                        control.OnMouseDoubleClick(e2);
+                        doubleClickArgs.RoutedEvent = Control.MouseDoubleClickEvent;
+                        control.OnMouseDoubleClick(doubleClickArgs);
                     }
 
                     // If any synthesized double-click is handled, the original mouse-down becomes
                     // handled too. This code never clears an existing Handled flag.
-                    if (e2.Handled)
+                    if (doubleClickArgs.Handled)
                     {
                         e.Handled = true;
                     }
