@@ -21,7 +21,7 @@ namespace EmptyKeys.UserInterface
         {
 
             public static readonly DependencyProperty CommandProperty =
-                DependencyProperty.Register("Command", typeof(ICommand), typeof(EventTriggerSourceListener), new FrameworkPropertyMetadata((object)null, FrameworkPropertyMetadataOptions.None));
+                DependencyProperty.Register("Command", typeof(ICommand), typeof(EventTriggerSourceListener), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.None));
 
             private EventTrigger eventTrigger;
             private UIElement eventTriggerHost;
@@ -95,7 +95,7 @@ namespace EmptyKeys.UserInterface
         }
 
         public static readonly DependencyProperty CommandProperty =
-            DependencyProperty.RegisterAttached("Command", typeof(ICommand), typeof(EventTrigger), new FrameworkPropertyMetadata((object)null));
+            DependencyProperty.RegisterAttached("Command", typeof(ICommand), typeof(EventTrigger), new FrameworkPropertyMetadata(null));
 
         public static ICommand GetCommand(DependencyObject obj)
         {
@@ -108,7 +108,7 @@ namespace EmptyKeys.UserInterface
         }
 
         public static readonly DependencyProperty CommandPathProperty =
-            DependencyProperty.RegisterAttached("CommandPath", typeof(string), typeof(EventTrigger), new FrameworkPropertyMetadata((object)null));
+            DependencyProperty.RegisterAttached("CommandPath", typeof(string), typeof(EventTrigger), new FrameworkPropertyMetadata(null));
 
         public static string GetCommandPath(DependencyObject obj)
         {
@@ -121,7 +121,7 @@ namespace EmptyKeys.UserInterface
         }
 
         public static readonly DependencyProperty CommandParameterProperty =
-            DependencyProperty.RegisterAttached("CommandParameter", typeof(object), typeof(EventTrigger), new FrameworkPropertyMetadata((object)null));
+            DependencyProperty.RegisterAttached("CommandParameter", typeof(object), typeof(EventTrigger), new FrameworkPropertyMetadata(null));
 
         public static object GetCommandParameter(DependencyObject obj)
         {
