@@ -449,7 +449,7 @@ namespace EmptyKeys.UserInterface.Controls
 				if (this.VirtualKeyboard != null && this.VirtualKeyboard.Visibility == Visibility.Visible)
 				{
 					this.VirtualKeyboard.Measure(this.size);
-					visualOffset.X = (float)0;
+					visualOffset.X = 0;
 					// The virtual keyboard is pinned to the left edge at two thirds of the height;
 					// for example a 720 high root places it at y = 480.
 					visualOffset.Y = this.size.Height / 3 * 2;
