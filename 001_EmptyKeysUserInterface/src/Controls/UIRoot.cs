@@ -668,9 +668,7 @@ namespace EmptyKeys.UserInterface.Controls
 			var newIndex = e.NewStartingIndex;
 			var oldIndex = e.OldStartingIndex;
 
-			var action = e.Action;
-
-			switch (action)
+			switch (e.Action)
 			{
 				case NotifyCollectionChangedAction.Add:
 					foreach (var newItem in e.NewItems)
