@@ -875,8 +875,8 @@ namespace EmptyKeys.UserInterface.Controls
 			Binding bindingIsVisible = new Binding("IsVisible");
 			window.SetBinding(Window.VisibilityProperty, bindingIsVisible);
 
-			Binding bindingCanClose = new Binding("IsHitTestVisible");
-			window.SetBinding(Window.IsHitTestVisibleProperty, bindingCanClose);
+			Binding bindingIsHitTestVisible = new Binding("IsHitTestVisible");
+			window.SetBinding(Window.IsHitTestVisibleProperty, bindingIsHitTestVisible);
 
 			Binding bindingIsOnTop = new Binding("IsOnTop");
 			window.SetBinding(Window.IsOnTopProperty, bindingIsOnTop);
