@@ -1026,21 +1026,21 @@ namespace EmptyKeys.UserInterface.Controls
 				bool dpad = e.MoveInput == GamepadInput.DPad;
 				// While the stick stays beyond the zone from an earlier event, it is ignored, so
 				// holding it moves focus once; it must return inside the zone before moving again.
-				bool left = !thumbStickActive && e.MoveInput == GamepadInput.LeftThumbStick;
+				bool leftStick = !thumbStickActive && e.MoveInput == GamepadInput.LeftThumbStick;
 
 				// D-pad directions are compared exactly with unit vectors, so diagonals move
 				// nothing; Y = -1 means down here.
 				bool moveDown = dpad && (e.MoveVector.X == 0 && e.MoveVector.Y == -1);
-				moveDown |= left && e.MoveVector.Y < -thumbStickZone;
+				moveDown |= leftStick && e.MoveVector.Y < -thumbStickZone;
 
 				bool moveRight = dpad && (e.MoveVector.X == 1 && e.MoveVector.Y == 0);
-				moveRight |= left && e.MoveVector.X > thumbStickZone;
+				moveRight |= leftStick && e.MoveVector.X > thumbStickZone;
 
 				bool moveUp = dpad && (e.MoveVector.X == 0 && e.MoveVector.Y == 1);
-				moveUp |= left && e.MoveVector.Y > thumbStickZone;
+				moveUp |= leftStick && e.MoveVector.Y > thumbStickZone;
 
 				bool moveLeft = dpad && (e.MoveVector.X == -1 && e.MoveVector.Y == 0);
-				moveLeft |= left && e.MoveVector.X < -thumbStickZone;
+				moveLeft |= leftStick && e.MoveVector.X < -thumbStickZone;
 
 				// get index by context help
 				int nextIndex = -1;
@@ -1095,15 +1095,15 @@ namespace EmptyKeys.UserInterface.Controls
 		private void OnGamepadMoveOld(GamepadMoveEventArgs e) 
 		{
 			bool dpad = e.MoveInput == GamepadInput.DPad;
-			bool left = !thumbStickActive && e.MoveInput == GamepadInput.LeftThumbStick;
+			bool leftStick = !thumbStickActive && e.MoveInput == GamepadInput.LeftThumbStick;
 
 			var moveNext = dpad &&
 				((e.MoveVector.X == 0 && e.MoveVector.Y == -1) || (e.MoveVector.X == 1 && e.MoveVector.Y == 0));
-			moveNext |= left && (e.MoveVector.Y < -thumbStickZone || e.MoveVector.X > thumbStickZone);
+			moveNext |= leftStick && (e.MoveVector.Y < -thumbStickZone || e.MoveVector.X > thumbStickZone);
 
 			var movePrevious = dpad &&
 				((e.MoveVector.X == 0 && e.MoveVector.Y == 1) || (e.MoveVector.X == -1 && e.MoveVector.Y == 0));
-			movePrevious |= left && (e.MoveVector.Y > thumbStickZone || e.MoveVector.X < -thumbStickZone);
+			movePrevious |= leftStick && (e.MoveVector.Y > thumbStickZone || e.MoveVector.X < -thumbStickZone);
 
 			if (moveNext)
 			{
