@@ -77,19 +77,19 @@ namespace EmptyKeys.UserInterface.Controls
 				// Fraction of the range covered, from 0 at Minimum to 1 at Maximum; with Minimum
 				// 0, Maximum 100 and Value 25 it is 0.25, so a 200-wide track gives a 50-wide
 				// indicator. When Maximum equals Minimum the division is by zero.
-				float percent = (Value - Minimum) / (Maximum - Minimum);
+				float fraction = (Value - Minimum) / (Maximum - Minimum);
 
                 if (Orientation == Orientation.Horizontal)
                 {
                     // Only the length along the orientation follows the value; the cross dimension
                     // always copies the track.
-                    indicator.Width = (float)Math.Round(percent * track.ActualWidth);
+                    indicator.Width = (float)Math.Round(fraction * track.ActualWidth);
                     indicator.Height = track.ActualHeight;
                 }
                 else
                 {
                     indicator.Width = track.ActualWidth;
-                    indicator.Height = (float)Math.Round(percent * track.ActualHeight);
+                    indicator.Height = (float)Math.Round(fraction * track.ActualHeight);
                 }
 			}
 		}
