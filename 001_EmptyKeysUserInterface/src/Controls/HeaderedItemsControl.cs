@@ -14,16 +14,16 @@ namespace EmptyKeys.UserInterface.Controls
 		/// </summary>
 		private static void OnHeaderChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
 		{
-			UIElement uIElement = e.NewValue as UIElement;
-			if (uIElement != null)
+			UIElement newHeader = e.NewValue as UIElement;
+			if (newHeader != null)
 			{
-				uIElement.Parent = (UIElement)d;
+				newHeader.Parent = (UIElement)d;
 				return;
 			}
-			UIElement uIElement2 = e.OldValue as UIElement;
-			if (uIElement2 != null)
+			UIElement oldHeader = e.OldValue as UIElement;
+			if (oldHeader != null)
 			{
-				uIElement2.Parent = null;
+				oldHeader.Parent = null;
 			}
 		}
 
