@@ -919,12 +919,12 @@ namespace EmptyKeys.UserInterface.Controls
         /// <param name="index">The index.</param>
         private void MoveToIndex(int index)
         {
-            var count = firstDataRowIndex;
+            var rowIndex = firstDataRowIndex;
             // Drops every container of the current window before building a new window.
-            while (count <= lastDataRowIndex)
+            while (rowIndex <= lastDataRowIndex)
             {
-                ResetItem(count);
-                count++;
+                ResetItem(rowIndex);
+                rowIndex++;
             }
 
             // The new window normally starts at index and spans cache-max plus one items. If it
@@ -932,12 +932,12 @@ namespace EmptyKeys.UserInterface.Controls
             // cache max 50, 100 items gives 145 > 99, so the window becomes 46..95. With index 10
             // and 30 items, firstDataRowIndex goes negative and is clamped to 0, giving 0..10.
             firstDataRowIndex = index;
-            var num = GetVirtualizedCacheMaxItems(this);
-            lastDataRowIndex = index + num;
+            var cacheMaxItems = GetVirtualizedCacheMaxItems(this);
+            lastDataRowIndex = index + cacheMaxItems;
             if (lastDataRowIndex > Items.Count - 1)
             {
                 lastDataRowIndex = firstDataRowIndex;
-                firstDataRowIndex = firstDataRowIndex - num + 1;
+                firstDataRowIndex = firstDataRowIndex - cacheMaxItems + 1;
                 if (firstDataRowIndex < 0)
                 {
                     firstDataRowIndex = 0;
@@ -948,11 +948,11 @@ namespace EmptyKeys.UserInterface.Controls
             // through GetContainerForItemOverride, which increments it again.
             virtualizedCount = 0;
 
-            count = firstDataRowIndex;
-            while (count <= lastDataRowIndex)
+            rowIndex = firstDataRowIndex;
+            while (rowIndex <= lastDataRowIndex)
             {
-                SetItem(count, Items[count]);
-                count++;
+                SetItem(rowIndex, Items[rowIndex]);
+                rowIndex++;
             }
         }
 
