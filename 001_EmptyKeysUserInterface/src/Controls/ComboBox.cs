@@ -61,15 +61,15 @@ namespace EmptyKeys.UserInterface.Controls
 
         private static void OnIsDropDownOpenChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            ComboBox combox = d as ComboBox;
+            ComboBox comboBox = d as ComboBox;
             if ((bool)e.NewValue)
             {
-                combox.OnDropDownOpened(EventArgs.Empty);
+                comboBox.OnDropDownOpened(EventArgs.Empty);
             }
 
             // Runs on both open and close so the box and highlight match the selection after the
             // user picks while the list is open.
-            combox.UpdateSelectionBoxItem();
+            comboBox.UpdateSelectionBoxItem();
         }
 
         // Using a DependencyProperty as the backing store for SelectionBoxItem.  This enables animation, styling, binding, etc...
