@@ -294,15 +294,15 @@ namespace EmptyKeys.UserInterface.Controls
 
         protected virtual void OnDropDownOpened(EventArgs eventArgs)
         {
-            Rect rect = Engine.Instance.Renderer.GetViewport();
-            rect.Height /= DpiScaleY;
+            Rect viewport = Engine.Instance.Renderer.GetViewport();
+            viewport.Height /= DpiScaleY;
 
             // Opens upward when the control's bottom edge plus the full MaxDropDownHeight would
             // pass the bottom of the viewport. Example: Y 500, height 30, max 150 gives 680, which
             // is more than a 600 high viewport, so the popup goes to Top, else to Bottom. The
             // viewport height is divided by DpiScaleY first so it is compared in the same units as
             // RenderPosition.
-            if (this.RenderPosition.Y + this.RenderSize.Height + this.MaxDropDownHeight > rect.Height )
+            if (this.RenderPosition.Y + this.RenderSize.Height + this.MaxDropDownHeight > viewport.Height )
             {
                 this.dropDownPopup.Placement = PlacementMode.Top;
             }
