@@ -342,7 +342,7 @@ namespace EmptyKeys.UserInterface.Controls
         private void UpdateSelectionBoxItem()
         {
             ComboBoxItem box;
-            object readLocalValue;
+            object localContent;
             ResourceReferenceExpression expression;
             // When the selected item is itself a ComboBoxItem, the box shows a new copy instead of
             // the item, since a visual element cannot have two parents. Otherwise the data item
@@ -373,14 +373,14 @@ namespace EmptyKeys.UserInterface.Controls
                 // Only a local Content value is copied. A resource reference gets a new expression
                 // with the same key, so the copy resolves the resource itself and does not share
                 // the expression object.
-                readLocalValue = item.ReadLocalValue(ContentControl.ContentProperty);                
+                localContent = item.ReadLocalValue(ContentControl.ContentProperty);                
 
-                if (readLocalValue != DependencyProperty.UnsetValue)
+                if (localContent != DependencyProperty.UnsetValue)
                 {
-                    expression = readLocalValue as ResourceReferenceExpression;
+                    expression = localContent as ResourceReferenceExpression;
                     if (expression == null)
                     {
-                        box.Content = readLocalValue;
+                        box.Content = localContent;
                     }
                     else
                     {
