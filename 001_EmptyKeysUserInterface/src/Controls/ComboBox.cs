@@ -548,10 +548,10 @@ namespace EmptyKeys.UserInterface.Controls
                 ItemInfo newInfo = this.ItemInfoFromIndex(newIndex);
                 if (newInfo != null)
                 {
-                    ComboBoxItem boxItem2 = newInfo.Container as ComboBoxItem;
-                    if (boxItem2 != null)
+                    ComboBoxItem newBoxItem = newInfo.Container as ComboBoxItem;
+                    if (newBoxItem != null)
                     {
-                        this.SetHighlightedItem(boxItem2);
+                        this.SetHighlightedItem(newBoxItem);
                     }
 
                     if (newInfo.Container != null)
@@ -565,18 +565,18 @@ namespace EmptyKeys.UserInterface.Controls
 
             lastFocusedItemIndex = newIndex;
 
-            ItemInfo infN = this.ItemInfoFromIndex(newIndex);
-            if (infN != null)
+            ItemInfo focusedInfo = this.ItemInfoFromIndex(newIndex);
+            if (focusedInfo != null)
             {
-                ComboBoxItem boxItem = infN.Container as ComboBoxItem;
+                ComboBoxItem boxItem = focusedInfo.Container as ComboBoxItem;
                 if (boxItem != null)
                 {
                     this.SetFocusedItem(boxItem);
                 }
 
-                if (infN.Container != null)
+                if (focusedInfo.Container != null)
                 {
-                    infN.Container.BringIntoView();
+                    focusedInfo.Container.BringIntoView();
                 }
             }
         }
