@@ -463,8 +463,7 @@ namespace EmptyKeys.UserInterface.Controls
                 return;
             }
 
-            var key = e.Key;
-            switch (key)
+            switch (e.Key)
             {
                 case KeyCode.End:
                     newIndex = this.Items.Count - 1;
