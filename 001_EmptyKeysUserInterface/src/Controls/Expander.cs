@@ -31,7 +31,7 @@ namespace EmptyKeys.UserInterface.Controls
         /// <summary>
         /// The content definition
         /// </summary>
-        private DefinitionBase content;
+        private DefinitionBase contentDefinition;
 
         /// <summary>
         /// The control with expander content
@@ -109,12 +109,12 @@ namespace EmptyKeys.UserInterface.Controls
                 // horizontal expansion.
                 border = StyleHelper.FindNameInTemplateContent(this, "PART_Border", Template) as Border;
                 expanderGrid = StyleHelper.FindNameInTemplateContent(this, "PART_ExpanderGrid", Template) as Grid;
-                // A template without a Grid named PART_ExpanderGrid leaves content null, and
+                // A template without a Grid named PART_ExpanderGrid leaves contentDefinition null, and
                 // CheckExpanded then does nothing.
-                content = expanderGrid?.RowDefinitions.FirstOrDefault(row => row.Name == "PART_Content");
-                if (content == null)
+                contentDefinition = expanderGrid?.RowDefinitions.FirstOrDefault(row => row.Name == "PART_Content");
+                if (contentDefinition == null)
                 {
-                    content = expanderGrid?.ColumnDefinitions.FirstOrDefault(row => row.Name == "PART_Content");
+                    contentDefinition = expanderGrid?.ColumnDefinitions.FirstOrDefault(row => row.Name == "PART_Content");
                 }
                 expanderContent = StyleHelper.FindNameInTemplateContent(this, "PART_ExpanderContent", Template);
                 // The state is applied without taking focus, because this is applying the template
@@ -139,15 +139,15 @@ namespace EmptyKeys.UserInterface.Controls
         /// </summary>
         private void CheckExpanded(bool isExpanded, bool setFocus)
         {
-            if (expanderGrid != null && content != null && expanderContent != null && border != null)
+            if (expanderGrid != null && contentDefinition != null && expanderContent != null && border != null)
             {
                 if (setFocus)
                 {
                     Focus();
                 }
 
-                RowDefinition rowContent = content as RowDefinition;
-                ColumnDefinition colContent = content as ColumnDefinition;
+                RowDefinition rowContent = contentDefinition as RowDefinition;
+                ColumnDefinition colContent = contentDefinition as ColumnDefinition;
 
                 if (isExpanded)
                 {
