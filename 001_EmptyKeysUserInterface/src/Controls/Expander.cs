@@ -114,7 +114,7 @@ namespace EmptyKeys.UserInterface.Controls
                 contentDefinition = expanderGrid?.RowDefinitions.FirstOrDefault(row => row.Name == "PART_Content");
                 if (contentDefinition == null)
                 {
-                    contentDefinition = expanderGrid?.ColumnDefinitions.FirstOrDefault(row => row.Name == "PART_Content");
+                    contentDefinition = expanderGrid?.ColumnDefinitions.FirstOrDefault(column => column.Name == "PART_Content");
                 }
                 expanderContent = StyleHelper.FindNameInTemplateContent(this, "PART_ExpanderContent", Template);
                 // The state is applied without taking focus, because this is applying the template
