@@ -61,15 +61,15 @@ namespace EmptyKeys.UserInterface.Controls
 
         private static void OnIsDropDownOpenChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            ComboBox combox = d as ComboBox;
+            ComboBox comboBox = d as ComboBox;
             if ((bool)e.NewValue)
             {
-                combox.OnDropDownOpened(EventArgs.Empty);
+                comboBox.OnDropDownOpened(EventArgs.Empty);
             }
 
             // Runs on both open and close so the box and highlight match the selection after the
             // user picks while the list is open.
-            combox.UpdateSelectionBoxItem();
+            comboBox.UpdateSelectionBoxItem();
         }
 
         // Using a DependencyProperty as the backing store for SelectionBoxItem.  This enables animation, styling, binding, etc...
@@ -294,15 +294,15 @@ namespace EmptyKeys.UserInterface.Controls
 
         protected virtual void OnDropDownOpened(EventArgs eventArgs)
         {
-            Rect rect = Engine.Instance.Renderer.GetViewport();
-            rect.Height /= DpiScaleY;
+            Rect viewport = Engine.Instance.Renderer.GetViewport();
+            viewport.Height /= DpiScaleY;
 
             // Opens upward when the control's bottom edge plus the full MaxDropDownHeight would
             // pass the bottom of the viewport. Example: Y 500, height 30, max 150 gives 680, which
             // is more than a 600 high viewport, so the popup goes to Top, else to Bottom. The
             // viewport height is divided by DpiScaleY first so it is compared in the same units as
             // RenderPosition.
-            if (this.RenderPosition.Y + this.RenderSize.Height + this.MaxDropDownHeight > rect.Height )
+            if (this.RenderPosition.Y + this.RenderSize.Height + this.MaxDropDownHeight > viewport.Height )
             {
                 this.dropDownPopup.Placement = PlacementMode.Top;
             }
@@ -342,7 +342,7 @@ namespace EmptyKeys.UserInterface.Controls
         private void UpdateSelectionBoxItem()
         {
             ComboBoxItem box;
-            object readLocalValue;
+            object localContent;
             ResourceReferenceExpression expression;
             // When the selected item is itself a ComboBoxItem, the box shows a new copy instead of
             // the item, since a visual element cannot have two parents. Otherwise the data item
@@ -373,14 +373,14 @@ namespace EmptyKeys.UserInterface.Controls
                 // Only a local Content value is copied. A resource reference gets a new expression
                 // with the same key, so the copy resolves the resource itself and does not share
                 // the expression object.
-                readLocalValue = item.ReadLocalValue(ContentControl.ContentProperty);                
+                localContent = item.ReadLocalValue(ContentControl.ContentProperty);                
 
-                if (readLocalValue != DependencyProperty.UnsetValue)
+                if (localContent != DependencyProperty.UnsetValue)
                 {
-                    expression = readLocalValue as ResourceReferenceExpression;
+                    expression = localContent as ResourceReferenceExpression;
                     if (expression == null)
                     {
-                        box.Content = readLocalValue;
+                        box.Content = localContent;
                     }
                     else
                     {
@@ -463,8 +463,7 @@ namespace EmptyKeys.UserInterface.Controls
                 return;
             }
 
-            var key = e.Key;
-            switch (key)
+            switch (e.Key)
             {
                 case KeyCode.End:
                     newIndex = this.Items.Count - 1;
@@ -548,10 +547,10 @@ namespace EmptyKeys.UserInterface.Controls
                 ItemInfo newInfo = this.ItemInfoFromIndex(newIndex);
                 if (newInfo != null)
                 {
-                    ComboBoxItem boxItem2 = newInfo.Container as ComboBoxItem;
-                    if (boxItem2 != null)
+                    ComboBoxItem newBoxItem = newInfo.Container as ComboBoxItem;
+                    if (newBoxItem != null)
                     {
-                        this.SetHighlightedItem(boxItem2);
+                        this.SetHighlightedItem(newBoxItem);
                     }
 
                     if (newInfo.Container != null)
@@ -565,18 +564,18 @@ namespace EmptyKeys.UserInterface.Controls
 
             lastFocusedItemIndex = newIndex;
 
-            ItemInfo infN = this.ItemInfoFromIndex(newIndex);
-            if (infN != null)
+            ItemInfo focusedInfo = this.ItemInfoFromIndex(newIndex);
+            if (focusedInfo != null)
             {
-                ComboBoxItem boxItem = infN.Container as ComboBoxItem;
+                ComboBoxItem boxItem = focusedInfo.Container as ComboBoxItem;
                 if (boxItem != null)
                 {
                     this.SetFocusedItem(boxItem);
                 }
 
-                if (infN.Container != null)
+                if (focusedInfo.Container != null)
                 {
-                    infN.Container.BringIntoView();
+                    focusedInfo.Container.BringIntoView();
                 }
             }
         }
