@@ -143,8 +143,8 @@ namespace EmptyKeys.UserInterface.Controls
 				UIElement uIElement = base.Children[i];
                 if (uIElement != null)
 				{
-					float num = 0;
-					float num2 = 0;
+					float x = 0;
+					float y = 0;
 					// Left takes priority over Right; Right is read only when Left is unset. With
 					// neither set, x stays 0.
 					float left = Canvas.GetLeft(uIElement);
@@ -155,29 +155,29 @@ namespace EmptyKeys.UserInterface.Controls
 						{
                             // Right is measured from the right edge: width 200, child 50, Right 10
                             // gives x = 140. A wide child or large Right can make x negative.
-                            num = finalSize.Width - uIElement.DesiredSize.Width - right;
+                            x = finalSize.Width - uIElement.DesiredSize.Width - right;
 						}
 					}
                     else
 					{
-						num = left;
+						x = left;
                     }
 					// Same rule vertically: Top beats Bottom, and with neither set y stays 0.
-					float num3 = Canvas.GetTop(uIElement);
-					if (float.IsNaN(num3))
+					float top = Canvas.GetTop(uIElement);
+					if (float.IsNaN(top))
 					{
 						float bottom = Canvas.GetBottom(uIElement);
 						if (!float.IsNaN(bottom))
 						{
                             // Example: height 100, child 30, Bottom 5 gives y = 65.
-                            num2 = finalSize.Height - uIElement.DesiredSize.Height - bottom;
+                            y = finalSize.Height - uIElement.DesiredSize.Height - bottom;
 						}
 					}
                     else
 					{
-						num2 = num3;
+						y = top;
                     }
-					uIElement.Arrange(new Rect(num, num2, uIElement.DesiredSize.Width, uIElement.DesiredSize.Height));
+					uIElement.Arrange(new Rect(x, y, uIElement.DesiredSize.Width, uIElement.DesiredSize.Height));
 				}
 				i++;
 			}
