@@ -92,10 +92,10 @@ namespace EmptyKeys.UserInterface.Controls
 		/// </summary>
 		private static void OnPositionChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
 		{
-			UIElement uIElement = d as UIElement;
-			if (uIElement != null)
+			UIElement element = d as UIElement;
+			if (element != null)
 			{
-				Canvas canvas = uIElement.Parent as Canvas;
+				Canvas canvas = element.Parent as Canvas;
 				if (canvas != null)
 				{
 					canvas.InvalidateArrange();
@@ -124,10 +124,10 @@ namespace EmptyKeys.UserInterface.Controls
             Size size = new Size(float.PositiveInfinity, float.PositiveInfinity);
             while (i < base.Children.Count)
             {
-                UIElement uIElement = base.Children[i];
-                if (uIElement != null)
+                UIElement child = base.Children[i];
+                if (child != null)
                 {
-                    uIElement.Measure(size);
+                    child.Measure(size);
                 }
                 i++;
             }
@@ -140,22 +140,22 @@ namespace EmptyKeys.UserInterface.Controls
 			int i = 0;
 			while (i < base.Children.Count)
 			{
-				UIElement uIElement = base.Children[i];
-                if (uIElement != null)
+				UIElement child = base.Children[i];
+                if (child != null)
 				{
 					float x = 0;
 					float y = 0;
 					// Left takes priority over Right; Right is read only when Left is unset. With
 					// neither set, x stays 0.
-					float left = Canvas.GetLeft(uIElement);
+					float left = Canvas.GetLeft(child);
 					if (float.IsNaN(left))
 					{
-						float right = Canvas.GetRight(uIElement);
+						float right = Canvas.GetRight(child);
 						if (!float.IsNaN(right))
 						{
                             // Right is measured from the right edge: width 200, child 50, Right 10
                             // gives x = 140. A wide child or large Right can make x negative.
-                            x = finalSize.Width - uIElement.DesiredSize.Width - right;
+                            x = finalSize.Width - child.DesiredSize.Width - right;
 						}
 					}
                     else
@@ -163,21 +163,21 @@ namespace EmptyKeys.UserInterface.Controls
 						x = left;
                     }
 					// Same rule vertically: Top beats Bottom, and with neither set y stays 0.
-					float top = Canvas.GetTop(uIElement);
+					float top = Canvas.GetTop(child);
 					if (float.IsNaN(top))
 					{
-						float bottom = Canvas.GetBottom(uIElement);
+						float bottom = Canvas.GetBottom(child);
 						if (!float.IsNaN(bottom))
 						{
                             // Example: height 100, child 30, Bottom 5 gives y = 65.
-                            y = finalSize.Height - uIElement.DesiredSize.Height - bottom;
+                            y = finalSize.Height - child.DesiredSize.Height - bottom;
 						}
 					}
                     else
 					{
 						y = top;
                     }
-					uIElement.Arrange(new Rect(x, y, uIElement.DesiredSize.Width, uIElement.DesiredSize.Height));
+					child.Arrange(new Rect(x, y, child.DesiredSize.Width, child.DesiredSize.Height));
 				}
 				i++;
 			}
