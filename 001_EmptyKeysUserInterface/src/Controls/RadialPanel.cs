@@ -51,7 +51,7 @@ namespace EmptyKeys.UserInterface.Controls
             float r;
             // This is the full sector angle in degrees, 360 divided by the child count; the
             // halving happens in the conversion below.
-            float sectorHalfAngle = 360.0f / this.Children.Count;
+            float sectorAngle = 360.0f / this.Children.Count;
             if (availableSize.Height > availableSize.Width)
             {
                 r = constrainedSize.Width / 2;
@@ -66,7 +66,7 @@ namespace EmptyKeys.UserInterface.Controls
             // The constant is pi/360, turning degrees into radians and halving them, so the
             // tangent is taken of half of 360 divided by the child count. With 4 children it is
             // tan(45°) = 1, so arc = r + theta.
-            float arc = (float)(r / Math.Tan(sectorHalfAngle * 0.008726646259971648)) + theta;
+            float arc = (float)(r / Math.Tan(sectorAngle * 0.008726646259971648)) + theta;
 
             radius = (float)Math.Sqrt(r * r + arc * arc);
 
