@@ -72,12 +72,12 @@ namespace EmptyKeys.UserInterface.Controls
 
             // The circle is capped so that a child centred on its edge still fits: the available
             // size less the largest child, in each direction.
-            float ar = Math.Min(radius * 2, availableSize.Width - constrainedSize.Width);
-            float ad = Math.Min(radius * 2, availableSize.Height - constrainedSize.Height);
+            float widthDiameter = Math.Min(radius * 2, availableSize.Width - constrainedSize.Width);
+            float heightDiameter = Math.Min(radius * 2, availableSize.Height - constrainedSize.Height);
 
             // The stored radius is reused by ArrangeOverride, so arrange depends on measure having
             // run first.
-            radius = Math.Min(ar, ad) / 2;
+            radius = Math.Min(widthDiameter, heightDiameter) / 2;
             return new Size(radius * 2, radius * 2);
         }
 
