@@ -215,13 +215,13 @@ namespace EmptyKeys.UserInterface.Controls
 		/// </summary>
 		private void CreateVisuals()
 		{
-			var temp = BackgroundTexture;
+			var oldTexture = BackgroundTexture;
 
 			// The metadata default texture is never disposed here. Any other previous texture is
 			// disposed before being replaced, so each rebuild releases the last one.
-			if (temp != null && temp != BackgroundTextureProperty.DefaultValue)
+			if (oldTexture != null && oldTexture != BackgroundTextureProperty.DefaultValue)
 			{
-				temp.Dispose();
+				oldTexture.Dispose();
 			}
 
 			BackgroundTexture = Brush.CreateVisual(Background, DeviceRenderSize, BorderThickness, false);
