@@ -58,7 +58,7 @@ namespace EmptyKeys.UserInterface.Controls.Primitives
 
 				int rows = 1;
 				float currLength = 0;
-				float prevLength = 0;
+				float maxRowLength = 0;
 
 				for (int i = 0; i < this.Children.Count; i++)
 				{
@@ -82,15 +82,15 @@ namespace EmptyKeys.UserInterface.Controls.Primitives
 						}
 
 						currLength += desiredSize.Width;
-						if (currLength > prevLength)
+						if (currLength > maxRowLength)
 						{
-							prevLength = currLength;
+							maxRowLength = currLength;
 						}
 					}
 				}
 
 				// The width is the widest row, capped at the available width.
-				contentSize.Width = Math.Min(prevLength, availableSize.Width);
+				contentSize.Width = Math.Min(maxRowLength, availableSize.Width);
 				// Rows all share the tallest height. For example, 3 rows with a tallest tab of 20
 				// give a height of 60.
 				contentSize.Height = rows * maxHeight;
