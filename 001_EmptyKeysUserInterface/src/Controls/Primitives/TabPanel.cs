@@ -102,11 +102,11 @@ namespace EmptyKeys.UserInterface.Controls.Primitives
 				var tabs = this.Children;
 				for (int h = 0; h < tabs.Count; h++)
 				{
-					var stackPanel = tabs[h];
-					if (stackPanel != null)
+					var tab = tabs[h];
+					if (tab != null)
 					{
-						stackPanel.Measure(measureSize);
-						Size desiredSize = stackPanel.DesiredSize;
+						tab.Measure(measureSize);
+						Size desiredSize = tab.DesiredSize;
 						contentSize.Width = Math.Max(contentSize.Width, desiredSize.Width);
 						contentSize.Height += desiredSize.Height;
 					}
