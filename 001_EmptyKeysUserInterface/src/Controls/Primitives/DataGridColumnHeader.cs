@@ -44,9 +44,9 @@ namespace EmptyKeys.UserInterface.Controls.Primitives
 		internal void SetWidthInternal(float width)
 		{
 			// Column must already be set; this method dereferences it without a check.
-			DataGridLength dgl = this.Column.Width;
+			DataGridLength columnWidth = this.Column.Width;
 
-			if (dgl.IsSizeToCells)
+			if (columnWidth.IsSizeToCells)
 			{
 				this.MaxWidth = width;
 			}
