@@ -98,10 +98,10 @@ namespace EmptyKeys.UserInterface.Controls.Primitives
 		/// <param name="contentVisual">The content visual.</param>
 		protected override void SetContainer(UIElement itemContainer, UIElement contentVisual)
 		{
-			DataGridColumnHeader dgch = itemContainer as DataGridColumnHeader;
-			if (dgch != null)
+			DataGridColumnHeader columnHeader = itemContainer as DataGridColumnHeader;
+			if (columnHeader != null)
 			{
-				dgch.Content = contentVisual;
+				columnHeader.Content = contentVisual;
 			}
 		}
 	}
