@@ -67,10 +67,10 @@ namespace EmptyKeys.UserInterface.Controls.Primitives
 		/// <param name="contentVisual">The content visual.</param>
 		protected override void SetContainer(UIElement itemContainer, UIElement contentVisual)
 		{
-			DataGridCell dataGridCell = itemContainer as DataGridCell;
-			if (dataGridCell != null)
+			DataGridCell cell = itemContainer as DataGridCell;
+			if (cell != null)
 			{
-				dataGridCell.Content = contentVisual;
+				cell.Content = contentVisual;
 			}
 		}
 
