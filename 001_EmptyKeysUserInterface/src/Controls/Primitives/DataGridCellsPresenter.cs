@@ -56,8 +56,7 @@ namespace EmptyKeys.UserInterface.Controls.Primitives
 		/// <returns>The element that is used to display the given item</returns>
 		protected override UIElement GetContainerForItemOverride(object item)
 		{
-			DataGridCell dataCell = new DataGridCell(this);
-			return dataCell;
+			return new DataGridCell(this);
 		}
 
 		/// <summary>
