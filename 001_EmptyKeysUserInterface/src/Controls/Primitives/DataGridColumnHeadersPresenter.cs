@@ -64,10 +64,10 @@ namespace EmptyKeys.UserInterface.Controls.Primitives
 
 				// Style is bound to the column's HeaderStyle, so changing that on the column
 				// restyles the header.
-				Binding columnValueBinding = new Binding("HeaderStyle");
-				columnValueBinding.Source = column;
+				Binding headerStyleBinding = new Binding("HeaderStyle");
+				headerStyleBinding.Source = column;
 
-				columnHeader.SetBinding(UIElement.StyleProperty, columnValueBinding);
+				columnHeader.SetBinding(UIElement.StyleProperty, headerStyleBinding);
 
 				// The column must point to its header before any cell measure pass, because
 				// DataGridCellsPresenter reads column.ColumnHeader without a null check.
