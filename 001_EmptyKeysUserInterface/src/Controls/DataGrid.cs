@@ -1008,7 +1008,7 @@ namespace EmptyKeys.UserInterface.Controls
 
         private void MoveToIndex(int index)
         {
-            var size = GetVirtualizedCacheMaxRows(this);
+            var cacheSize = GetVirtualizedCacheMaxRows(this);
 
             // Every realized row of the old window is reset before the new window is built.
             for (int i = firstDataRowIndex; i <= lastDataRowIndex; i++)
@@ -1020,11 +1020,11 @@ namespace EmptyKeys.UserInterface.Controls
             // The new window starts at the target and spans the cache size plus one rows. If that
             // runs past the end, it is anchored to end at the target. Example: with 100 items, a
             // size of 50 and a target of 80, the window becomes 31 to 80.
-            lastDataRowIndex = index + size;
+            lastDataRowIndex = index + cacheSize;
             if (lastDataRowIndex > this.Items.Count - 1)
             {
                 lastDataRowIndex = firstDataRowIndex;
-                firstDataRowIndex = firstDataRowIndex - size + 1;
+                firstDataRowIndex = firstDataRowIndex - cacheSize + 1;
                 if (firstDataRowIndex < 0)
                 {
                     firstDataRowIndex = 0;
