@@ -972,8 +972,7 @@ namespace EmptyKeys.UserInterface.Controls
             DataGrid dataGrid;
             if ((dataGrid = sender as DataGrid) != null)
             {
-                UIElement uielement = e.TargetObject as UIElement;
-                dataGrid.BringTargetIntoView(uielement);
+                dataGrid.BringTargetIntoView(e.TargetObject as UIElement);
             }
         }
 
