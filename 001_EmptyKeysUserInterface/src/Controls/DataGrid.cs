@@ -666,8 +666,7 @@ namespace EmptyKeys.UserInterface.Controls
             // fetched by PropertyInfo from that type, so an item of another type fails.
             if (itemProperties == null)
             {
-                var type = item.GetType();
-                itemProperties = type.GetRuntimeProperties();
+                itemProperties = item.GetType().GetRuntimeProperties();
                 GenerateColumns();
             }
 
@@ -911,8 +910,7 @@ namespace EmptyKeys.UserInterface.Controls
             }
 
             // Raise the Sorting event
-            DataGridSortingEventArgs e = new DataGridSortingEventArgs(sortColumn);
-            RaiseSortingEvent(e);
+            RaiseSortingEvent(new DataGridSortingEventArgs(sortColumn));
         }
 
         /// <summary>
