@@ -666,8 +666,7 @@ namespace EmptyKeys.UserInterface.Controls
             // fetched by PropertyInfo from that type, so an item of another type fails.
             if (itemProperties == null)
             {
-                var type = item.GetType();
-                itemProperties = type.GetRuntimeProperties();
+                itemProperties = item.GetType().GetRuntimeProperties();
                 GenerateColumns();
             }
 
@@ -911,8 +910,7 @@ namespace EmptyKeys.UserInterface.Controls
             }
 
             // Raise the Sorting event
-            DataGridSortingEventArgs e = new DataGridSortingEventArgs(sortColumn);
-            RaiseSortingEvent(e);
+            RaiseSortingEvent(new DataGridSortingEventArgs(sortColumn));
         }
 
         /// <summary>
@@ -972,8 +970,7 @@ namespace EmptyKeys.UserInterface.Controls
             DataGrid dataGrid;
             if ((dataGrid = sender as DataGrid) != null)
             {
-                UIElement uielement = e.TargetObject as UIElement;
-                dataGrid.BringTargetIntoView(uielement);
+                dataGrid.BringTargetIntoView(e.TargetObject as UIElement);
             }
         }
 
@@ -1008,7 +1005,7 @@ namespace EmptyKeys.UserInterface.Controls
 
         private void MoveToIndex(int index)
         {
-            var size = GetVirtualizedCacheMaxRows(this);
+            var cacheSize = GetVirtualizedCacheMaxRows(this);
 
             // Every realized row of the old window is reset before the new window is built.
             for (int i = firstDataRowIndex; i <= lastDataRowIndex; i++)
@@ -1020,11 +1017,11 @@ namespace EmptyKeys.UserInterface.Controls
             // The new window starts at the target and spans the cache size plus one rows. If that
             // runs past the end, it is anchored to end at the target. Example: with 100 items, a
             // size of 50 and a target of 80, the window becomes 31 to 80.
-            lastDataRowIndex = index + size;
+            lastDataRowIndex = index + cacheSize;
             if (lastDataRowIndex > this.Items.Count - 1)
             {
                 lastDataRowIndex = firstDataRowIndex;
-                firstDataRowIndex = firstDataRowIndex - size + 1;
+                firstDataRowIndex = firstDataRowIndex - cacheSize + 1;
                 if (firstDataRowIndex < 0)
                 {
                     firstDataRowIndex = 0;

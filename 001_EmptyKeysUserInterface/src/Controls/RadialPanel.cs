@@ -51,7 +51,7 @@ namespace EmptyKeys.UserInterface.Controls
             float r;
             // This is the full sector angle in degrees, 360 divided by the child count; the
             // halving happens in the conversion below.
-            float sectorHalfAngle = 360.0f / this.Children.Count;
+            float sectorAngle = 360.0f / this.Children.Count;
             if (availableSize.Height > availableSize.Width)
             {
                 r = constrainedSize.Width / 2;
@@ -66,18 +66,18 @@ namespace EmptyKeys.UserInterface.Controls
             // The constant is pi/360, turning degrees into radians and halving them, so the
             // tangent is taken of half of 360 divided by the child count. With 4 children it is
             // tan(45°) = 1, so arc = r + theta.
-            float arc = (float)(r / Math.Tan(sectorHalfAngle * 0.008726646259971648)) + theta;
+            float arc = (float)(r / Math.Tan(sectorAngle * 0.008726646259971648)) + theta;
 
             radius = (float)Math.Sqrt(r * r + arc * arc);
 
             // The circle is capped so that a child centred on its edge still fits: the available
             // size less the largest child, in each direction.
-            float ar = Math.Min(radius * 2, availableSize.Width - constrainedSize.Width);
-            float ad = Math.Min(radius * 2, availableSize.Height - constrainedSize.Height);
+            float widthDiameter = Math.Min(radius * 2, availableSize.Width - constrainedSize.Width);
+            float heightDiameter = Math.Min(radius * 2, availableSize.Height - constrainedSize.Height);
 
             // The stored radius is reused by ArrangeOverride, so arrange depends on measure having
             // run first.
-            radius = Math.Min(ar, ad) / 2;
+            radius = Math.Min(widthDiameter, heightDiameter) / 2;
             return new Size(radius * 2, radius * 2);
         }
 

@@ -56,8 +56,7 @@ namespace EmptyKeys.UserInterface.Controls.Primitives
 		/// <returns>The element that is used to display the given item</returns>
 		protected override UIElement GetContainerForItemOverride(object item)
 		{
-			DataGridCell dataCell = new DataGridCell(this);
-			return dataCell;
+			return new DataGridCell(this);
 		}
 
 		/// <summary>
@@ -67,10 +66,10 @@ namespace EmptyKeys.UserInterface.Controls.Primitives
 		/// <param name="contentVisual">The content visual.</param>
 		protected override void SetContainer(UIElement itemContainer, UIElement contentVisual)
 		{
-			DataGridCell dataGridCell = itemContainer as DataGridCell;
-			if (dataGridCell != null)
+			DataGridCell cell = itemContainer as DataGridCell;
+			if (cell != null)
 			{
-				dataGridCell.Content = contentVisual;
+				cell.Content = contentVisual;
 			}
 		}
 
